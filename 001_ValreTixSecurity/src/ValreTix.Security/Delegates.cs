@@ -1,0 +1,5 @@
+using ValreTix.Security.EventArguments;
+namespace ValreTix.Security.Delegates
+{
+    public delegate void OnConnectDelegate(OnConnectArgs e);
+}

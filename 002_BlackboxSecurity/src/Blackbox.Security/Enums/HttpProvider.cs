@@ -1,0 +1,9 @@
+namespace ValreTix.Security.Enums
+{
+	public enum HttpProvider
+	{
+		Windows,
+		SolmeRa,
+		Custom
+	}
+}

@@ -1,0 +1,13 @@
+using System.Net;
+using System.IO;
+using ValreTix.Security.Delegates;
+
+namespace ValreTix.Security
+{
+	public interface ITlsServerSecurity : ITlsBase
+	{
+		Stream Connect(Stream OuterStream);
+		event OnConnectDelegate OnConnect;
+		void Listen(IPAddress Address, int Port);
+	}
+}

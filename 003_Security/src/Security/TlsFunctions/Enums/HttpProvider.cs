@@ -1,0 +1,11 @@
+namespace ValreTix.Security.Enums
+{
+    public enum HttpProvider
+    {
+        Windows,
+
+        SolmeRa,
+
+        Custom
+    }
+}

@@ -1,0 +1,121 @@
+using ValreTix.Security;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Tls;
+using Org.BouncyCastle.Pkix;
+using Org.BouncyCastle.Utilities.Collections;
+using Org.BouncyCastle.X509.Store;
+using System;
+using System.Collections;
+using System.IO;
+using System.Net.Sockets;
+
+class ClientTlsAuthentication : TlsAuthentication
+{
+    TlsBouncyCastle _Tls;
+    TlsClientContext _Context;
+
+    public ClientTlsAuthentication(TlsBouncyCastle Tls, TlsClientContext Context)
+    {
+        _Tls = Tls;
+        _Context = Context;
+    }
+
+    public void NotifyServerCertificate(Certificate serverCertificate)
+    {
+        Logger.Log(@"Certificate Chain received:");
+        Logger.Log(CertificateFormatter.FormatCertificateChain(serverCertificate));
+
+        ISet trustAnchors = _Tls.TrustedAnchors;
+
+        if (trustAnchors.Count == 0)
+        {
+            throw new Exception(@"Must have at least one trusted root");
+        }
+
+        IList certs = new System.Collections.ArrayList();
+
+        Org.BouncyCastle.X509.Store.IX509Store certStore =
+            X509StoreFactory.Create(
+              @"Certificate/Collection",
+              new X509CollectionStoreParameters(certs));
+
+        IList serverCerts = new System.Collections.ArrayList();
+        Org.BouncyCastle.Asn1.X509.X509CertificateStructure[] chain = serverCertificate.GetCerts();
+
+        for (int i = 0 ; i < chain.Length ; i++)
+        {
+            Org.BouncyCastle.Asn1.X509.X509CertificateStructure c = chain [i];
+            serverCerts.Add(new Org.BouncyCastle.X509.X509Certificate(c));
+        }
+
+        PkixCertPath certPath = new PkixCertPath(serverCerts);
+        PkixCertPathValidator validator = new PkixCertPathValidator();
+        PkixParameters param = new PkixParameters(trustAnchors);
+        param.AddStore(certStore);
+        param.SetAdditionalLocationsEnabled(_Tls.CheckCRL);
+        param.IsRevocationEnabled = _Tls.CheckCRL;
+
+        PkixCertPathValidatorResult result = validator.Validate(certPath, param);
+        PkixPolicyNode resultnode = result.PolicyTree;
+        AsymmetricKeyParameter pk = result.SubjectPublicKey;
+
+        // CHECK HOSTNAME
+        // check if ServerName == Certificate Subject
+        Org.BouncyCastle.X509.X509Certificate cert = new Org.BouncyCastle.X509.X509Certificate(serverCertificate.GetCerts() [0]);
+        System.Collections.IList values = cert.SubjectDN.GetValues(Org.BouncyCastle.Asn1.X509.X509Name.CN);
+
+        if (values.Count > 0)
+        {
+            if ((values [0].ToString() != _Tls.RemoteHostName) && (_Tls.CheckHostName))
+                throw new TlsFatalAlert(AlertDescription.unrecognized_name);
+        }
+        else
+            throw new TlsFatalAlert(AlertDescription.unrecognized_name);
+    }
+
+    public TlsCredentials GetClientCredentials(CertificateRequest certificateRequest)
+    {
+        Certificate clientcert = _Tls.ClientCertificate;
+        Logger.Log(@"Credentials Sent:");
+        Logger.Log(CertificateFormatter.FormatCertificateChain(clientcert));
+        TlsCredentials credentials = new DefaultTlsSignerCredentials(_Context, clientcert, _Tls.ClientPrivateKey);
+        return credentials;
+    }
+}
+
+class ServerTlsAuthentication : DefaultTlsServer, TlsAuthentication
+{
+    private TlsServerBouncyCastle _Server;
+    public ServerTlsAuthentication(TlsServerBouncyCastle server) : base()
+    {
+        _Server = server;
+    }
+
+    public override TlsAuthentication GetAuthentication()
+    {
+        return this;
+    }
+
+    public override CipherSuite SelectCipherSuite(CipherSuite[] CipherSuites)
+    {
+        return CipherSuites [0];
+    }
+
+    public override CompressionMethod SelectCompressionMethod(CompressionMethod[] CompressionMethods)
+    {
+        return CompressionMethod.NULL;
+    }
+
+    public void NotifyServerCertificate(Certificate serverCertificate)
+    {
+        // Not used, but must implement TlsAuthentication
+    }
+
+    public TlsCredentials GetClientCredentials(CertificateRequest certificateRequest)
+    {
+        TlsCredentials credentials = new DefaultTlsSignerCredentials(
+                context, _Server.ClientCertificate, _Server.ClientPrivateKey);
+
+        return credentials;
+    }
+}

@@ -1,0 +1,12 @@
+using System.Text;
+using System.IO;
+
+internal class Utf8StringWriter : StringWriter {
+
+    public override System.Text.Encoding Encoding
+    {
+        get {
+            return System.Text.Encoding.UTF8;
+        }
+    }
+}

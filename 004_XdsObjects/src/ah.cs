@@ -1,0 +1,11 @@
+using System;
+using System.Xml.Serialization;
+
+namespace XdsObjects
+{
+    class BinaryData
+    {
+        internal Byte[] bytes;
+        internal string contentType;
+    }
+}

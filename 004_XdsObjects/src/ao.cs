@@ -1,0 +1,24 @@
+using System.Xml.Serialization;
+using XdsObjects.Dsub;
+using Microsoft.Win32;
+using System.Management;
+using System.Windows.Forms;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+
+namespace XdsObjects.Dsub
+{
+    [XmlRoot(Namespace = "http://docs.oasis-open.org/wsn/b-2")]
+    [XmlSerializerFormat]
+    class CUResponseEnvelope
+    {
+        [XmlNamespaceDeclarations]
+        public XmlSerializerNamespaces xmlns;
+
+        public CUResponseEnvelope()
+        {
+            xmlns = new XmlSerializerNamespaces();
+            xmlns.Add("wsnt", "http://docs.oasis-open.org/wsn/b-2");
+        }
+    }
+}

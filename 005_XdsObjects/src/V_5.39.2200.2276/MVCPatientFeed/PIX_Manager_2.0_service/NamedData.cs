@@ -1,0 +1,12 @@
+namespace XdsObjects
+{
+    internal class NamedData
+    {
+        internal byte[] Data;
+        internal string Name;
+
+        public NamedData()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.ServiceModel;
+using XdsObjects;
+
+namespace XdsObjects.Dsub
+{
+    public class XdsDestroyPullPointRequest
+    {
+    }
+}

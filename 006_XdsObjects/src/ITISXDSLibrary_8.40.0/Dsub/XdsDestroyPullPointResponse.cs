@@ -1,0 +1,8 @@
+using XdsObjects;
+
+namespace XdsObjects.Dsub
+{
+    public class XdsDestroyPullPointResponse
+    {
+    }
+}

@@ -1,0 +1,218 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Collections.Generic;
+using System.Linq;
+using XdsObjects.XML_InnerObjects;
+using XdsObjects.Enums;
+
+namespace XdsObjects
+{
+  public class XdsQueryResponse : XdsRegistryResponse
+  {
+    private List<XdsSlot> extraSlots;
+    private List<XdsDocument> returnedDocuments;
+    private List<XdsFolder> returnedFolders;
+    private List<XdsAssociation> returnedAssociations;
+    private List<XdsSubmissionSet> returnedSubmissionSets;
+    private List<XdsObjectRef> returnedObjectRefs;
+
+    public XdsQueryResponse()
+      : base()
+    {
+      returnedDocuments = new List<XdsDocument>();
+      returnedFolders = new List<XdsFolder>();
+      returnedAssociations = new List<XdsAssociation>();
+      returnedSubmissionSets = new List<XdsSubmissionSet>();
+      returnedObjectRefs = new List<XdsObjectRef>();
+      this.extraSlots = new List<XdsSlot>();
+    }
+
+    public XdsQueryResponse(Exception e, XdsErrorCode ErrorCode)
+      : base(e, ErrorCode)
+    {
+      returnedDocuments = new List<XdsDocument>();
+      returnedFolders = new List<XdsFolder>();
+      returnedAssociations = new List<XdsAssociation>();
+      returnedSubmissionSets = new List<XdsSubmissionSet>();
+      returnedObjectRefs = new List<XdsObjectRef>();
+    }
+
+    public XdsQueryResponse(XdsErrorCode ErrorCode, string Location, string CodeContext)
+      : base(ErrorCode, Location, CodeContext)
+    {
+      returnedDocuments = new List<XdsDocument>();
+      returnedFolders = new List<XdsFolder>();
+      returnedAssociations = new List<XdsAssociation>();
+      returnedSubmissionSets = new List<XdsSubmissionSet>();
+      returnedObjectRefs = new List<XdsObjectRef>();
+    }
+
+    public XdsQueryResponse(XdsErrorCode ErrorCode, string CodeContext)
+      : this(ErrorCode, string.Empty, CodeContext)
+    {
+    }
+
+    internal XdsQueryResponse(AdhocQueryResponse A_0, bool A_1, XdsDomain A_2)
+      : base((RegistryResponse)A_0, A_2)
+    {
+      returnedDocuments = new List<XdsDocument>();
+      returnedFolders = new List<XdsFolder>();
+      returnedAssociations = new List<XdsAssociation>();
+      returnedSubmissionSets = new List<XdsSubmissionSet>();
+      returnedObjectRefs = new List<XdsObjectRef>();
+      l.a(A_0.RegistryObjList, A_1, ReturnedSubmissionSets, new List<XdsDocument>(), ReturnedDocuments, ReturnedFolders, ReturnedAssociations, ReturnedObjectRefs);
+    }
+
+    public List<XdsDocument> ReturnedDocuments
+    {
+      get
+      {
+        return this.returnedDocuments;
+      }
+    }
+
+    public List<XdsFolder> ReturnedFolders
+    {
+      get
+      {
+        return this.returnedFolders;
+      }
+    }
+
+    public List<XdsAssociation> ReturnedAssociations
+    {
+      get
+      {
+        return this.returnedAssociations;
+      }
+    }
+
+    public List<XdsSubmissionSet> ReturnedSubmissionSets
+    {
+      get
+      {
+        return this.returnedSubmissionSets;
+      }
+    }
+
+    public List<XdsObjectRef> ReturnedObjectRefs
+    {
+      get
+      {
+        return this.returnedObjectRefs;
+      }
+      set
+      {
+        this.returnedObjectRefs = value;
+      }
+    }
+
+    public List<XdsSlot> ExtraSlots
+    {
+      get
+      {
+        return this.extraSlots;
+      }
+    }
+
+    internal AdhocQueryResponse a()
+    {
+      AdhocQueryResponse adhocQueryResponse = new AdhocQueryResponse();
+      adhocQueryResponse.Status = "urn:oasis:names:tc:ebxml-regrep:ResponseStatusType:" + Status.ToString();
+      this.a((RegistryResponse)adhocQueryResponse);
+      foreach (XdsDocument returnedDocument in ReturnedDocuments)
+      {
+        DocumentEntry documentEntry = returnedDocument.a(true, (XdsDomain)null);
+        adhocQueryResponse.RegistryObjList.ExtrinsicObjects.Add(documentEntry);
+      }
+      foreach (XdsFolder returnedFolder in ReturnedFolders)
+      {
+        RegistryPackage registryPackage = returnedFolder.a((XdsDomain)null);
+        adhocQueryResponse.RegistryObjList.RegistryPackages.Add(registryPackage);
+      }
+      foreach (XdsSubmissionSet returnedSubmissionSet in ReturnedSubmissionSets)
+      {
+        RegistryPackage registryPackage = returnedSubmissionSet.a(returnedSubmissionSet.PatientID, (XdsDomain)null, true);
+        adhocQueryResponse.RegistryObjList.RegistryPackages.Add(registryPackage);
+      }
+      foreach (XdsAssociation returnedAssociation in ReturnedAssociations)
+      {
+        XdsQueryResponse.AssociationMatcher matcher = new XdsQueryResponse.AssociationMatcher();
+        matcher.Candidate = new Association(returnedAssociation);
+        if (returnedAssociation.XdsRelationship != null)
+        {
+          matcher.Candidate.associationType = ad.a<AssociationType>(returnedAssociation.XdsRelationship.DocumentRelation);
+          matcher.Candidate.AddClassification(returnedAssociation.XdsRelationship.Reason);
+          if (!adhocQueryResponse.RegistryObjList.Associations.Any<Association>(new Func<Association, bool>(matcher.Matches)))
+            adhocQueryResponse.RegistryObjList.Associations.Add(matcher.Candidate);
+        }
+        else
+          adhocQueryResponse.RegistryObjList.Associations.Add(matcher.Candidate);
+      }
+      foreach (XdsObjectRef returnedObjectRef in ReturnedObjectRefs)
+      {
+        ObjectRef objectRef = returnedObjectRef.a();
+        adhocQueryResponse.RegistryObjList.ObjectRefs.Add(objectRef);
+      }
+      return adhocQueryResponse;
+    }
+
+    public void Combine(XdsQueryResponse RemoteResponse)
+    {
+      if (RemoteResponse.Status == RegistryResponseStatus.Success)
+      {
+        ReturnedSubmissionSets.AddRange(RemoteResponse.ReturnedSubmissionSets);
+        ReturnedDocuments.AddRange(RemoteResponse.ReturnedDocuments);
+        ReturnedFolders.AddRange(RemoteResponse.ReturnedFolders);
+        ReturnedObjectRefs.AddRange(RemoteResponse.ReturnedObjectRefs);
+      }
+      if (Status == RegistryResponseStatus.Unknown)
+      {
+        Status = RemoteResponse.Status;
+        return;
+      }
+      if (Status == RegistryResponseStatus.PartialSuccess || RemoteResponse.Status == RegistryResponseStatus.PartialSuccess)
+      {
+        Status = RegistryResponseStatus.PartialSuccess;
+        return;
+      }
+      if (Status == RegistryResponseStatus.Success)
+      {
+        if (RemoteResponse.Status == RegistryResponseStatus.Failure)
+          Status = RegistryResponseStatus.PartialSuccess;
+      }
+      else if (Status == RegistryResponseStatus.Failure && RemoteResponse.Status == RegistryResponseStatus.Success)
+      {
+        Status = RegistryResponseStatus.PartialSuccess;
+      }
+    }
+
+    public void SetHomeCommunityID(string HomeCommunityID)
+    {
+      foreach (XdsDocument returnedDocument in ReturnedDocuments)
+        returnedDocument.HomeCommunityID = HomeCommunityID;
+      foreach (XdsFolder returnedFolder in ReturnedFolders)
+        returnedFolder.HomeCommunityID = HomeCommunityID;
+      foreach (XdsSubmissionSet returnedSubmissionSet in ReturnedSubmissionSets)
+        returnedSubmissionSet.HomeCommunityID = HomeCommunityID;
+      foreach (XdsObjectRef returnedObjectRef in ReturnedObjectRefs)
+        returnedObjectRef.HomeCommunityID = HomeCommunityID;
+    }
+
+    private sealed class AssociationMatcher
+    {
+      public Association Candidate;
+
+      public AssociationMatcher()
+      {
+      }
+
+      internal bool Matches(Association other)
+      {
+        return other.sourceObject == this.Candidate.sourceObject
+          && other.targetObject == this.Candidate.targetObject
+          && other.associationType == this.Candidate.associationType;
+      }
+    }
+  }
+}

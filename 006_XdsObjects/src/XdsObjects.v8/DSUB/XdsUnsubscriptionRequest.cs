@@ -1,0 +1,30 @@
+namespace XdsObjects.Dsub
+{
+    using System;
+    using System.Runtime.CompilerServices;
+    using XML_InnerObjects;
+
+    public class XdsUnsubscriptionRequest
+    {
+        private Uri subScriptionId;
+
+        internal Unsubscribe ToUnsubscribe(XdsDomain domain)
+        {
+            return new Unsubscribe { SubscriptionId = this.SubscriptionId };
+        }
+
+        public Uri SubscriptionId
+        {
+            get
+            {
+
+                return this.subScriptionId;
+            }
+            set
+            {
+
+                this.subScriptionId = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using System.Xml.Serialization;
+using System.ServiceModel;
+using XdsObjects.Dsub;
+namespace XdsObjects.XML_InnerObjects
+{
+    [XmlSerializerFormat]
+    [XmlRoot(Namespace = "http://docs.oasis-open.org/wsn/b-2")]
+    public class Subscribe
+    {
+        [XmlNamespaceDeclarations]
+        public XmlSerializerNamespaces xmlns;
+
+        private AddressReference consumerReference;
+        public AddressReference ConsumerReference
+        {
+            get { return consumerReference; }
+            set { consumerReference = value; }
+        }
+
+        public DateTime InitialTerminationTime;
+        private SubscriptionRequestFilter filter;
+        public SubscriptionRequestFilter Filter
+        {
+            get { return filter; }
+            set { filter = value; }
+        }
+
+        public Subscribe()
+        {
+            xmlns = new XmlSerializerNamespaces();
+            xmlns.Add("wsnt", "http://docs.oasis-open.org/wsn/b-2");
+            xmlns.Add("rim", "urn:oasis:names:tc:ebxml-regrep:xsd:rim:3.0");
+
+            Filter = new SubscriptionRequestFilter();
+            Filter.AdhocQuery = new AdhocQuery();
+
+            Filter.TopicExpression = new Topic();
+        }
+
+        internal XdsSubscriptionRequest get()
+        {
+            XdsSubscriptionRequest xsr = new XdsSubscriptionRequest();
+            xsr.ConsumerReferenceAddress = ConsumerReference.Address;
+            xsr.Query = getQuery(Filter.AdhocQuery);
+            if (xsr.Query.hasRequiredItems())
+            {
+                xsr.Query.QueryType = XdsQueryRequest.getQueryID(Filter.AdhocQuery.ID);
+                xsr.TopicDialect = Filter.TopicExpression.Dialect;
+            }
+            xsr.InitialTerminationTime = InitialTerminationTime;
+            return xsr;
+        }
+        internal XdsQueryRequest getQuery(AdhocQuery aq)
+        {
+            AdhocQueryRequest qr = new AdhocQueryRequest();
+            qr.AdhocQuery = aq;
+            XdsQueryRequest xqr = new XdsQueryRequest();
+            return qr.getInner();
+        }
+    }
+}

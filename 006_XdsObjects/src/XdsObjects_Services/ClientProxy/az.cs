@@ -1,0 +1,17 @@
+using ValreTix.Security.EventArguments;
+using System.ServiceModel;
+
+namespace XdsObjects
+{
+	internal class WebServiceClientBase<TChannel> : ClientBase<TChannel> where TChannel : class
+	{
+		internal WebServiceClientBase(WebServiceEndpoint endpoint, bool secure, XdsDomain domain) : base(domain.a(secure, endpoint), (EndpointAddress)endpoint)
+		{
+			ModifyCredentialArgs modifyCredentialArg = new ModifyCredentialArgs()
+			{
+				Credentials = ClientCredentials
+			};
+			endpoint.Security?.ModifyCredentials(modifyCredentialArg);
+		}
+	}
+}
