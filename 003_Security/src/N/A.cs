@@ -33,7 +33,7 @@ internal static class CertificateFormatter
 	public static string FormatCertificateChain(Certificate A_0)
 	{
 		StringBuilder stringBuilder = new StringBuilder();
-		X509CertificateStructure[] certs = A_0.GetCerts();
+		X509CertificateStructure[] certs = A_0.GetCertificateList();
 		for (int num = 0; num < certs.Length; num++)
 		{
 			X509CertificateStructure aSN1Encodable = certs[num];

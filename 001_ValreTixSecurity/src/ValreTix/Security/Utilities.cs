@@ -26,7 +26,7 @@ static class CertificateText
     public static String DescribeCertificateChain(Certificate certs)
     {
         StringBuilder sb = new StringBuilder();
-        foreach (X509CertificateStructure c in certs.GetCerts())
+        foreach (X509CertificateStructure c in certs.GetCertificateList())
         {
             sb.Append(DescribeCertificate(c));
         }

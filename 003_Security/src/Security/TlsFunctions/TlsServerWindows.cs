@@ -115,7 +115,7 @@ namespace ValreTix.Security
         public Stream Connect(Stream OuterStream)
         {
             SslStream sslStream = new SslStream(OuterStream, false, this.CertificateValidationCallback);
-            sslStream.AuthenticateAsServer(this.Certificate, this.ClientAuthentication, SslProtocols.Tls, false);
+            sslStream.AuthenticateAsServer(this.Certificate, this.ClientAuthentication, SslProtocols.Tls12, false);
             return sslStream;
         }
 

@@ -15,27 +15,27 @@ internal class BouncyCastleTlsClient : DefaultTlsClient
 
 	public override TlsAuthentication GetAuthentication()
 	{
-		return new ClientTlsAuthentication(u, context);
+		return new ClientTlsAuthentication(u, mContext);
 	}
 
 	internal TlsClientContext GetClientContext()
 	{
-		return context;
+		return mContext;
 	}
 
-	public override CipherSuite[] GetCipherSuites()
+	public override int[] GetCipherSuites()
 	{
 		Logger.Log("Offered Cipher Suites:");
-		CipherSuite[] array = new CipherSuite[u.TlsCipherSuite.Count];
+		int[] array = new int[u.TlsCipherSuite.Count];
 		for (int i = 0; i < u.TlsCipherSuite.Count; i++)
 		{
-			array[i] = (CipherSuite)u.TlsCipherSuite[i];
+			array[i] = (int)u.TlsCipherSuite[i];
 			Logger.Log(array[i].ToString());
 		}
 		return array;
 	}
 
-	public override void NotifySelectedCipherSuite(CipherSuite selectedCipherSuite)
+	public override void NotifySelectedCipherSuite(int selectedCipherSuite)
 	{
 		Logger.Log("Selected Cipher Suite=" + selectedCipherSuite.ToString());
 		base.NotifySelectedCipherSuite(selectedCipherSuite);

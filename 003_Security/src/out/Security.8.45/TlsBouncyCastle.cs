@@ -40,7 +40,7 @@ class ClientTlsAuthentication : TlsAuthentication
               new X509CollectionStoreParameters(certs));
 
         IList serverCerts = new System.Collections.ArrayList();
-        Org.BouncyCastle.Asn1.X509.X509CertificateStructure[] chain = serverCertificate.GetCerts();
+        Org.BouncyCastle.Asn1.X509.X509CertificateStructure[] chain = serverCertificate.GetCertificateList();
 
         for (int i = 0 ; i < chain.Length ; i++)
         {
@@ -61,8 +61,8 @@ class ClientTlsAuthentication : TlsAuthentication
 
         // CHECK HOSTNAME
         // check if ServerName == Certificate Subject
-        Org.BouncyCastle.X509.X509Certificate cert = new Org.BouncyCastle.X509.X509Certificate(serverCertificate.GetCerts() [0]);
-        System.Collections.IList values = cert.SubjectDN.GetValues(Org.BouncyCastle.Asn1.X509.X509Name.CN);
+        Org.BouncyCastle.X509.X509Certificate cert = new Org.BouncyCastle.X509.X509Certificate(serverCertificate.GetCertificateList() [0]);
+        System.Collections.IList values = cert.SubjectDN.GetValueList(Org.BouncyCastle.Asn1.X509.X509Name.CN);
 
         if (values.Count > 0)
         {
@@ -78,7 +78,7 @@ class ClientTlsAuthentication : TlsAuthentication
         Certificate clientcert = _Tls.ClientCertificate;
         Logger.Log(@"Credentials Sent:");
         Logger.Log(CertificateFormatter.FormatCertificateChain(clientcert));
-        TlsCredentials credentials = new DefaultTlsSignerCredentials(_Context, clientcert, _Tls.ClientPrivateKey);
+        TlsCredentials credentials = new DefaultTlsSignerCredentials(_Context, clientcert, _Tls.ClientPrivateKey, TlsUtilities.IsTlsV12(_Context) ? new SignatureAndHashAlgorithm(HashAlgorithm.sha256, SignatureAlgorithm.rsa) : null);
         return credentials;
     }
 }
@@ -91,19 +91,24 @@ class ServerTlsAuthentication : DefaultTlsServer, TlsAuthentication
         _Server = server;
     }
 
-    public override TlsAuthentication GetAuthentication()
+    public TlsAuthentication GetAuthentication()
     {
         return this;
     }
 
-    public override CipherSuite SelectCipherSuite(CipherSuite[] CipherSuites)
+    protected override ProtocolVersion MaximumVersion
     {
-        return CipherSuites [0];
+        get { return ProtocolVersion.TLSv12; }
     }
 
-    public override CompressionMethod SelectCompressionMethod(CompressionMethod[] CompressionMethods)
+    protected override TlsSignerCredentials GetRsaSignerCredentials()
     {
-        return CompressionMethod.NULL;
+        return (TlsSignerCredentials)GetClientCredentials(null);
+    }
+
+    protected override TlsEncryptionCredentials GetRsaEncryptionCredentials()
+    {
+        return new DefaultTlsEncryptionCredentials(mContext, _Server.ClientCertificate, _Server.ClientPrivateKey);
     }
 
     public void NotifyServerCertificate(Certificate serverCertificate)
@@ -114,7 +119,7 @@ class ServerTlsAuthentication : DefaultTlsServer, TlsAuthentication
     public TlsCredentials GetClientCredentials(CertificateRequest certificateRequest)
     {
         TlsCredentials credentials = new DefaultTlsSignerCredentials(
-                context, _Server.ClientCertificate, _Server.ClientPrivateKey);
+                mContext, _Server.ClientCertificate, _Server.ClientPrivateKey, TlsUtilities.IsTlsV12(mContext) ? new SignatureAndHashAlgorithm(HashAlgorithm.sha256, SignatureAlgorithm.rsa) : null);
 
         return credentials;
     }

@@ -43,28 +43,28 @@ internal class LoggingTlsClient : DefaultTlsClient
     #region Methods
     public override TlsAuthentication GetAuthentication()
     {
-        return new ClientAuthentication(clientSide, context);
+        return new ClientAuthentication(clientSide, mContext);
     }
     internal TlsClientContext ClientContext
     {
-        get { return context; }
+        get { return mContext; }
     }
-    public override CipherSuite[] GetCipherSuites()
+    public override int[] GetCipherSuites()
     {
         Log.Write("Offered Cipher Suites:");
 
-        CipherSuite[] suites = new CipherSuite[clientSide.TlsCipherSuite.Count];
+        int[] suites = new int[clientSide.TlsCipherSuite.Count];
         int i = 0;
         while (i < clientSide.TlsCipherSuite.Count)
         {
-            suites[i] = (CipherSuite)clientSide.TlsCipherSuite[i];
+            suites[i] = (int)clientSide.TlsCipherSuite[i];
             Log.Write(suites[i].ToString());
             i++;
         }
         return suites;
     }
 
-    public override void NotifySelectedCipherSuite(CipherSuite selectedCipherSuite)
+    public override void NotifySelectedCipherSuite(int selectedCipherSuite)
     {
         Log.Write("Selected Cipher Suite=" + selectedCipherSuite.ToString());
         base.NotifySelectedCipherSuite(selectedCipherSuite);

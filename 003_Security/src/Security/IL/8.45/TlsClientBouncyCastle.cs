@@ -5,8 +5,8 @@ using Org.BouncyCastle.Crypto.Agreement;
 using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Crypto.Tls;
 using ValreTix.Security.Enums;
+using TlsCipher = ValreTix.Security.Enums.TlsCipher;
 using ValreTix.Security.EventArguments;
-using ValreTix.Security.Functions;
 using System.Collections.Generic;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Authentication;
@@ -18,7 +18,6 @@ using System.ServiceModel.Channels;
 using ValreTix.Security.Delegates;
 using System.ServiceModel;
 using System.ServiceModel.Description;
-using ValreTix.Security.Extensions.MexExtension;
 
 namespace ValreTix.Security
 {
@@ -52,7 +51,7 @@ namespace ValreTix.Security
         public Stream TlsStream(string Address, Stream OuterStream)
         {
             var Handler = new BouncyCastleTlsClient(this, Address);
-            var Protocol = new TlsProtocolHandler(OuterStream);
+            var Protocol = new TlsClientProtocol(OuterStream, new Org.BouncyCastle.Security.SecureRandom());
             Protocol.Connect(Handler);
             return Protocol.Stream;
         }

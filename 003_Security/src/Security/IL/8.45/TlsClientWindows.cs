@@ -6,7 +6,6 @@ using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Crypto.Tls;
 using ValreTix.Security.Enums;
 using ValreTix.Security.EventArguments;
-using ValreTix.Security.Functions;
 using System.Collections.Generic;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Authentication;
@@ -18,7 +17,6 @@ using System.ServiceModel.Channels;
 using ValreTix.Security.Delegates;
 using System.ServiceModel;
 using System.ServiceModel.Description;
-using ValreTix.Security.Extensions.MexExtension;
 
 namespace ValreTix.Security
 {

@@ -8,7 +8,6 @@ using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Crypto.Tls;
 using ValreTix.Security.Enums;
 using ValreTix.Security.EventArguments;
-using ValreTix.Security.Functions;
 using System.Collections.Generic;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Authentication;
@@ -21,7 +20,6 @@ using System.ServiceModel.Channels;
 using ValreTix.Security.Delegates;
 using System.ServiceModel;
 using System.ServiceModel.Description;
-using ValreTix.Security.Extensions.MexExtension;
 
 namespace ValreTix.Security
 {
@@ -58,9 +56,9 @@ namespace ValreTix.Security
 
         public Stream Connect(Stream OuterStream)
         {
-            var Protocol = new TlsProtocolHandler(OuterStream);
+            var Protocol = new TlsServerProtocol(OuterStream, new Org.BouncyCastle.Security.SecureRandom());
             var Handler = new ServerTlsAuthentication(this);
-            Protocol.Connect(Handler);
+            Protocol.Accept(Handler);
             return Protocol.Stream;
         }
 
