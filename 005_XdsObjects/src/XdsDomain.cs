@@ -105,7 +105,7 @@ namespace XdsObjects
         /// <returns>Unsubscribe Response</returns>
         public XdsUnsubscriptionResponse UnSubscribe(XdsUnsubscriptionRequest Request)
         {
-            Unsubscribe toUnsubscribe = Request.ToUnsubscribe(this);
+            XML_InnerObjects.Unsubscribe toUnsubscribe = Request.ToUnsubscribe(this);
             return SubscriptionBroker.Unsubscribe(toUnsubscribe).ToXdsUnsubscriptionResponse();
         }
 

@@ -2,7 +2,7 @@ using System.IdentityModel.Tokens;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
-using Microsoft.IdentityModel.Protocols.WSTrust;
+using System.IdentityModel.Protocols.WSTrust;
 using XdsObjects;
 using XdsObjects.BaseClasses;
 using XdsObjects.XML_InnerObjects;

@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using System.Xml;
 using XdsObjects.Enums;
 using System.Diagnostics;
-using XdsObjects.XDSWrapper;
 using System.ServiceModel;
 using System.Net;
 using NetworkAccessPointTypeCode = XdsObjects.XML_InnerObjects.Enums.NetworkAccessPointTypeCode;

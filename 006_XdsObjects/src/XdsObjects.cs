@@ -1,7 +1,7 @@
 using XdsObjects.Enums;
 using XdsObjects.XML_InnerObjects;
-using Microsoft.IdentityModel.Protocols.WSTrust;
-using Microsoft.IdentityModel.Tokens;
+using System.IdentityModel.Protocols.WSTrust;
+using System.IdentityModel.Tokens;
 using System;
 using System.Collections;
 using System.Collections.Generic;

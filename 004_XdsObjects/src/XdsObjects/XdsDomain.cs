@@ -10,7 +10,7 @@ using System.ServiceModel.Description;
 using XdsObjects.Dsub;
 using System.ServiceModel.Configuration;
 using System.ServiceModel.Security;
-using XdsObjects.Audit;
+//using XdsObjects.Audit;
 using System.Net.Sockets;
 using System.Xml.Schema;
 using System.Xml.Serialization;

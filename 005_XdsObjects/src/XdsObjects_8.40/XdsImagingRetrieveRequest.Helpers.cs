@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using XdsObjects.XML_InnerObjects;
 using XdsObjects;
-using QWParseQueryFactory;
 using System.Xml.XPath;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;

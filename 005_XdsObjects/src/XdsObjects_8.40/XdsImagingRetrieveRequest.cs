@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using XdsObjects.XML_InnerObjects;
 using XdsObjects;
-using QWParseQueryFactory;
-using ihe.iti.xds_b._2007;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using System.Security.Cryptography.X509Certificates;

@@ -113,6 +113,7 @@ namespace XdsObjects.XML_InnerObjects
         }
     }
 
+#if XDS_MERGE_DUP // COCT_MT030007UVGuardian is built from 005 XML_InnerObjects/COCT_MT030007UVGuardian.cs
     [Serializable]
     [XmlType(TypeName = "COCT_MT030007UV.Guardian", Namespace = "urn:hl7-org:v3")]
     [DesignerCategory("code")]
@@ -230,4 +231,5 @@ namespace XdsObjects.XML_InnerObjects
             set { classCodeField = value; }
         }
     }
+#endif
 }

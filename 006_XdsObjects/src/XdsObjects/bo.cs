@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 
 namespace XdsObjects
 {
+#if XDS_MERGE_DUP // LicenseRecord is built from 005 XdsObjects/Xds.cs
 	internal abstract class LicenseRecord
 	{
 		protected LicenseRecord()
@@ -44,6 +45,7 @@ namespace XdsObjects
 
 		protected const int HighShift = 14;
 	}
+#endif
 
 	internal class LicenseKeys
 	{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using XdsObjects;
 using XdsObjects.Enums;
-using XdsDomain;
+using static XdsObjects.XdsDomain;
 using System.Text.RegularExpressions;
 using System.ServiceModel;
 

@@ -368,7 +368,7 @@ namespace XdsObjects
             {
                 // Extract request
                 XdsUnsubscriptionRequest req =
-                    Packaging.FromMessage<Unsubscribe>(request, @"http://docs.oasis-open.org/wsn/bw-2/SubscriptionManager/UnsubscribeRequest", _xdsDomain)
+                    Packaging.FromMessage<XML_InnerObjects.Unsubscribe>(request, @"http://docs.oasis-open.org/wsn/bw-2/SubscriptionManager/UnsubscribeRequest", _xdsDomain)
                     .ToXdsUnsubscriptionRequest();
                 req.SubscriptionId = request.Headers.To;
 

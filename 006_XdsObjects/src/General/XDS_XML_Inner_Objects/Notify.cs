@@ -39,15 +39,15 @@ namespace XdsObjects.XML_InnerObjects
             notifyRequest.Message = new XdsObjects.Dsub.DSUBNotificationMessage();
             switch (notifyRequest.Topic)
             {
-                case Enums.QueryType.SubsriptionFullDocument:
-                case Enums.QueryType.Patient_Independent_SubscriptionFullDocument:
+                case XdsObjects.Enums.QueryType.SubsriptionFullDocument:
+                case XdsObjects.Enums.QueryType.Patient_Independent_SubscriptionFullDocument:
                     foreach (var doc in NotificationMessage.Message.SubmitObjectsRequest.RegistryObjectList.ExtrinsicObjects)
                     {
                         notifyRequest.Message.DocumentsToNotify.Add(new XdsDocument(doc));
                     }
                     break;
-                case Enums.QueryType.SubscriptionMinimalDocument:
-                case Enums.QueryType.Patient_Independent_SubscriptionMinimalDocument:
+                case XdsObjects.Enums.QueryType.SubscriptionMinimalDocument:
+                case XdsObjects.Enums.QueryType.Patient_Independent_SubscriptionMinimalDocument:
                     foreach (var docRequest in NotificationMessage.Message.RetrieveDocumentSetRequest.documentRequests)
                     {
                         XdsDocument doc = new XdsDocument();
@@ -57,12 +57,12 @@ namespace XdsObjects.XML_InnerObjects
                         notifyRequest.Message.DocumentsToNotify.Add(doc);
                     }
                     break;
-                case Enums.QueryType.SubsriptionFolder:                    
+                case XdsObjects.Enums.QueryType.SubsriptionFolder:                    
                     XdsFolder folder = new XdsFolder(NotificationMessage.Message.SubmitObjectsRequest.RegistryObjectList.RegistryPackages[0], NotificationMessage.Message.SubmitObjectsRequest.RegistryObjectList.Classifications);
                     notifyRequest.Message.ForderToNotify = folder;
                     break;
-                case Enums.QueryType.SubscriptionSubmissionSet:
-                case Enums.QueryType.Patient_Independent_SubscriptionSubmissionSet:
+                case XdsObjects.Enums.QueryType.SubscriptionSubmissionSet:
+                case XdsObjects.Enums.QueryType.Patient_Independent_SubscriptionSubmissionSet:
                     XdsSubmissionSet sset = new XdsSubmissionSet(NotificationMessage.Message.SubmitObjectsRequest.RegistryObjectList.RegistryPackages[0], NotificationMessage.Message.SubmitObjectsRequest.RegistryObjectList.Classifications);
                     notifyRequest.Message.SubmissionSetToNotify = sset;
                     break;

@@ -7,14 +7,14 @@ using System.IdentityModel.Tokens;
 using System.Linq;
 using System.Xml;
 using ValreTix.Security.Enums;
-using Microsoft.IdentityModel.Tokens.Saml2;
 using XdsObjects;
-using Saml2SecurityToken = Microsoft.IdentityModel.Tokens.Saml2.Saml2SecurityToken;
-using Saml2Assertion = Microsoft.IdentityModel.Tokens.Saml2.Saml2Assertion;
-using Saml2NameIdentifier = Microsoft.IdentityModel.Tokens.Saml2.Saml2NameIdentifier;
+using Saml2SecurityToken = System.IdentityModel.Tokens.Saml2SecurityToken;
+using Saml2Assertion = System.IdentityModel.Tokens.Saml2Assertion;
+using Saml2NameIdentifier = System.IdentityModel.Tokens.Saml2NameIdentifier;
 
 namespace XdsObjects
 {
+#if XDS_MERGE_DUP // CustomServiceCredentials, CustomSecurityTokenManager are built from 005 XdsObjects/Xds.cs
     internal class CustomServiceCredentials : System.ServiceModel.Description.ServiceCredentials
     {
         #region overrides
@@ -46,6 +46,7 @@ namespace XdsObjects
             return new CustomSerializer();
         }
     }
+#endif
 
     internal class Saml11SecurityTokenAuthenticator : SecurityTokenAuthenticator
     {

@@ -2,7 +2,6 @@ using System;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using XdsObjects.Dsub;
-using XdsObjects.Extern;
 using XdsObjects.XML_InnerObjects;
 
 namespace XdsObjects.BaseClasses {

@@ -8,7 +8,7 @@ using System.Text;
 using XdsObjects.Enums;
 using XdsObjects.XML_InnerObjects;
 using XdsObjects.XML_InnerObjects.Enums;
-using XdsObjects.XdsAudit;
+using static XdsObjects.XdsAudit;
 
 namespace XdsObjects
 {

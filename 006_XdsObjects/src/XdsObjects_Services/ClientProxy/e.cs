@@ -1,4 +1,4 @@
-using Microsoft.IdentityModel.Protocols.WSTrust;
+using System.IdentityModel.Protocols.WSTrust;
 using System.IdentityModel.Tokens;
 using System.Net;
 using System.ServiceModel;

@@ -13,7 +13,6 @@ using System.Linq;
 using System.Text;
 using XdsObjects.Internal;
 using XdsObjects.XML_InnerObjects;
-using XdsObjects.XsdCode;
 using XdsObjects.EventArguments;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;

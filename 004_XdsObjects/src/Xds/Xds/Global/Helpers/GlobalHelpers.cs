@@ -12,10 +12,7 @@ using ValreTix.Security.EventArguments;
 using XdsObjects.EventArguments;
 using System.Runtime.Serialization;
 using XdsObjects.Enums;
-using XdsObjects.XDSb;
-using MedicalDocuments.Validation;
 using DicomObjects;
-using ValreTix.Security.Certificates;
 using XdsObjects.XML_InnerObjects;
 using XdsObjects.Internal;
 namespace XdsObjects

@@ -1,5 +1,5 @@
 using ValreTix.Security.Enums;
-using Microsoft.IdentityModel.Tokens;
+using System.IdentityModel.Tokens;
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;

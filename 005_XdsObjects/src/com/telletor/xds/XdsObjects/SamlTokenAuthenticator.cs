@@ -1,4 +1,4 @@
-using Microsoft.IdentityModel.Tokens.Saml2;
+using System.IdentityModel.Tokens;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IdentityModel.Claims;

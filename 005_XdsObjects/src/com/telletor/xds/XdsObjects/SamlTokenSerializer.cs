@@ -1,4 +1,4 @@
-using Microsoft.IdentityModel.Tokens.Saml2;
+using System.IdentityModel.Tokens;
 using System;
 using System.IdentityModel.Selectors;
 using System.IdentityModel.Tokens;
