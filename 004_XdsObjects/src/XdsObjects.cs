@@ -275,7 +275,7 @@ namespace XdsObjects {
 				this.Security = security;
 			}
 			public void Retrieve(XdsImagingRetrieveRequest request, RetrieveCallback callback, XdsDomain domain) {
-				p.f();
+				LicenseGuard.CheckImageConsumer();
 				switch (RetrievalMethod) {
 					case Enums.XdsIRetrievalMethod.Wado_Dicom:
 						RetrieveWado(request, true, callback);
@@ -291,7 +291,7 @@ namespace XdsObjects {
 				}
 			}
 			private void RetrieveRad69(XdsImagingRetrieveRequest request, RetrieveCallback callback, XdsDomain domain) {
-				XdsRetrieveResponse response = request.a(new global::d(this, true, domain), domain);
+				XdsRetrieveResponse response = request.GetImagingDocumentSet(new WebServicesClient(this, true, domain), domain);
 				foreach (XdsDocument document in response.Documents) {
 					callback(new MemoryStream(document.Data), document, document.MimeType, document.UniqueID);
 				}

@@ -11,7 +11,7 @@ using System.Threading;
 using XdsObjects;
 using XdsObjects.Enums;
 
-internal class StrongNameLicence : h
+internal class StrongNameLicence : MachineIdManager
 {
 	// Strong-name public key blobs of licensed partner assemblies (placeholders).
 	private static readonly byte[] PartnerPublicKey1 = new byte[] { 0x00 };
@@ -44,7 +44,7 @@ internal class StrongNameLicence : h
 			while (index < frames.Length)
 			{
 				StackFrame frame = frames[index];
-				StrongName strongName = frame.GetMethod().Module.Assembly.Evidence.GetHostEvidence<StrongName>();
+				StrongName strongName = HostEvidence.Get<StrongName>(frame.GetMethod().Module.Assembly.Evidence);
 				if (strongName != null && strongName.PublicKey != null && strongName.PublicKey.Equals(keys[keyIndex].PublicKey))
 				{
 					return true;
@@ -55,14 +55,14 @@ internal class StrongNameLicence : h
 		}
 		catch (Exception ex)
 		{
-			global::h.a("Exception is thrown " + ex.Message);
+			LogInfo("Exception is thrown " + ex.Message);
 			return false;
 		}
 	}
 
-	internal static List<h> GetLicences()
+	internal static List<MachineIdManager> GetLicences()
 	{
-		List<h> licences = new List<h>();
+		List<MachineIdManager> licences = new List<MachineIdManager>();
 		PartnerKey[] keys = StrongNameLicence.GetPartnerKeys();
 		int index = 0;
 		while (index < keys.Length)
@@ -79,23 +79,23 @@ internal class StrongNameLicence : h
 	internal StrongNameLicence(int keyIndex)
 	{
 		PartnerKey key = StrongNameLicence.GetPartnerKeys()[keyIndex];
-		this.m = key.Expiry;
-		this.k = key.Id;
-		this.n = 65535;
-		this.o = (ushort)keyIndex;
+		this.ExpiryDate = key.Expiry;
+		this.FunctionBits = key.Id;
+		this.MajorVersion = 65535;
+		this.MinorVersion = (ushort)keyIndex;
 		ThreadPool.QueueUserWorkItem(new WaitCallback(key.Announce));
 	}
 
-	internal override void a(out string licensee, out ushort serial, out ushort index, out string note, out LicensedFunctions functions, out LicenseTypes licenseType, out DateTime expiry, out DateTime issued, out n source, out byte[] signature)
+	internal override void GetLicenseDetails(out string licensee, out ushort serial, out ushort index, out string note, out LicensedFunctions functions, out LicenseTypes licenseType, out DateTime expiry, out DateTime issued, out n source, out byte[] signature)
 	{
 		licensee = "";
-		serial = this.n;
-		index = this.o;
+		serial = this.MajorVersion;
+		index = this.MinorVersion;
 		note = "";
-		functions = this.g();
-		licenseType = cy();
-		expiry = this.m;
-		issued = this.l;
+		functions = this.Functions;
+		licenseType = LicenseType;
+		expiry = this.ExpiryDate;
+		issued = this.StartDate;
 		source = global::n.b;
 		signature = null;
 	}
@@ -135,14 +135,14 @@ internal class StrongNameLicence : h
 			{
 				if (this.Message != "" && !PartnerKey.announced)
 				{
-					global::k.b(this.Message);
+					TokenLicense.CheckOnline(this.Message);
 					PartnerKey.announced = true;
 				}
 			}
 		}
 	}
 }
-internal class SignatureFileLicence : h
+internal class SignatureFileLicence : MachineIdManager
 {
 	private static StackFrame[] cachedFrames;
 
@@ -151,7 +151,17 @@ internal class SignatureFileLicence : h
 
 	private static byte[] ReadLicenceData()
 	{
-		RSACryptoServiceProvider verifier = SignatureFileLicence.CreateVerifier();
+		RSACryptoServiceProvider verifier;
+		try
+		{
+			verifier = SignatureFileLicence.CreateVerifier();
+		}
+		catch (Exception ex)
+		{
+			// a verification key that cannot be loaded verifies no licence file
+			LogInfo("Signature licence verification key unusable: " + ex.Message);
+			return null;
+		}
 		StackTrace trace = new StackTrace();
 		if (SignatureFileLicence.cachedFrames == null)
 		{
@@ -183,23 +193,23 @@ internal class SignatureFileLicence : h
 		byte[] data = SignatureFileLicence.ReadLicenceData();
 		if (data == null)
 		{
-			global::h.a(599, "Inconsistent Signature licensing");
+			Fail(599, "Inconsistent Signature licensing");
 		}
 		int days = BitConverter.ToInt32(data, 16);
 		if (days >= 65535)
 		{
-			this.m = DateTime.MaxValue;
+			this.ExpiryDate = DateTime.MaxValue;
 		}
 		else
 		{
-			this.m = new DateTime(2007, 10, 1).AddDays((double)days);
+			this.ExpiryDate = new DateTime(2007, 10, 1).AddDays((double)days);
 		}
-		this.k = (ushort)BitConverter.ToInt32(data, 12);
+		this.FunctionBits = (ushort)BitConverter.ToInt32(data, 12);
 	}
 
-	internal static List<h> GetLicences()
+	internal static List<MachineIdManager> GetLicences()
 	{
-		List<h> licences = new List<h>();
+		List<MachineIdManager> licences = new List<MachineIdManager>();
 		byte[] data = SignatureFileLicence.ReadLicenceData();
 		if (data != null)
 		{
@@ -208,16 +218,16 @@ internal class SignatureFileLicence : h
 		return licences;
 	}
 
-	internal override void a(out string licensee, out ushort serial, out ushort index, out string note, out LicensedFunctions functions, out LicenseTypes licenseType, out DateTime expiry, out DateTime issued, out n source, out byte[] signature)
+	internal override void GetLicenseDetails(out string licensee, out ushort serial, out ushort index, out string note, out LicensedFunctions functions, out LicenseTypes licenseType, out DateTime expiry, out DateTime issued, out n source, out byte[] signature)
 	{
 		licensee = "";
 		serial = 0;
 		index = 0;
 		note = "";
-		functions = this.g();
-		licenseType = cy();
-		expiry = this.m;
-		issued = this.l;
+		functions = this.Functions;
+		licenseType = LicenseType;
+		expiry = this.ExpiryDate;
+		issued = this.StartDate;
 		source = global::n.c;
 		signature = null;
 	}
@@ -231,7 +241,7 @@ internal class SignatureFileLicence : h
 				return null;
 			}
 			byte[] signedData = new SHA1Managed().ComputeHash(File.ReadAllBytes(assemblyPath));
-			TextReader reader = new StreamReader(assemblyPath + ".lic", global::h.s);
+			TextReader reader = new StreamReader(assemblyPath + ".lic", MachineIdManager.AnsiEncoding);
 			StringBuilder header = new StringBuilder();
 			string line;
 			do
@@ -248,7 +258,7 @@ internal class SignatureFileLicence : h
 				content[index] = byte.Parse(line.Substring(index * 2, 2), NumberStyles.AllowHexSpecifier);
 				index++;
 			}
-			byte[] headerBytes = global::h.s.GetBytes(header.ToString());
+			byte[] headerBytes = MachineIdManager.AnsiEncoding.GetBytes(header.ToString());
 			int hashLength = signedData.Length;
 			Array.Resize<byte>(ref signedData, hashLength + headerBytes.Length + content.Length);
 			Array.Copy(headerBytes, 0, signedData, hashLength, headerBytes.Length);
@@ -287,7 +297,7 @@ internal class SignatureFileLicence : h
 
 	private static RSACryptoServiceProvider CreateVerifier()
 	{
-		RSACryptoServiceProvider rSACryptoServiceProvider = global::h.e();
+		RSACryptoServiceProvider rSACryptoServiceProvider = MachineLicense.CreateRsa();
 		rSACryptoServiceProvider.ImportCspBlob(SignatureFileLicence.VerifierPublicKey);
 		return rSACryptoServiceProvider;
 	}

@@ -15,13 +15,15 @@ using EventActionCode = XdsObjects.XML_InnerObjects.Enums.EventActionCode;
 using ParticipantObjectIDTypeCode = XdsObjects.XML_InnerObjects.Enums.ParticipantObjectIDTypeCode;
 namespace XdsObjects
 {
-    public class XdsDomain
+    public partial class XdsDomain
     {
         public delegate bool AuditMessageGeneratedEventHandler(AuditMessage message);
         public enum AuditSchemaType
         {
             RFC_3881,
-            DICOM
+            DICOM,
+            IHEYr5,
+            UriCode = IHEYr5
         }
 
         private WebServiceEndpoint _SubscriptionBrokerEndpoint = null;
@@ -36,9 +38,9 @@ namespace XdsObjects
             set { _SubscriptionBrokerEndpoint = value; }
         }
 
-        internal Recipient SubscriptionBroker
+        internal WebServicesClient SubscriptionBroker
         {
-            get { return new Recipient(SubscriptionBrokerEndpoint, false, this); }
+            get { return new WebServicesClient(SubscriptionBrokerEndpoint, false, this); }
         }
         
 
@@ -52,9 +54,9 @@ namespace XdsObjects
             get { return _NotificationRecipientEndpoint; }
             set { _NotificationRecipientEndpoint = value; }
         }
-        internal Recipient NotificationRecipient
+        internal WebServicesClient NotificationRecipient
         {
-            get { return new Recipient(NotificationRecipientEndpoint, false, this); }
+            get { return new WebServicesClient(NotificationRecipientEndpoint, false, this); }
         }
 
         private WebServiceEndpoint _CreatePullPointRecipientEndpoint = null;
@@ -67,9 +69,9 @@ namespace XdsObjects
             get { return _CreatePullPointRecipientEndpoint; }
             set { _CreatePullPointRecipientEndpoint = value; }
         }
-        internal Recipient CreatePullPointRecipient
+        internal WebServicesClient CreatePullPointRecipient
         {
-            get { return new Recipient(CreatePullPointRecipientEndpoint, false, this); }
+            get { return new WebServicesClient(CreatePullPointRecipientEndpoint, false, this); }
         }
 
         private WebServiceEndpoint _DestroyPullPointRecipientEndpoint = null;
@@ -82,9 +84,9 @@ namespace XdsObjects
             set { _DestroyPullPointRecipientEndpoint = value; }
         }
 
-        internal Recipient DestroyPullPointRecipient
+        internal WebServicesClient DestroyPullPointRecipient
         {
-            get { return new Recipient(DestroyPullPointRecipientEndpoint, false, this); }
+            get { return new WebServicesClient(DestroyPullPointRecipientEndpoint, false, this); }
         }
 
         /// <summary>
@@ -94,8 +96,8 @@ namespace XdsObjects
         /// <returns>Subscription Response with details for the new subscription</returns>
         public XdsSubscriptionResponse Subscribe(XdsSubscriptionRequest Request)
         {
-            Subscribe toSubscribe = Request.ToSubscribe(this);
-            return XdsSubscriptionResponse.FromSubscribeResponse(SubscriptionBroker.Subscribe(toSubscribe));
+            Subscribe toSubscribe = Request.toRaw(this);
+            return XdsSubscriptionResponse.FromSchemaObject(SubscriptionBroker.Subscribe(toSubscribe));
         }
 
         /// <summary>
@@ -115,7 +117,7 @@ namespace XdsObjects
         /// <param name="Request">Notify Request</param>
         public void Notify(XdsNotifyRequest Request)
         {
-            Notify toNotify = Request.toNotify(this);
+            Notify toNotify = Request.ToNotify(this);
             NotificationRecipient.Notify(toNotify);
         }
 
@@ -126,7 +128,7 @@ namespace XdsObjects
         /// <returns>Create Pull Point Response</returns>
         public XdsCreatePullPointResponse CreatePullPoint(XdsCreatePullPointRequest Request)
         {
-            CreatePullPoint toCreatePullPointRequest = Request.ToCreatePullPoint(this);
+            CreatePullPoint toCreatePullPointRequest = Request.CreateMessage(this);
             return XdsCreatePullPointResponse.FromCreatePullPoint(CreatePullPointRecipient.CreatePullPoint(toCreatePullPointRequest));  
         }
 
@@ -163,7 +165,7 @@ namespace XdsObjects
                     return b;
             }
 
-            return XdsVendorBindings.XdsAbstractBinding(useMTOM, Address);
+            return Utilities.GetBinding(useMTOM, Address);
         }
 
         private AuditSchemaType _AuditSchema = AuditSchemaType.RFC_3881;
@@ -183,212 +185,212 @@ namespace XdsObjects
             }
         }
 
-        internal Dictionary<AuditEventKind, AuditDefinitions.MessageTemplate> AuditTemplates = new Dictionary<AuditEventKind, AuditDefinitions.MessageTemplate>();
+        internal Dictionary<AuditEventKind, AuditMessageBuilder.TaskList> AuditTemplates = new Dictionary<AuditEventKind, AuditMessageBuilder.TaskList>();
 
         internal void setAuditCodes()
         {
             AuditTemplates.Clear();
 
-            AuditTemplates.Add(AuditEventKind.ApplicationStart, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Application Activity", "110100", AuditSchema), EventActionCode.E, new CodedValueString("DCM", "Application Start", "110120", AuditSchema)),
-                new AuditDefinitions.ActiveParticipant(AuditDefinitions.ActiveParticipant.ParticipantKind.Process, false, new CodedValueString("DCM", "Application", "110150", AuditSchema)),
-                new AuditDefinitions.ActiveParticipant(AuditDefinitions.ActiveParticipant.ParticipantKind.Person, true, new CodedValueString("DCM", "Application Launcher", "110151", AuditSchema)),
-                new AuditDefinitions.LocalApplication() }));
+            AuditTemplates.Add(AuditEventKind.ApplicationStart, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Application Activity", "110100", AuditSchema), EventActionCode.E, new CodedValueString("DCM", "Application Start", "110120", AuditSchema)),
+                new AuditMessageBuilder.UserParticipantTask(AuditMessageBuilder.UserParticipantTask.UserKind.Process, false, new CodedValueString("DCM", "Application", "110150", AuditSchema)),
+                new AuditMessageBuilder.UserParticipantTask(AuditMessageBuilder.UserParticipantTask.UserKind.User, true, new CodedValueString("DCM", "Application Launcher", "110151", AuditSchema)),
+                new AuditMessageBuilder.AuditSourceTask() }));
 
-            AuditTemplates.Add(AuditEventKind.ApplicationStop, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Application Activity", "110100", AuditSchema), EventActionCode.E, new CodedValueString("DCM", "Application Stop", "110121", AuditSchema)),
-                new AuditDefinitions.ActiveParticipant(AuditDefinitions.ActiveParticipant.ParticipantKind.Process, false, new CodedValueString("DCM", "Application", "110150", AuditSchema)),
-                new AuditDefinitions.ActiveParticipant(AuditDefinitions.ActiveParticipant.ParticipantKind.Person, true, new CodedValueString("DCM", "Application Launcher", "110151", AuditSchema)),
-                new AuditDefinitions.LocalApplication() }));
+            AuditTemplates.Add(AuditEventKind.ApplicationStop, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Application Activity", "110100", AuditSchema), EventActionCode.E, new CodedValueString("DCM", "Application Stop", "110121", AuditSchema)),
+                new AuditMessageBuilder.UserParticipantTask(AuditMessageBuilder.UserParticipantTask.UserKind.Process, false, new CodedValueString("DCM", "Application", "110150", AuditSchema)),
+                new AuditMessageBuilder.UserParticipantTask(AuditMessageBuilder.UserParticipantTask.UserKind.User, true, new CodedValueString("DCM", "Application Launcher", "110151", AuditSchema)),
+                new AuditMessageBuilder.AuditSourceTask() }));
 
-            AuditTemplates.Add(AuditEventKind.BeginTransferringInstances, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Begin Transferring DICOM Instances", "110102", AuditSchema), EventActionCode.E, null),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.StudyObject(),
-                new AuditDefinitions.PatientObject() }));
+            AuditTemplates.Add(AuditEventKind.BeginTransferringInstances, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Begin Transferring DICOM Instances", "110102", AuditSchema), EventActionCode.E, null),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.StudyTask(),
+                new AuditMessageBuilder.PatientTask() }));
 
-            AuditTemplates.Add(AuditEventKind.InstancesSent, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "DICOM Instances Transferred", "110104", AuditSchema), EventActionCode.R, null),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.StudyObject(),
-                new AuditDefinitions.PatientObject() }));
+            AuditTemplates.Add(AuditEventKind.InstancesSent, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "DICOM Instances Transferred", "110104", AuditSchema), EventActionCode.R, null),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.StudyTask(),
+                new AuditMessageBuilder.PatientTask() }));
 
-            AuditTemplates.Add(AuditEventKind.InstancesTransferred, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "DICOM Instances Transferred", "110104", AuditSchema), EventActionCode.E, null),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.InstancesObject(),
-                new AuditDefinitions.PatientObject() }));
+            AuditTemplates.Add(AuditEventKind.InstancesTransferred, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "DICOM Instances Transferred", "110104", AuditSchema), EventActionCode.E, null),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.StudyListTask(),
+                new AuditMessageBuilder.PatientTask() }));
 
-            AuditTemplates.Add(AuditEventKind.SecurityAlert, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Security Alert", "110113", AuditSchema), EventActionCode.E, null),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.AlertSubject() }));
+            AuditTemplates.Add(AuditEventKind.SecurityAlert, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Security Alert", "110113", AuditSchema), EventActionCode.E, null),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.NodeTask() }));
 
-            AuditTemplates.Add(AuditEventKind.PatientRecordCreate, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Patient Record", "110110", AuditSchema), EventActionCode.C, null),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.PatientObject() }));
+            AuditTemplates.Add(AuditEventKind.PatientRecordCreate, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Patient Record", "110110", AuditSchema), EventActionCode.C, null),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.PatientTask() }));
 
-            AuditTemplates.Add(AuditEventKind.PatientRecordRead, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Patient Record", "110110", AuditSchema), EventActionCode.R, null),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.PatientObject() }));
+            AuditTemplates.Add(AuditEventKind.PatientRecordRead, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Patient Record", "110110", AuditSchema), EventActionCode.R, null),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.PatientTask() }));
 
-            AuditTemplates.Add(AuditEventKind.PatientRecordUpdate, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Patient Record", "110110", AuditSchema), EventActionCode.U, null),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.PatientObject() }));
+            AuditTemplates.Add(AuditEventKind.PatientRecordUpdate, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Patient Record", "110110", AuditSchema), EventActionCode.U, null),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.PatientTask() }));
 
-            AuditTemplates.Add(AuditEventKind.PatientRecordDelete, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Patient Record", "110110", AuditSchema), EventActionCode.D, null),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.PatientObject() }));
+            AuditTemplates.Add(AuditEventKind.PatientRecordDelete, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Patient Record", "110110", AuditSchema), EventActionCode.D, null),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.PatientTask() }));
 
-            AuditTemplates.Add(AuditEventKind.Export, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Export", "110106", AuditSchema), EventActionCode.R, null),
-                new AuditDefinitions.ActiveParticipant(AuditDefinitions.ActiveParticipant.ParticipantKind.Process, true, new CodedValueString("DCM", "Source Role ID", "110153", AuditSchema)),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.DestinationMedia(false),
-                new AuditDefinitions.InstancesObject(),
-                new AuditDefinitions.PatientObject() }));
+            AuditTemplates.Add(AuditEventKind.Export, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Export", "110106", AuditSchema), EventActionCode.R, null),
+                new AuditMessageBuilder.UserParticipantTask(AuditMessageBuilder.UserParticipantTask.UserKind.Process, true, new CodedValueString("DCM", "Source Role ID", "110153", AuditSchema)),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.DestinationMediaTask(false),
+                new AuditMessageBuilder.StudyListTask(),
+                new AuditMessageBuilder.PatientTask() }));
 
-            AuditTemplates.Add(AuditEventKind.Import, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Import", "110107", AuditSchema), EventActionCode.C, null),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.SourceMedia(false),
-                new AuditDefinitions.InstancesObject(),
-                new AuditDefinitions.PatientObject() }));
+            AuditTemplates.Add(AuditEventKind.Import, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Import", "110107", AuditSchema), EventActionCode.C, null),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.SourceMediaTask(false),
+                new AuditMessageBuilder.StudyListTask(),
+                new AuditMessageBuilder.PatientTask() }));
 
-            AuditTemplates.Add(AuditEventKind.HardwareConfigurationAlert, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Security Alert", "110113", AuditSchema), EventActionCode.E, new CodedValueString("DCM", "Hardware Configuration", "110130", AuditSchema)),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.LocalApplication() }));
+            AuditTemplates.Add(AuditEventKind.HardwareConfigurationAlert, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Security Alert", "110113", AuditSchema), EventActionCode.E, new CodedValueString("DCM", "Hardware Configuration", "110130", AuditSchema)),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.AuditSourceTask() }));
 
-            AuditTemplates.Add(AuditEventKind.Query, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Query", "110112", AuditSchema), EventActionCode.E, new CodedValueString("DCM", "Query", "110112", AuditSchema)),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.QueryObject() }));
+            AuditTemplates.Add(AuditEventKind.Query, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Query", "110112", AuditSchema), EventActionCode.E, new CodedValueString("DCM", "Query", "110112", AuditSchema)),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.DocumentTask() }));
 
-            AuditTemplates.Add(AuditEventKind.RegistryStoredQuerySent, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Query", "110112", AuditSchema), EventActionCode.E, new CodedValueString("IHE Transactions", "Registry Stored Query", "ITI-18", AuditSchema)),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.PatientObject(),
-                new AuditDefinitions.TransactionQuery(new CodedValueParticipantObjectIDType("IHE Transactions", "Registry Stored Query", ParticipantObjectIDTypeCode.ITI_18, AuditSchema)) }));
+            AuditTemplates.Add(AuditEventKind.RegistryStoredQuerySent, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Query", "110112", AuditSchema), EventActionCode.E, new CodedValueString("IHE Transactions", "Registry Stored Query", "ITI-18", AuditSchema)),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.PatientTask(),
+                new AuditMessageBuilder.QueryTask(new CodedValueParticipantObjectIDType("IHE Transactions", "Registry Stored Query", ParticipantObjectIDTypeCode.ITI_18, AuditSchema)) }));
 
-            AuditTemplates.Add(AuditEventKind.RegistryStoredQueryReceived, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Query", "110112", AuditSchema), EventActionCode.E, new CodedValueString("IHE Transactions", "Registry Stored Query", "ITI-18", AuditSchema)),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.PatientObject(),
-                new AuditDefinitions.TransactionQuery(new CodedValueParticipantObjectIDType("IHE Transactions", "Registry Stored Query", ParticipantObjectIDTypeCode.ITI_18, AuditSchema)) }));
+            AuditTemplates.Add(AuditEventKind.RegistryStoredQueryReceived, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Query", "110112", AuditSchema), EventActionCode.E, new CodedValueString("IHE Transactions", "Registry Stored Query", "ITI-18", AuditSchema)),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.PatientTask(),
+                new AuditMessageBuilder.QueryTask(new CodedValueParticipantObjectIDType("IHE Transactions", "Registry Stored Query", ParticipantObjectIDTypeCode.ITI_18, AuditSchema)) }));
 
-            AuditTemplates.Add(AuditEventKind.PixQuery, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Query", "110112", AuditSchema), EventActionCode.E, new CodedValueString("IHE Transactions", "PIX Query", "ITI-45", AuditSchema)),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.PatientObject(),
-                new AuditDefinitions.TransactionQuery(new CodedValueParticipantObjectIDType("IHE Transactions", "PIX Query", ParticipantObjectIDTypeCode.ITI_45, AuditSchema)) }));
+            AuditTemplates.Add(AuditEventKind.PixQuery, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Query", "110112", AuditSchema), EventActionCode.E, new CodedValueString("IHE Transactions", "PIX Query", "ITI-45", AuditSchema)),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.PatientTask(),
+                new AuditMessageBuilder.QueryTask(new CodedValueParticipantObjectIDType("IHE Transactions", "PIX Query", ParticipantObjectIDTypeCode.ITI_45, AuditSchema)) }));
 
-            AuditTemplates.Add(AuditEventKind.ProvideAndRegisterSent, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Export", "110106", AuditSchema), EventActionCode.R, new CodedValueString("IHE Transactions", "Provide and Register Document Set-b", "ITI-41", AuditSchema)),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.PatientObject(),
-                new AuditDefinitions.SubmissionSetObject() }));
+            AuditTemplates.Add(AuditEventKind.ProvideAndRegisterSent, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Export", "110106", AuditSchema), EventActionCode.R, new CodedValueString("IHE Transactions", "Provide and Register Document Set-b", "ITI-41", AuditSchema)),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.PatientTask(),
+                new AuditMessageBuilder.SubmissionSetTask() }));
 
-            AuditTemplates.Add(AuditEventKind.ProvideAndRegisterReceived, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Import", "110107", AuditSchema), EventActionCode.C, new CodedValueString("IHE Transactions", "Provide and Register Document Set-b", "ITI-41", AuditSchema)),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.PatientObject(),
-                new AuditDefinitions.SubmissionSetObject() }));
+            AuditTemplates.Add(AuditEventKind.ProvideAndRegisterReceived, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Import", "110107", AuditSchema), EventActionCode.C, new CodedValueString("IHE Transactions", "Provide and Register Document Set-b", "ITI-41", AuditSchema)),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.PatientTask(),
+                new AuditMessageBuilder.SubmissionSetTask() }));
 
-            AuditTemplates.Add(AuditEventKind.RegisterSent, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Export", "110106", AuditSchema), EventActionCode.R, new CodedValueString("IHE Transactions", "Register Document Set-b", "ITI-42", AuditSchema)),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.PatientObject(),
-                new AuditDefinitions.SubmissionSetObject() }));
+            AuditTemplates.Add(AuditEventKind.RegisterSent, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Export", "110106", AuditSchema), EventActionCode.R, new CodedValueString("IHE Transactions", "Register Document Set-b", "ITI-42", AuditSchema)),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.PatientTask(),
+                new AuditMessageBuilder.SubmissionSetTask() }));
 
-            AuditTemplates.Add(AuditEventKind.RegisterReceived, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Import", "110107", AuditSchema), EventActionCode.C, new CodedValueString("IHE Transactions", "Register Document Set-b", "ITI-42", AuditSchema)),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.PatientObject(),
-                new AuditDefinitions.SubmissionSetObject() }));
+            AuditTemplates.Add(AuditEventKind.RegisterReceived, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Import", "110107", AuditSchema), EventActionCode.C, new CodedValueString("IHE Transactions", "Register Document Set-b", "ITI-42", AuditSchema)),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.PatientTask(),
+                new AuditMessageBuilder.SubmissionSetTask() }));
 
-            AuditTemplates.Add(AuditEventKind.UpdateDocumentSetSent, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Export", "110106", AuditSchema), EventActionCode.U, new CodedValueString("IHE Transactions", "Update Document Set", "ITI-57", AuditSchema)),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.PatientObject(),
-                new AuditDefinitions.SubmissionSetObject() }));
+            AuditTemplates.Add(AuditEventKind.UpdateDocumentSetSent, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Export", "110106", AuditSchema), EventActionCode.U, new CodedValueString("IHE Transactions", "Update Document Set", "ITI-57", AuditSchema)),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.PatientTask(),
+                new AuditMessageBuilder.SubmissionSetTask() }));
 
-            AuditTemplates.Add(AuditEventKind.UpdateDocumentSetReceived, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Import", "110107", AuditSchema), EventActionCode.U, new CodedValueString("IHE Transactions", "Update Document Set", "ITI-57", AuditSchema)),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.PatientObject(),
-                new AuditDefinitions.SubmissionSetObject() }));
+            AuditTemplates.Add(AuditEventKind.UpdateDocumentSetReceived, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Import", "110107", AuditSchema), EventActionCode.U, new CodedValueString("IHE Transactions", "Update Document Set", "ITI-57", AuditSchema)),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.PatientTask(),
+                new AuditMessageBuilder.SubmissionSetTask() }));
 
-            AuditTemplates.Add(AuditEventKind.RetrieveReceived, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Import", "110107", AuditSchema), EventActionCode.C, new CodedValueString("IHE Transactions", "Retrieve Document Set", "ITI-43", AuditSchema)),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.PatientObject(),
-                new AuditDefinitions.DocumentObject() }));
+            AuditTemplates.Add(AuditEventKind.RetrieveReceived, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Import", "110107", AuditSchema), EventActionCode.C, new CodedValueString("IHE Transactions", "Retrieve Document Set", "ITI-43", AuditSchema)),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.PatientTask(),
+                new AuditMessageBuilder.RetrievedDocumentsTask() }));
 
-            AuditTemplates.Add(AuditEventKind.RetrieveSent, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "Export", "110106", AuditSchema), EventActionCode.R, new CodedValueString("IHE Transactions", "Retrieve Document Set", "ITI-43", AuditSchema)),
-                new AuditDefinitions.SourceParticipant(),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.DestinationParticipant(),
-                new AuditDefinitions.LocalApplication(),
-                new AuditDefinitions.PatientObject(),
-                new AuditDefinitions.DocumentObject() }));
+            AuditTemplates.Add(AuditEventKind.RetrieveSent, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "Export", "110106", AuditSchema), EventActionCode.R, new CodedValueString("IHE Transactions", "Retrieve Document Set", "ITI-43", AuditSchema)),
+                new AuditMessageBuilder.SourceTask(),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.DestinationTask(),
+                new AuditMessageBuilder.AuditSourceTask(),
+                new AuditMessageBuilder.PatientTask(),
+                new AuditMessageBuilder.RetrievedDocumentsTask() }));
 
-            AuditTemplates.Add(AuditEventKind.Login, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "User Authentication", "110114", AuditSchema), EventActionCode.E, new CodedValueString("DCM", "Login", "110122", AuditSchema)),
-                new AuditDefinitions.ActiveParticipant(AuditDefinitions.ActiveParticipant.ParticipantKind.Process, true, new CodedValueString("DCM", "Application", "110150", AuditSchema)),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.LocalApplication() }));
+            AuditTemplates.Add(AuditEventKind.Login, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "User Authentication", "110114", AuditSchema), EventActionCode.E, new CodedValueString("DCM", "Login", "110122", AuditSchema)),
+                new AuditMessageBuilder.UserParticipantTask(AuditMessageBuilder.UserParticipantTask.UserKind.Process, true, new CodedValueString("DCM", "Application", "110150", AuditSchema)),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.AuditSourceTask() }));
 
-            AuditTemplates.Add(AuditEventKind.Logout, new AuditDefinitions.MessageTemplate(new AuditDefinitions.Element[] {
-                new AuditDefinitions.EventIdentification(new CodedValueString("DCM", "User Authentication", "110114", AuditSchema), EventActionCode.E, new CodedValueString("DCM", "Logout", "110123", AuditSchema)),
-                new AuditDefinitions.ActiveParticipant(AuditDefinitions.ActiveParticipant.ParticipantKind.Process, true, new CodedValueString("DCM", "Application", "110150", AuditSchema)),
-                new AuditDefinitions.HumanRequestor(),
-                new AuditDefinitions.LocalApplication() }));
+            AuditTemplates.Add(AuditEventKind.Logout, new AuditMessageBuilder.TaskList(new AuditMessageBuilder.AuditTask[] {
+                new AuditMessageBuilder.EventIdentificationTask(new CodedValueString("DCM", "User Authentication", "110114", AuditSchema), EventActionCode.E, new CodedValueString("DCM", "Logout", "110123", AuditSchema)),
+                new AuditMessageBuilder.UserParticipantTask(AuditMessageBuilder.UserParticipantTask.UserKind.Process, true, new CodedValueString("DCM", "Application", "110150", AuditSchema)),
+                new AuditMessageBuilder.LocalUserTask(),
+                new AuditMessageBuilder.AuditSourceTask() }));
         }
 
 
@@ -516,14 +518,14 @@ namespace XdsObjects
         }
 
 
-        internal Recipient Registry
+        internal WebServicesClient Registry
         {
-            get { return new Recipient(RegistryEndpoint, false, this); }
+            get { return new WebServicesClient(RegistryEndpoint, false, this); }
         }
 
-        internal Recipient SubmissionRepository
+        internal WebServicesClient SubmissionRepository
         {
-            get { return new Recipient(SubmissionRepositoryEndpoint, true, this); }
+            get { return new WebServicesClient(SubmissionRepositoryEndpoint, true, this); }
         }
 
 
@@ -570,7 +572,7 @@ namespace XdsObjects
                 toUse = RepositoryAddresses[Retrieve.Requests[0].RepositoryUniqueID];
             }
 
-            retVal = Retrieve.ExecuteQuery(toUse, this);
+            retVal = Retrieve.RetrieveDocuments(toUse, this);
 
             return retVal;
         }
@@ -585,7 +587,7 @@ namespace XdsObjects
         /// </remarks>
         public XdsRetrieveResponse CrossGatewayRetrieve(XdsRetrieveRequest Retrieve)
         {
-            return Retrieve.ExecuteCrossGatewayRetrieve(RetrieveGateway, this);
+            return Retrieve.RetrieveDocuments_2007(RetrieveGateway, this);
         }
         
         /// <summary>
@@ -597,7 +599,7 @@ namespace XdsObjects
         {            
             SubmitObjectsRequest req = SubmissionSet.ToSubmitObjectsRequest(AssigningAuthority(this, SubmissionSet.PatientInfo), 
                 null, true, this);
-            return new XdsRegistryResponse(Registry.SubmitDocument(req), this);
+            return new XdsRegistryResponse(Registry.RegisterDocumentSet(req), this);
         }
 
 
@@ -627,7 +629,7 @@ namespace XdsObjects
         /// <returns></returns>
         public XdsRegistryResponse ProvideAndRegisterDocumentSet(XdsSubmissionSet SubmissionSet)
         {
-            ProvideAndRegisterDocumentSetRequest req = SubmissionSet.ProvideAndRegisterDocumentSetRequest(this);
+            ProvideAndRegisterDocumentSetRequest req = SubmissionSet.ToProvideAndRegisterRequest(this);
             return new XdsRegistryResponse(SubmissionRepository.ProvideAndRegisterDocumentSet(req), this);
         }
 
@@ -649,7 +651,7 @@ namespace XdsObjects
         /// <returns></returns>
         public XdsRegistryResponse DeleteDocumentSet(XdsDeleteDocumentSetRequest request)
         {
-            RemoveObjectsRequest req = request.ToRemoveObjectsRequest();
+            RemoveObjectsRequest req = request.Export();
             return new XdsRegistryResponse( Registry.DeleteDocumentSet(req), this );
         }
 
@@ -660,7 +662,7 @@ namespace XdsObjects
         /// <returns>Query Response</returns>
         public XdsQueryResponse RegistryStoredQuery(XdsQueryRequest query)
         {
-            return query.ExecuteQuery(this, false);
+            return query.ExecuteSourceQuery(this, false);
         }
 
         /// <summary>
@@ -670,12 +672,12 @@ namespace XdsObjects
         /// <returns>Query Response</returns>
         public XdsQueryResponse MultiPatientStoredQuery(XdsQueryRequest query)
         {
-            return query.ExecuteQuery(this, true);
+            return query.ExecuteSourceQuery(this, true);
         }
 
         public XdsQueryResponse CrossGatewayQuery(XdsQueryRequest query)
         {
-            return query.ExecuteQuery(this);
+            return query.ManagePatientIdAndExecuteQuery(this);
         }
 
         private bool _StructureIncomingSubmissionSet = false;
@@ -724,7 +726,7 @@ namespace XdsObjects
                 try
                 {
                     XmlSerializer ser = new XmlSerializer(typeof(AuditMessage));
-                    AuditStringWriter strWriter = new AuditStringWriter();
+                    Utf8StringWriter strWriter = new Utf8StringWriter();
                     ser.Serialize(strWriter, message);
                     string syslogMsg = strWriter.ToString();
                     int pri = 10;
@@ -732,7 +734,7 @@ namespace XdsObjects
                     int pVers = (int)target.Protocol;
                     bool rcvUdp = ((pVers & 1) > 0);
                     bool sndTls = ((pVers & 8) > 0);
-                    byte[] bMsg = Syslog.SyslogMessage(pri, msgCode, syslogMsg, target.Protocol, AuditSourceAddress);
+                    byte[] bMsg = SyslogMessage.Build(pri, msgCode, syslogMsg, target.Protocol, AuditSourceAddress);
                     XdsGlobal.Log("====================== Audit Logging ======================");
                     XdsGlobal.Log("Host - " + target.Host);
                     XdsGlobal.Log("Port - " + target.Port.ToString());
@@ -760,7 +762,7 @@ namespace XdsObjects
                 }
                 catch (Exception e)
                 {
-                    InternalLog.Write(LogLevel.Errors, "Error during audit logging: " + e.Message);
+                    global::Logger.Log(LogLevel.Errors, "Error during audit logging: " + e.Message);
                 }
             }
             return totalCountOfLogsSent;

@@ -102,17 +102,17 @@ namespace XdsObjects
 		}
         public XdsMtomServer()
         {
-            server = new WebServiceServer(this, new XdsDomain());
+            Server = new WebServiceServer(this, new XdsDomain());
         }
 
         public void Listen(string Address)
         {
-            server.Listen(Address, true);
+            Server.Listen(Address, true);
         }
 
         public void UnListenAll()
         {
-            server.UnListenAll();
+            Server.UnListenAll();
         }
 
         internal XdsRetrieveResponse RetrieveHandlerEvent(XdsRetrieveRequest r, XdsRequestInfo i)
@@ -120,7 +120,7 @@ namespace XdsObjects
             XdsRetrieveResponse Response;
             try
             {
-                LicenseCheck.CheckRetrieve();
+                LicenseGuard.CheckRetrieveServer();
                 if (RetrieveRequestHandler == null)
                 {
                     throw new Exception("No handler for RetrieveRequestReceived request");
@@ -143,7 +143,7 @@ namespace XdsObjects
             XdsRetrieveResponse Response;
             try
             {
-                LicenseCheck.CheckCrossGatewayRetrieve();
+                LicenseGuard.CheckGateway();
                 if (CrossGatewayRetrieveHandler == null)
                 {
                     throw new Exception("No handler for CrossGatewayRetrieveReceived request");
@@ -165,7 +165,7 @@ namespace XdsObjects
             XdsRegistryResponse Response;
             try
             {
-                LicenseCheck.CheckProvideAndRegister();
+                LicenseGuard.CheckProvideAndRegisterServer();
                 if (ProvideAndRegisterRequestHandler == null)
                 {
                     throw new Exception("No handler for ProvideAndRegisterRequestReceived request");

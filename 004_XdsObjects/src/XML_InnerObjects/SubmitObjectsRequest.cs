@@ -21,7 +21,7 @@ namespace XdsObjects.XML_InnerObjects
         {
             xmlns = new XmlSerializerNamespaces();
             xmlns.Add("lcm", "urn:oasis:names:tc:ebxml-regrep:xsd:lcm:3.0");
-            var regPackageRefs = ObjectRefStore.GetRefs();
+            var regPackageRefs = XdsUuids.GetUuids();
             foreach (var r in regPackageRefs)
             {
                 RegistryObjectList.ObjectRefs.Add(new ObjectRef(r));

@@ -68,9 +68,9 @@ namespace XdsObjects
             return true;
         }
 
-        private  XdsLicense(h stored)
+        private  XdsLicense(MachineIdManager stored)
         {
-            stored.a(out this.storageKey, out this.authorisationId, out this.licenseId, out this.licenseToken, out this.allowedFunctions, out this.licenseType, out this.s, out this.t, out this.source, out this.data);
+            stored.GetLicenseDetails(out this.storageKey, out this.authorisationId, out this.licenseId, out this.licenseToken, out this.allowedFunctions, out this.licenseType, out this.s, out this.t, out this.source, out this.data);
         }
 
         public override   string ToString()
@@ -79,27 +79,27 @@ namespace XdsObjects
             return (string.Concat(new object[] { (str + "Functions = " + this.AllowedFunctions.ToString() + ", ") + "ID = ", this.AuthorisationID, ",", this.LicenseID, ", " }) + "Expiry = " + this.Expiry.ToShortDateString() + " " + this.Expiry.ToShortTimeString());
         }
 
-        internal  void a(out LicenseTypes type, out LicensedFunctions functions, out DateTime expiry, out DateTime start, out n kind)
+        internal  void a(out LicenseTypes type, out LicensedFunctions functions, out DateTime start, out DateTime expiry, out n kind)
         {
-            h stored = null;
+            MachineIdManager stored = null;
             switch (this.source)
             {
                 case n.a:
-                    stored = k.a(this.LicenseToken, "", true);
+                    stored = TokenLicense.Create(this.LicenseToken, "", true);
                     break;
 
                 case n.b:
-                    stored = new i(this.LicenseID);
+                    stored = new StrongNameLicence(this.LicenseID);
                     break;
 
                 case n.c:
-                    stored = new j();
+                    stored = new SignatureFileLicence();
                     break;
             }
-            type = stored.cy();
-            functions = stored.g();
-            start = stored.m;
-            expiry = stored.l;
+            type = stored.LicenseType;
+            functions = stored.Functions;
+            start = stored.StartDate;
+            expiry = stored.ExpiryDate;
             kind = this.source;
         }
 
@@ -194,7 +194,7 @@ namespace XdsObjects
             currentLicense = license;
             if (license != null)
             {
-                z.a(LogLevel.Information, "Current License is now: " + ((currentLicense == null) ? "NULL" : currentLicense.ToString()));
+                global::Logger.Log(LogLevel.Information, "Current License is now: " + ((currentLicense == null) ? "NULL" : currentLicense.ToString()));
             }
         }
 
@@ -202,11 +202,11 @@ namespace XdsObjects
         {
             get
             {
-                List<h> list = i.a();
-                list.AddRange(k.d());
-                list.AddRange(j.b());
+                List<MachineIdManager> list = StrongNameLicence.GetLicences();
+                list.AddRange(TokenLicense.FindAll());
+                list.AddRange(SignatureFileLicence.GetLicences());
                 List<XdsLicense> list2 = new List<XdsLicense>();
-                foreach (h current in list)
+                foreach (MachineIdManager current in list)
                 {
                     list2.Add(new XdsLicense(current));
                 }
@@ -254,7 +254,7 @@ namespace XdsObjects
         {
             get
             {
-                return k.e();
+                return TokenLicense.Service;
             }
         }
 
@@ -262,7 +262,7 @@ namespace XdsObjects
         {
             XdsLicense license = null;
             string message = "";
-            k activation = k.a(AuthorisationString);
+            TokenLicense activation = TokenLicense.Find(AuthorisationString);
             if (activation != null)
             {
                 Result = "Already activated using this Authorization String";
@@ -271,18 +271,18 @@ namespace XdsObjects
             else
             {
                 int server = 0;
-                k.aw status;
+                TokenLicense.ActivationStatus status;
                 do
                 {
                     string serverAddress = a(server);
-                    activation = k.a(AuthorisationString, CustomerInfo1, CustomerInfo2, serverAddress, out Result, out message, proxyUsername, proxyPassword, proxyDomain, out status);
+                    activation = TokenLicense.Activate(AuthorisationString, "", CustomerInfo1, CustomerInfo2, serverAddress, out Result, out message, proxyUsername, proxyPassword, proxyDomain, out status, ZenmeRen.LicenseActivationMethod.Online);
                     if (activation != null)
                     {
                         license = new XdsLicense(activation);
                     }
                     server++;
                 }
-                while ((server < LicenseServerCount) && (activation == null) && (status != k.aw.b));
+                while ((server < LicenseServerCount) && (activation == null) && (status != TokenLicense.ActivationStatus.Refused));
             }
             if (license != null)
             {
@@ -326,13 +326,13 @@ namespace XdsObjects
         public static  XdsLicense ActivateOffLine(string AuthorisationString, string LicenseToken, out string Result)
         {
             XdsLicense license = null;
-            k activation = k.a(AuthorisationString);
+            TokenLicense activation = TokenLicense.Find(AuthorisationString);
             if (activation != null)
             {
                 Result = "Already activated using this Authorization String";
                 license = new XdsLicense(activation);
             }
-            else if ((activation = k.a(AuthorisationString, LicenseToken, out Result)) != null)
+            else if ((activation = TokenLicense.Store(AuthorisationString, LicenseToken, out Result)) != null)
             {
                 license = new XdsLicense(activation);
             }
@@ -345,9 +345,10 @@ namespace XdsObjects
 
         public static  void DeleteAllLicenses()
         {
-            k.a(Registry.LocalMachine);
-            k.a(Registry.CurrentUser);
-            k.b();
+            TokenLicense.RemoveAll(Registry.LocalMachine);
+            TokenLicense.RemoveAll(Registry.CurrentUser);
+            TokenLicense.ClearFiles(MachineIdManager.LicenseFilePaths);
+            TokenLicense.ClearFiles(TokenLicense.LicenseFiles);
             SetLicense(null);
         }
 
@@ -361,9 +362,11 @@ namespace XdsObjects
 
         public   void Delete()
         {
-            k.a(Registry.LocalMachine, this.storageKey);
-            k.a(Registry.CurrentUser, this.storageKey);
-            k.c(this.storageKey);
+            TokenLicense.Remove(Registry.LocalMachine, this.storageKey);
+            TokenLicense.Remove(Registry.CurrentUser, this.storageKey);
+            foreach (string path in MachineIdManager.LicenseFilePaths)
+                if (System.IO.File.Exists(path))
+                    TokenLicense.RemoveFromFile(path, this.storageKey);
         }
 
         public   string LicenseToken
@@ -394,7 +397,7 @@ namespace XdsObjects
         {
             get
             {
-                return h.c();
+                return MachineIdManager.MachineId;
             }
         }
 

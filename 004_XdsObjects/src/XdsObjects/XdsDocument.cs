@@ -11,7 +11,7 @@ namespace XdsObjects
     /// <summary>
     /// A Simple document to be stored
     /// </summary>
-    public class XdsDocument
+    public partial class XdsDocument
     {
         internal XdsDocument XdsDocumentObject;
         // Other parameters who are needed on occasion and are easier to store here.
@@ -678,11 +678,11 @@ namespace XdsObjects
             XdsMultiString BuiltURI;
             UUID = XdsGlobal.AddPrefixToUUID(UUID, "Document_");
             DocumentEntry Doc = new DocumentEntry(UUID);
-            Doc.objectType = XdsGlobal.Stringify(Enums.Uuid.extrinsicObject);
+            Doc.objectType = IsOnDemand ? UuidHelper.ToUrn(Uuid.OnDemandDocumentEntry) : XdsGlobal.Stringify(Enums.Uuid.extrinsicObject);
 
             if (Patient != null)
             {
-                Doc.AddPatientID(XdsDomain.GetUniquePatientID(OwningDomain, Patient));
+                Doc.AddPatientID(XdsDomain.AssigningAuthority(OwningDomain, Patient));
             }
 
             Doc.mimeType = MimeType;
@@ -691,12 +691,12 @@ namespace XdsObjects
 
             if (Title != null)
             {
-                Doc.Name = Title.unloadToString();
+                Doc.Name = XdsInternationalString.ToXml(Title);
             }
 
             if (Comments != null)
             {
-                Doc.Description = Comments.unloadToString();
+                Doc.Description = XdsInternationalString.ToXml(Comments);
             }
 
             Doc.AddUniqueID(UniqueID);
@@ -730,7 +730,8 @@ namespace XdsObjects
                 Doc.Slots.Add(new XML_InnerObjects.Slot("URI", BuiltURI));
             }
 
-            Doc.Slots.AddIfNotNull("creationTime", CreationTime.ToUniversalTime());
+            if (!IsOnDemand)
+                Doc.Slots.AddIfNotNull("creationTime", CreationTime.ToUniversalTime());
             Doc.Slots.AddIfNotNull("languageCode", LanguageCode);
             Doc.Slots.AddIfNotNull("serviceStartTime", ServiceStartTime);
             Doc.Slots.AddIfNotNull("serviceStopTime", ServiceStopTime);
@@ -739,7 +740,7 @@ namespace XdsObjects
             XdsPatient SourcePatient = SourcePatientDetails ?? PatientInfo;
             Doc.Slots.AddIfNotNull("sourcePatientId", SourcePatient.CompositeId);
 
-            List<string> PatientText = SourcePatient.ToPdqForm();
+            List<string> PatientText = SourcePatient.HCElements();
             if (PatientText.Count > 0)
             {
                 Doc.Slots.Add(new XML_InnerObjects.Slot("sourcePatientInfo", (XdsMultiString)PatientText));
@@ -769,7 +770,7 @@ namespace XdsObjects
             }
 
             Doc.home = HomeCommunityID;
-            Doc.Slots.addRange(ExtraSlots);
+            Doc.Slots.Add(ExtraSlots);
             return Doc;
 
         }

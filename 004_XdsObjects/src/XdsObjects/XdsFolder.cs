@@ -180,7 +180,7 @@ namespace XdsObjects
             {
                 this.UUID = Data.id;
             }
-            this.AvailabilityStatus = Conversions.StringToAvailabilityStatus(Data.status);
+            this.AvailabilityStatus = Utilities.BuildAvailabilityStatusCodeEnum(Data.status);
 
             foreach (ExternalIdentifier ei in Data.ExternalIdentifiers)
             {
@@ -240,13 +240,13 @@ namespace XdsObjects
         /// <returns>RegistryPackage Object</returns>
         internal RegistryPackage ToRegistryPackageObject(XdsPatient patient, XdsDomain OurDomain)
         {
-            RegistryPackage rp = new RegistryPackage(RegistryObjectType.Folder);
+            RegistryPackage rp = new RegistryPackage(ProvideObjectType.Folder);
 
 
-            this.UUID = XdsGlobal.CleanUpBeforeOID(this.UUID, "Folder_");
+            this.UUID = XdsGlobal.AddPrefixToUUID(this.UUID, "Folder_");
             rp.id = this.UUID;
 
-            rp.AddPatientID(XdsDomain.RepoDomain(OurDomain, patient));
+            rp.AddPatientID(XdsDomain.AssigningAuthority(OurDomain, patient));
             rp.AddUniqueID(this.UniqueID);
 
 
@@ -254,10 +254,10 @@ namespace XdsObjects
             rp.Description = new InternationalString();
 
             // Title (0..1)
-            rp.Name = this.Title.ToV3();
+            rp.Name = XdsInternationalString.ToXml(this.Title);
 
             // Comments (0..1)
-            rp.Description = this.Comments.ToV3();
+            rp.Description = XdsInternationalString.ToXml(this.Comments);
 
             {
                 Classification c = new Classification();
@@ -284,7 +284,7 @@ namespace XdsObjects
             }
 
 
-            rp.Slots.AddNotNull(this.ExtraSlots);
+            rp.Slots.Add(this.ExtraSlots);
 
             return rp;
 

@@ -7,7 +7,7 @@ using XdsObjects.XML_InnerObjects.Enums;
 
 namespace XdsObjects
 {
-    public static class XdsAudit
+    public static partial class XdsAudit
     {
         public static int UserAuthentication(XdsDomain Domain, Boolean Login)
         {
@@ -467,7 +467,7 @@ namespace XdsObjects
 
             if (Query == null) throw new Exception("Query cannot be null");
 
-            XML_InnerObjects.AdhocQueryRequest AdHoc = Query.ToAdhocQueryRequest(Domain);
+            XML_InnerObjects.AdhocQueryRequest AdHoc = Query.StructureOutgoingXdsQuery(Domain);
 
             Utf8StringWriter writer = new Utf8StringWriter();
             XmlSerializer serializer = new XmlSerializer(typeof(XML_InnerObjects.AdhocQueryRequest));
@@ -476,7 +476,7 @@ namespace XdsObjects
             message.QueryID = Query.QueryID;
 
             if (Response == null) throw new Exception("Response cannot be null");
-            message.QueryResponse = AuditMessage.Utils.SerializeResponse((XML_InnerObjects.RegistryResponse)Response.GetRegistryResponse());
+            message.QueryResponse = AuditMessage.Utils.SerializeResponse((XML_InnerObjects.RegistryResponse)Response.ToAdhocQueryResponse());
 
             return message.SendRegistryStoredQuery(DestinationURI.Uri,
                                                    AuditMessage.Utils.GetOutcome(Response.GetStatus()),

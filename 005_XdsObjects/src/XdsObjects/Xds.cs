@@ -8,6 +8,7 @@ using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.Linq;
+using System.Numerics;
 using System.Windows.Forms;
 using System.Web.Services;
 using System.ServiceModel.Security;
@@ -41,10 +42,10 @@ namespace XdsObjects
     }
     internal class LicenseKey
     {
-        internal static ak Key;
+        internal static BigInteger Key;
         static LicenseKey()
         {
-            Key = new ak(new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });
+            Key = new BigInteger(new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });
         }
     }
     internal class KeyEncoder
@@ -57,7 +58,7 @@ namespace XdsObjects
               'M', 'V', 'N', 'J', 'P', '7', 'F', '9',
               'G', 'H', '4', 'B', 'U', 'C', '8', 'E',
               'K', '3', 'R', 'L', '2', 'T', 'W', '1' };
-            lookup = aj.a(256);
+            lookup = ArrayFactory.CreateByteArray(256);
             for (int i = 0; i < 7; i++)
             {
                 int idx0 = (int)((i * 13) % 32);
@@ -71,14 +72,14 @@ namespace XdsObjects
                 lookup[alphabet[i]] = (byte)i;
             }
         }
-        public static string Encode(ak n)
+        public static string Encode(BigInteger n)
         {
-            ak d = new ak(n.g());
+            BigInteger d = new BigInteger(n.ToByteArray());
             string result = "";
             int i;
             for (i = 0; i < 20; i++)
             {
-                byte[] bytes = d.g();
+                byte[] bytes = d.ToByteArray();
                 if (bytes.Length != 0)
                 {
                     result += alphabet[bytes[0] & 0x1f].ToString();
@@ -87,19 +88,19 @@ namespace XdsObjects
                 {
                     result += alphabet[0].ToString();
                 }
-                d = ak.a(d, 5);
+                d = d >> 5;
                 if ((i != 19) && (i % 4 == 3)) result += "-";
             }
             return result;
         }
-        public static ak Decode(string s)
+        public static BigInteger Decode(string s)
         {
-            ak result = new ak();
+            BigInteger result = new BigInteger();
             string s2 = System.Text.RegularExpressions.Regex.Replace(s.ToUpper(), "-", "");
             int i;
             for (i = 19; i >= 0; i--)
             {
-                result = ak.j(ak.b(result, (5)), ak.a(lookup[s2[i]]));
+                result = (result << (5)) | new BigInteger(lookup[s2[i]]);
             }
             return result;
         }
@@ -136,24 +137,24 @@ namespace XdsObjects
         internal static string[] LicensePaths()
         {
             List<String> l = new List<String>();
-            if (XdsGlobal.p == p.b)
+            if (XdsGlobal.Platform == OperatingPlatform.Linux)
             {
                 try
                 {
-                    if (XdsGlobal.q)
+                    if (XdsGlobal.IsAdmin)
                     {
                         string s;
                         string[] sa = Directory.GetDirectories(HomeDirectory);
                         foreach (string i in sa)
                         {
-                            s = Path.Combine(Path.Combine(i, LocalShare), Path.Combine(ai.b(), "License.txt"));
+                            s = Path.Combine(Path.Combine(i, LocalShare), Path.Combine(AppDataFolders.RelativeDataFolder, "License.txt"));
                             if (!File.Exists(s)) continue;
                             l.Add(s);
                         }
                     }
                     else
                     {
-                        l.Add(Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), ai.b()), "License.txt"));
+                        l.Add(Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), AppDataFolders.RelativeDataFolder), "License.txt"));
                     }
                 }
                 // Might not have access rights to the specified directories, all other errors ignored.
@@ -315,11 +316,11 @@ namespace XdsObjects
         public override SecurityTokenAuthenticator CreateSecurityTokenAuthenticator(SecurityTokenRequirement tokenRequirement, out SecurityTokenResolver outOfBandTokenResolver)
         {
             outOfBandTokenResolver = null;
-            return new ax();
+            return new SamlTokenAuthenticator();
         }
         public override SecurityTokenSerializer CreateSecurityTokenSerializer(SecurityTokenVersion version)
         {
-            return new ay();
+            return new SamlTokenSerializer();
         }
     }
     #endregion

@@ -48,16 +48,16 @@ namespace XdsObjects
             set { _Studies = value; }
         }
 
-        internal XdsRetrieveResponse GetImagingDocumentSet(ImagingDocumentSourceProxy proxy, XdsDomain objDomain)
+        internal XdsRetrieveResponse GetImagingDocumentSet(WebServicesClient proxy, XdsDomain objDomain)
         {
             var innerRequest = Build();
-            return new XdsRetrieveResponse(proxy.ExecuteQuery(innerRequest), objDomain);
+            return new XdsRetrieveResponse(proxy.RetrieveImagingDocumentSet(innerRequest), objDomain);
         }
 
-        internal XdsRetrieveResponse GetImagingDocumentSetSecureToken(ImagingDocumentSourceProxy proxy, XdsDomain objDomain)
+        internal XdsRetrieveResponse GetImagingDocumentSetSecureToken(WebServicesClient proxy, XdsDomain objDomain)
         {
             var innerRequest = Build();
-            return new XdsRetrieveResponse(proxy.ExecuteQuerySecureToken(innerRequest), objDomain);
+            return new XdsRetrieveResponse(proxy.CrossGatewayRetrieveImagingDocumentSet(innerRequest), objDomain);
         }
 
         private RetrieveImagingDocumentSetRequest Build()

@@ -28,7 +28,7 @@ namespace XdsObjects
         public XdsRegistryResponse(Exception e, XdsObjects.Enums.XdsErrorCode ErrorCode)
         {
             XdsErrorItem i = new XdsErrorItem(e, ErrorCode);
-            errors.a(i);
+            errors.Add(i);
             Status = Enums.RegistryResponseStatus.Failure;
         }
 
@@ -47,7 +47,7 @@ namespace XdsObjects
         internal XdsRegistryResponse(XML_InnerObjects.RegistryResponse response, XdsDomain domain)
         {
             this.ReadErrorList(response.RegistryErrorList);
-            Status = l.f(response.Status);
+            Status = Utilities.BuildResponseStatusEnum(response.Status);
             if (domain.TreatErrorsAsExceptions && Status == Enums.RegistryResponseStatus.Failure)
                 throw Errors;
         }
@@ -59,7 +59,7 @@ namespace XdsObjects
             XdsErrorItem xdsErrorItem = new XdsErrorItem(ErrorCode, CodeContext, Location);
             XdsGlobal.Log(xdsErrorItem.ToString());
             OnErrorAdded();
-            errors.a(xdsErrorItem);
+            errors.Add(xdsErrorItem);
         }
 
         public void AddError(Exception Exception, XdsObjects.Enums.XdsErrorCode ErrorCode)
@@ -67,7 +67,7 @@ namespace XdsObjects
             XdsErrorItem xdsErrorItem = new XdsErrorItem(Exception, ErrorCode);
             XdsGlobal.Log(xdsErrorItem.ToString());
             OnErrorAdded();
-            errors.a(xdsErrorItem);
+            errors.Add(xdsErrorItem);
         }
 
         public void AddError(Exception Exception, XdsObjects.Enums.XdsErrorCode ErrorCode, string Location)
@@ -76,7 +76,7 @@ namespace XdsObjects
             xdsErrorItem.Location = Location;
             XdsGlobal.Log(xdsErrorItem.ToString());
             OnErrorAdded();
-            errors.a(xdsErrorItem);
+            errors.Add(xdsErrorItem);
         }
 
         public bool ContainsErrors()
@@ -87,10 +87,15 @@ namespace XdsObjects
                 return false;
         }
 
+        internal virtual Enums.RegistryResponseStatus GetStatus()
+        {
+            return Status;
+        }
+
         internal XML_InnerObjects.RegistryResponse ToRegistryResponse()
         {
             XML_InnerObjects.RegistryResponse registryResponse = new XML_InnerObjects.RegistryResponse();
-            registryResponse.Status = l.a(Status);
+            registryResponse.Status = Utilities.BuildResponseStatusString(Status);
             this.FillErrorList(registryResponse);
             return registryResponse;
         }

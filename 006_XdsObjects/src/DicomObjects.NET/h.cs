@@ -70,7 +70,7 @@ namespace XdsObjects
                 if (!enabled)
                     return;
 
-                if (continuation != 0 && (startTicks / continuation) != (l.a() / continuation))
+                if (continuation != 0 && (startTicks / continuation) != (Utilities.GetTimeInMinutes() / continuation))
                 {
                     Writer.WriteLine("Log continues .......");
                     Start(fileName, logLevel, continuation);
@@ -84,7 +84,7 @@ namespace XdsObjects
         internal static void Start(string folder, LogLevel level, int period)
         {
             continuation = period;
-            startTicks = l.a();
+            startTicks = Utilities.GetTimeInMinutes();
             fileName = folder;
             logLevel = level;
 
@@ -94,7 +94,7 @@ namespace XdsObjects
                 {
                     if (folder == "")
                     {
-                        if (XdsGlobal.p == p.b)
+                        if (XdsGlobal.Platform == OperatingPlatform.Linux)
                             folder = Environment.CurrentDirectory;
                         else
                             folder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
@@ -141,7 +141,7 @@ namespace XdsObjects
                     WriteInfo("DLL directory", Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
                     WriteInfo("Effective User", WindowsIdentity.GetCurrent().Name);
 
-                    WriteInfo("Has admin rights", XdsGlobal.q.ToString());
+                    WriteInfo("Has admin rights", XdsGlobal.IsAdmin.ToString());
 
                     if (IsVirtualMachine())
                     {
@@ -170,12 +170,12 @@ namespace XdsObjects
                     WriteInfo("Mode", (IntPtr.Size * 8).ToString() + " Bit");
                     WriteInfo("Processors", Environment.ProcessorCount.ToString());
 
-                    foreach (var entry in XdsGlobal.s)
+                    foreach (var entry in XdsGlobal.RegStrings)
                     {
                         WriteInfo("REG String", entry.Key + " = " + entry.Value);
                     }
 
-                    foreach (var entry in XdsGlobal.r)
+                    foreach (var entry in XdsGlobal.RegWords)
                     {
                         WriteInfo("REG Word", entry.Key + " = " + entry.Value.ToString());
                     }
@@ -196,9 +196,9 @@ namespace XdsObjects
 
             try
             {
-                p mode = XdsGlobal.p;
+                OperatingPlatform mode = XdsGlobal.Platform;
 
-                if (mode == default(p))
+                if (mode == default(OperatingPlatform))
                 {
                     using (ManagementObjectCollection collection = new ManagementObjectSearcher("Select * from Win32_ComputerSystem").Get())
                     {
@@ -215,13 +215,13 @@ namespace XdsObjects
                         }
                     }
                 }
-                else if (mode == p.b)
+                else if (mode == OperatingPlatform.Linux)
                 {
-                    string[] keys = at.g;
+                    string[] keys = MachineInfo.HardwareTools;
 
                     for (int count = 0; count < keys.Length; count++)
                     {
-                        string value = at.a(keys[count], "");
+                        string value = MachineInfo.RunCommand(keys[count], "");
 
                         if (vmsig.Any(f => value.Contains(f)))
                             return true;
@@ -252,7 +252,7 @@ namespace XdsObjects
         internal static void Write(LogLevel level, object data)
         {
             bool toFile = Writer != null && enabled && ((int)logLevel & (int)level) > 0;
-            bool toGlobal = XdsGlobal.a(level);
+            bool toGlobal = XdsGlobal.IsLogEventEnabled(level);
 
             if (!(toFile | toGlobal))
                 return;
@@ -294,7 +294,7 @@ namespace XdsObjects
 
             if (toGlobal)
             {
-                XdsGlobal.a(level, time + text);
+                XdsGlobal.RaiseLogEvent(level, time + text);
             }
         }
 

@@ -60,7 +60,7 @@ namespace XdsObjects
       returnedAssociations = new List<XdsAssociation>();
       returnedSubmissionSets = new List<XdsSubmissionSet>();
       returnedObjectRefs = new List<XdsObjectRef>();
-      l.a(A_0.RegistryObjList, A_1, ReturnedSubmissionSets, new List<XdsDocument>(), ReturnedDocuments, ReturnedFolders, ReturnedAssociations, ReturnedObjectRefs);
+      Utilities.LoadXdsDocuments(A_0.RegistryObjList, A_1, ReturnedSubmissionSets, new List<XdsDocument>(), ReturnedDocuments, ReturnedFolders, ReturnedAssociations, ReturnedObjectRefs);
     }
 
     public List<XdsDocument> ReturnedDocuments
@@ -115,24 +115,24 @@ namespace XdsObjects
       }
     }
 
-    internal AdhocQueryResponse a()
+    internal AdhocQueryResponse ToAdhocQueryResponse()
     {
       AdhocQueryResponse adhocQueryResponse = new AdhocQueryResponse();
       adhocQueryResponse.Status = "urn:oasis:names:tc:ebxml-regrep:ResponseStatusType:" + Status.ToString();
-      this.a((RegistryResponse)adhocQueryResponse);
+      this.FillErrorList((RegistryResponse)adhocQueryResponse);
       foreach (XdsDocument returnedDocument in ReturnedDocuments)
       {
-        DocumentEntry documentEntry = returnedDocument.a(true, (XdsDomain)null);
+        DocumentEntry documentEntry = returnedDocument.documentEntryFor(string.IsNullOrEmpty(returnedDocument.PatientID) ? (XdsPatient)null : returnedDocument.PatientInfo, true, (XdsDomain)null);
         adhocQueryResponse.RegistryObjList.ExtrinsicObjects.Add(documentEntry);
       }
       foreach (XdsFolder returnedFolder in ReturnedFolders)
       {
-        RegistryPackage registryPackage = returnedFolder.a((XdsDomain)null);
+        RegistryPackage registryPackage = returnedFolder.ToRegistryPackageObject(returnedFolder.PatientInfo, (XdsDomain)null);
         adhocQueryResponse.RegistryObjList.RegistryPackages.Add(registryPackage);
       }
       foreach (XdsSubmissionSet returnedSubmissionSet in ReturnedSubmissionSets)
       {
-        RegistryPackage registryPackage = returnedSubmissionSet.a(returnedSubmissionSet.PatientID, (XdsDomain)null, true);
+        RegistryPackage registryPackage = returnedSubmissionSet.ToRegistryPackage(returnedSubmissionSet.PatientID, (XdsDomain)null, true);
         adhocQueryResponse.RegistryObjList.RegistryPackages.Add(registryPackage);
       }
       foreach (XdsAssociation returnedAssociation in ReturnedAssociations)
@@ -141,8 +141,8 @@ namespace XdsObjects
         matcher.Candidate = new Association(returnedAssociation);
         if (returnedAssociation.XdsRelationship != null)
         {
-          matcher.Candidate.associationType = ad.a<AssociationType>(returnedAssociation.XdsRelationship.DocumentRelation);
-          matcher.Candidate.AddClassification(returnedAssociation.XdsRelationship.Reason);
+          matcher.Candidate.associationType = EnumDescriptionExtensions.GetDescription(returnedAssociation.XdsRelationship.DocumentRelation);
+          matcher.Candidate.AddClassification(returnedAssociation.XdsRelationship.Description, returnedAssociation.XdsRelationship.Reason);
           if (!adhocQueryResponse.RegistryObjList.Associations.Any<Association>(new Func<Association, bool>(matcher.Matches)))
             adhocQueryResponse.RegistryObjList.Associations.Add(matcher.Candidate);
         }
@@ -151,7 +151,7 @@ namespace XdsObjects
       }
       foreach (XdsObjectRef returnedObjectRef in ReturnedObjectRefs)
       {
-        ObjectRef objectRef = returnedObjectRef.a();
+        ObjectRef objectRef = returnedObjectRef.AsObjectRef();
         adhocQueryResponse.RegistryObjList.ObjectRefs.Add(objectRef);
       }
       return adhocQueryResponse;

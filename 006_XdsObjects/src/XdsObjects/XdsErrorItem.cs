@@ -65,9 +65,9 @@ namespace XdsObjects
         internal XdsErrorItem(RegistryError Error)
         {
             CodeContext = Error.CodeContext;
-            ErrorCode = XdsRegistryResponse.ToXdsError(Error.ErrorCode);
+            ErrorCode = XdsRegistryResponse.ParseErrorCode(Error.ErrorCode);
             Location = Error.Location;
-            Severity = XdsRegistryResponse.ToErrorSeverityType(Error.Severity);
+            Severity = XdsRegistryResponse.ParseSeverity(Error.Severity);
         }
         #endregion
 

@@ -13,12 +13,12 @@ namespace XdsObjects
         #region APIs
         public static void Serialize<T>(T Data, Stream Stream) where T : class
         {
-            new XdsDataSerializer<T>().WriteObject(Stream, (object)Data);
+            new XmlSerializerObjectSerializer<T>().WriteObject(Stream, (object)Data);
         }
 
         public static T Deserialize<T>(Stream Stream) where T : class
         {
-            return new XdsDataSerializer<T>().ReadObject(Stream) as T;
+            return new XmlSerializerObjectSerializer<T>().ReadObject(Stream) as T;
         }
         #endregion
     }

@@ -64,7 +64,7 @@ internal static class AppDataFolders
 		if (!Directory.Exists(CompanyDataFolder))
 		{
 			directory = CreateCompanyFolder();
-			if (XdsGlobal.p == 0)
+			if (XdsGlobal.Platform == 0)
 			{
 				security = directory.GetAccessControl();
 				FileSystemAccessRule rule = new FileSystemAccessRule(users, FileSystemRights.Modify, AccessControlType.Allow);
@@ -79,7 +79,7 @@ internal static class AppDataFolders
 		}
 
 		directory = Directory.CreateDirectory(ProductDataFolder);
-		if (!grantInheritedAccess || XdsGlobal.p != 0)
+		if (!grantInheritedAccess || XdsGlobal.Platform != 0)
 		{
 			return;
 		}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Numerics;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -49,7 +50,7 @@ namespace XdsObjects
 
 	internal class LicenseKeys
 	{
-		internal static ak VerificationKey = new ak(new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });
+		internal static BigInteger VerificationKey = new BigInteger(new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });
 	}
 
 	internal class KeyCodec
@@ -91,7 +92,7 @@ namespace XdsObjects
 				'W',
 				'1'
 			};
-			lookup = aj.a(256);
+			lookup = ArrayFactory.CreateByteArray(256);
 			for (int j = 0; j < 7; j++)
 			{
 				int num = j * 13 % 32;
@@ -106,13 +107,13 @@ namespace XdsObjects
 			}
 		}
 
-		public static string Encode(ak number)
+		public static string Encode(BigInteger number)
 		{
-			ak remaining = new ak(number.g());
+			BigInteger remaining = new BigInteger(number.ToByteArray());
 			string key = "";
 			for (int i = 0; i < 20; i++)
 			{
-				byte[] bytes = remaining.g();
+				byte[] bytes = remaining.ToByteArray();
 				if (bytes.Length != 0)
 				{
 					key += alphabet[bytes[0] & 31].ToString();
@@ -121,7 +122,7 @@ namespace XdsObjects
 				{
 					key += alphabet[0].ToString();
 				}
-				remaining = ak.a(remaining, 5);
+				remaining = remaining >> 5;
 				if (i % 4 == 3 && i != 19)
 				{
 					key += "-";
@@ -130,13 +131,13 @@ namespace XdsObjects
 			return key;
 		}
 
-		public static ak Decode(string key)
+		public static BigInteger Decode(string key)
 		{
-			ak number = new ak();
+			BigInteger number = new BigInteger();
 			string text = Regex.Replace(key.ToUpper(), "-", "");
 			for (int i = 19; i >= 0; i--)
 			{
-				number = ak.j(ak.b(number, 5), ak.a(lookup[text[i]]));
+				number = (number << 5) | new BigInteger(lookup[text[i]]);
 			}
 			return number;
 		}
@@ -171,16 +172,16 @@ namespace XdsObjects
 		internal static string[] GetLicenseFilePaths()
 		{
 			List<string> paths = new List<string>();
-			if (XdsGlobal.p == p.b)
+			if (XdsGlobal.Platform == OperatingPlatform.Linux)
 			{
 				try
 				{
-					if (XdsGlobal.q)
+					if (XdsGlobal.IsAdmin)
 					{
 						string[] homes = Directory.GetDirectories(HomeRoot);
 						for (int n = 0; n < homes.Length; n++)
 						{
-							string candidate = Path.Combine(Path.Combine(homes[n], LocalShareFolder), Path.Combine(ai.b(), "License.txt"));
+							string candidate = Path.Combine(Path.Combine(homes[n], LocalShareFolder), Path.Combine(AppDataFolders.RelativeDataFolder, "License.txt"));
 							if (File.Exists(candidate))
 							{
 								paths.Add(candidate);
@@ -189,7 +190,7 @@ namespace XdsObjects
 					}
 					else
 					{
-						paths.Add(Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), ai.b()), "License.txt"));
+						paths.Add(Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), AppDataFolders.RelativeDataFolder), "License.txt"));
 					}
 				}
 				catch

@@ -33,7 +33,7 @@ namespace XdsObjects.XML_InnerObjects {
         internal XdsQueryRequest ToXdsQueryRequest() {
             XdsQueryRequest request = new XdsQueryRequest();
             request.QueryReturnType = this.ResponseOption.returnType;
-            request.QueryType = XdsQueryRequest.ToXdsQueryType(this.AdhocQuery.ID);
+            request.QueryType = XdsQueryRequest.QueryTypeForQueryID(this.AdhocQuery.ID);
             request.HomeCommunityID = this.AdhocQuery.home;
             foreach (Slot slot in this.AdhocQuery.Slots) {
                 if (slot.ValueList.Count > 0) {
@@ -72,7 +72,7 @@ namespace XdsObjects.XML_InnerObjects {
                     request.DocumentEntryTypeCodes = GetCodeFromSlot(slot);
                     break;
                 case "$XDSDocumentEntryStatus":
-                    request.DocumentEntryStatus = QueryValueParser.Parse(GetValuesFromSlot(slot));
+                    request.DocumentEntryStatus = Utilities.BuildAvailabilityStatusCodeEnum(GetValuesFromSlot(slot));
                     break;
                 case "$XDSDocumentEntryPatientId":
                 case "$XDSSubmissionSetPatientId":
@@ -114,7 +114,7 @@ namespace XdsObjects.XML_InnerObjects {
                     request.DocumentEntryFormatCodes = GetCodeFromSlot(slot);
                     break;
                 case "$XDSSubmissionSetStatus":
-                    request.SubmissionSetStatus = QueryValueParser.Parse(GetValuesFromSlot(slot));
+                    request.SubmissionSetStatus = Utilities.BuildAvailabilityStatusCodeEnum(GetValuesFromSlot(slot));
                     break;
                 case "$XDSSubmissionSetSourceId":
                     request.SubmissionSetSourceId.Strings.AddRange(GetValuesFromSlot(slot));
@@ -126,13 +126,13 @@ namespace XdsObjects.XML_InnerObjects {
                     request.SubmissionSetSubmissionTimeTo = new DateTime?(DateTimeParser.Parse(slot.ValueList[0]));
                     break;
                 case "$XDSSubmissionSetAuthorPerson":
-                    request.SubmissionSetAuthorPerson = QueryValueParser.Parse(slot.ValueList[0]);
+                    request.SubmissionSetAuthorPerson = Utilities.CheckForQuoteSingletons(slot.ValueList[0]);
                     break;
                 case "$XDSSubmissionSetContentType":
                     request.SubmissionSetContentTypeCodes = GetCodeFromSlot(slot);
                     break;
                 case "$XDSFolderStatus":
-                    request.FolderStatus = QueryValueParser.Parse(GetValuesFromSlot(slot));
+                    request.FolderStatus = Utilities.BuildAvailabilityStatusCodeEnum(GetValuesFromSlot(slot));
                     break;
                 case "$XDSFolderLastUpdateTimeFrom":
                     request.FolderLastUpdateTimeFrom = new DateTime?(DateTimeParser.Parse(slot.ValueList[0]));
@@ -145,7 +145,7 @@ namespace XdsObjects.XML_InnerObjects {
                     break;
                 case "$AssociationTypes":
                     foreach (string value in GetValuesFromSlot(slot)) {
-                        request.AssociationTypes.Add(EnumParser.Parse<AssociationType>(value));
+                        request.AssociationTypes.Add(EnumDescriptionExtensions.FromDescription<AssociationType>(value));
                     }
                     break;
                 case "$XDSDocumentEntryEntryUUID":

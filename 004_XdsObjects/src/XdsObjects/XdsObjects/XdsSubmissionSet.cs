@@ -319,7 +319,7 @@ namespace XdsObjects
       List<XdsFolder> folderList = new List<XdsFolder>();
       List<XdsAssociation> associationList = new List<XdsAssociation>();
       List<XdsObjectRef> objectRefList = new List<XdsObjectRef>();
-      aq.a(request.RegistryObjectList, structured, submissionSetList, new List<XdsDocument>(), documentList, folderList, associationList, objectRefList);
+      Utilities.LoadXdsDocuments(request.RegistryObjectList, structured, submissionSetList, new List<XdsDocument>(), documentList, folderList, associationList, objectRefList);
       if (submissionSetList.Count != 1)
         throw new Exception("Only 1 submissionset allowed in register");
       XdsSubmissionSet xdsSubmissionSet = submissionSetList[0];
@@ -337,7 +337,7 @@ namespace XdsObjects
       List<XdsDocument> dataDocumentList = new List<XdsDocument>();
       List<XdsFolder> folderList = new List<XdsFolder>();
       List<XdsAssociation> associationList = new List<XdsAssociation>();
-      aq.a(request.RegistryObjectList, structured, submissionSetList, dataDocumentList, documentList, folderList, associationList, (List<XdsObjectRef>) null);
+      Utilities.LoadXdsDocuments(request.RegistryObjectList, structured, submissionSetList, dataDocumentList, documentList, folderList, associationList, (List<XdsObjectRef>) null);
       if (provideRequest != null)
       {
         foreach (XdsDocument xdsDocument in dataDocumentList)
@@ -376,27 +376,27 @@ namespace XdsObjects
     {
       Slot slot;
       if ((slot = registryObject.Slots.GetAndRemove("submissionTime")) != null)
-        this.SubmissionTime = XdsGlobal.c(slot.ValueList[0]);
+        this.SubmissionTime = XdsGlobal.StringToDateTime(slot.ValueList[0]);
       if ((slot = registryObject.Slots.GetAndRemove("intendedRecipient")) != null)
         this.IntendedRecipients = new XdsMultiString((IEnumerable<string>) slot.ValueList);
-      this.AvailabilityStatus = aq.f(registryObject.status);
+      this.AvailabilityStatus = Utilities.BuildAvailabilityStatusCodeEnum(registryObject.status);
       foreach (ExternalIdentifier externalIdentifier in registryObject.ExternalIdentifiers)
       {
-        if (externalIdentifier.identificationScheme == @as.d.c())
+        if (externalIdentifier.identificationScheme == XdsGlobal.Stringify(Enums.Uuid.SubmissionSetPatientId))
         {
           this.PatientID = externalIdentifier.value;
           this.PatientInfo.CompositeId = externalIdentifier.value;
         }
-        if (externalIdentifier.identificationScheme == @as.f.c())
+        if (externalIdentifier.identificationScheme == XdsGlobal.Stringify(Enums.Uuid.SubmissionSetUniqueId))
           this.UniqueID = externalIdentifier.value;
-        if (externalIdentifier.identificationScheme == @as.e.c())
+        if (externalIdentifier.identificationScheme == XdsGlobal.Stringify(Enums.Uuid.SubmissionSetSourceId))
           this.SourceID = externalIdentifier.value;
       }
       foreach (Classification classification in registryClassifications)
       {
-        if (classification.classificationScheme == @as.c.c())
+        if (classification.classificationScheme == XdsGlobal.Stringify(Enums.Uuid.SubmissionSetContentTypeCode))
           this.ContentType = new XdsCode(classification);
-        if (classification.classificationScheme == @as.ev.c())
+        if (classification.classificationScheme == XdsGlobal.Stringify(Enums.Uuid.SubmissionSetAuthor))
           this.Authors.Add(new XdsAuthor(classification));
       }
       this.HomeCommunityID = registryObject.home;
@@ -437,6 +437,7 @@ namespace XdsObjects
     public void WriteXDM(string Directory, string MetaDataStyleSheet, string CDAStyleSheet)
     {
       int documentCount = 0;
+      System.IO.Directory.CreateDirectory(Directory);
       foreach (XdsDocument xdsDocument in this.Documents)
         XdsSubmissionSet.WriteDocument(xdsDocument, xdsDocument.MimeType, Directory, "", CDAStyleSheet, ref documentCount);
       foreach (XdsFolder folder in this.Folders)
@@ -448,7 +449,7 @@ namespace XdsObjects
       XmlSerializer xmlSerializer = new XmlSerializer(typeof (SubmitObjectsRequest));
       XmlWriterSettings settings = new XmlWriterSettings();
       settings.Indent = true;
-      XmlWriter writer = XmlWriter.Create(Directory + "\\METADATA.XML", settings);
+      XmlWriter writer = XmlWriter.Create(Path.Combine(Directory, "METADATA.XML"), settings);
       writer.WriteProcessingInstruction("xml-stylesheet", "type='text/xsl' href='" + MetaDataStyleSheet + "'");
       xmlSerializer.Serialize(writer, (object) objectsRequest);
       writer.Close();
@@ -457,13 +458,13 @@ namespace XdsObjects
     internal ProvideAndRegisterDocumentSetRequest ToProvideAndRegisterRequest(XdsDomain domain)
     {
       ProvideAndRegisterDocumentSetRequest request = new ProvideAndRegisterDocumentSetRequest();
-      request.SubmitObjectsRequest = this.ToSubmitObjectsRequest(XdsDomain.a(domain, this.PatientInfo), request, false, domain);
+      request.SubmitObjectsRequest = this.ToSubmitObjectsRequest(XdsDomain.AssigningAuthority(domain, this.PatientInfo), request, false, domain);
       return request;
     }
 
     internal SubmitObjectsRequest ToSubmitObjectsRequest(string patientId, ProvideAndRegisterDocumentSetRequest provideRequest, bool forMedia, XdsDomain domain)
     {
-      this.UUID = XdsGlobal.a(this.UUID, "SubmissionSet_");
+      this.UUID = XdsGlobal.AddPrefixToUUID(this.UUID, "SubmissionSet_");
       SubmitObjectsRequest submitObjectsRequest = new SubmitObjectsRequest();
       RegistryPackage registryPackage = this.ToRegistryPackage(patientId, domain, false);
       submitObjectsRequest.RegistryObjectList.RegistryPackages.Add(registryPackage);
@@ -471,7 +472,7 @@ namespace XdsObjects
       this.AddFolders(this.PatientInfo, submitObjectsRequest, provideRequest, registryPackage, forMedia, domain);
       Classification classification = new Classification();
       classification.classifiedObject = registryPackage.id;
-      classification.classificationNode = @as.eu.c();
+      classification.classificationNode = XdsGlobal.Stringify(Enums.Uuid.SubmissionSetClassificationNode);
       submitObjectsRequest.RegistryObjectList.Classifications.Add(classification);
       if (!this.Structured)
       {
@@ -479,13 +480,13 @@ namespace XdsObjects
           submitObjectsRequest.RegistryObjectList.Associations.Add(new Association(association));
       }
       if (domain != null && domain.ValidateOnSending)
-        submitObjectsRequest.a();
+        submitObjectsRequest.CheckLength();
       return submitObjectsRequest;
     }
 
     internal RegistryPackage ToRegistryPackage(string patientId, XdsDomain domain, bool addClassification)
     {
-      RegistryPackage registryPackage = new RegistryPackage(ap.a);
+      RegistryPackage registryPackage = new RegistryPackage(ProvideObjectType.SubmitResponse);
       registryPackage.id = this.UUID;
       registryPackage.AddPatientID(patientId);
       registryPackage.AddUniqueID(this.UniqueID);
@@ -499,9 +500,9 @@ namespace XdsObjects
       if (!string.IsNullOrEmpty(this.VersionInfo))
         registryPackage.VersionInfo = this.VersionInfo;
       if (!string.IsNullOrEmpty((string) this.Title))
-        registryPackage.Name = this.Title.a();
+        registryPackage.Name = XdsInternationalString.ToXml(this.Title);
       if (!string.IsNullOrEmpty((string) this.Comments))
-        registryPackage.Description = this.Comments.a();
+        registryPackage.Description = XdsInternationalString.ToXml(this.Comments);
       foreach (XdsAuthor author in this.Authors)
         registryPackage.AddAuthor(author);
       registryPackage.Slots.Add(new Slot("submissionTime", this.SubmissionTime.ToUniversalTime()));
@@ -513,10 +514,10 @@ namespace XdsObjects
       {
         Classification classification = new Classification();
         classification.classifiedObject = registryPackage.id;
-        classification.classificationNode = @as.eu.c();
+        classification.classificationNode = XdsGlobal.Stringify(Enums.Uuid.SubmissionSetClassificationNode);
         registryPackage.Classifications.Add(classification);
       }
-      registryPackage.Slots.a(this.ExtraSlots);
+      registryPackage.Slots.Add(this.ExtraSlots);
       return registryPackage;
     }
 
@@ -524,10 +525,10 @@ namespace XdsObjects
     {
       foreach (XdsFolder folder in this.Folders)
       {
-        RegistryPackage folderPackage = folder.a(patient, domain);
+        RegistryPackage folderPackage = folder.ToRegistryPackageObject(patient, domain);
         if (this.Structured)
         {
-          folder.a(request, submissionPackage, folderPackage);
+          folder.CreateAssociations(request, submissionPackage, folderPackage);
           foreach (XdsDocument document in folder.Documents)
             this.AddDocument(patient, request, provideRequest, submissionPackage, folderPackage, document, forMedia, domain);
         }
@@ -541,8 +542,8 @@ namespace XdsObjects
     private void AddDocument(XdsPatient patient, SubmitObjectsRequest request, ProvideAndRegisterDocumentSetRequest provideRequest, RegistryPackage submissionPackage, RegistryPackage folderPackage, XdsDocument document, bool forMedia, XdsDomain domain)
     {
       XdsDocument documentToRegister;
-      if (document.gv != null)
-        documentToRegister = document.gv;
+      if (document.XdsDocumentObject != null)
+        documentToRegister = document.XdsDocumentObject;
       else
         documentToRegister = document;
       if (document.AlreadyExists)
@@ -550,13 +551,13 @@ namespace XdsObjects
         this.AddDocumentEntry(request, submissionPackage, documentToRegister.UUID, (DocumentEntry) null, folderPackage);
         return;
       }
-      DocumentEntry documentEntry = documentToRegister.a(patient, forMedia, domain);
+      DocumentEntry documentEntry = documentToRegister.documentEntryFor(patient, forMedia, domain);
       this.AddDocumentData(request, provideRequest, documentToRegister);
       this.AddDocumentEntry(request, submissionPackage, documentEntry.id, documentEntry, folderPackage);
       if (document.DocumentRelationship == null)
         return;
       Association association = new Association(document.UUID, document.DocumentRelationship.ParentUuid);
-      association.associationType = w.a<AssociationType>(document.DocumentRelationship.DocumentRelation);
+      association.associationType = EnumDescriptionExtensions.GetDescription(document.DocumentRelationship.DocumentRelation);
       association.AddClassification(document.DocumentRelationship.Description, document.DocumentRelationship.Reason);
       request.RegistryObjectList.Associations.Add(association);
     }
@@ -615,7 +616,7 @@ namespace XdsObjects
 
     private static void WriteDocument(XdsDocument document, string mimeType, string directory, string subDirectory, string styleSheet, ref int documentCount)
     {
-      string fileName = string.Format("DOC{0}", (object) documentCount++) + aq.c(mimeType);
+      string fileName = string.Format("DOC{0}", (object) documentCount++) + Utilities.ExtensionToMime(mimeType);
       if (subDirectory != "")
         fileName = Path.Combine(subDirectory, fileName);
       document.Uri = fileName;
@@ -632,18 +633,18 @@ namespace XdsObjects
       if (mimeType.StartsWith("multipart"))
       {
         string path = Path.Combine(directory, fileName);
-        List<ah> parts = aq.a(document.Data);
+        List<BodyPart> parts = Utilities.DecodeMessage(document.Data);
         Directory.CreateDirectory(path);
         int partCount = 0;
-        foreach (ah part in parts)
+        foreach (BodyPart part in parts)
         {
-          XdsDocument partDocument = document.c();
-          partDocument.Data = part.a;
-          partDocument.MimeType = part.b;
+          XdsDocument partDocument = document.clone();
+          partDocument.Data = part.Bytes;
+          partDocument.MimeType = part.Type;
           partDocument.SetSizeAndHash();
-          XdsSubmissionSet.WriteDocument(partDocument, part.b, directory, fileName, "../" + styleSheet, ref partCount);
-          if (document.gv == null)
-            document.gv = partDocument;
+          XdsSubmissionSet.WriteDocument(partDocument, part.Type, directory, fileName, "../" + styleSheet, ref partCount);
+          if (document.XdsDocumentObject == null)
+            document.XdsDocumentObject = partDocument;
         }
         return;
       }

@@ -26,11 +26,11 @@ namespace XdsObjects.XML_InnerObjects
             sourceObject = ObjAssociation.SourceUUID;
             targetObject = ObjAssociation.TargetUUID;
             id = ObjAssociation.UUID;
-            associationType = WsUtils.GetNameFromXmlSerializerViaEnum<AssociationType>(ObjAssociation.Type);
+            associationType = EnumDescriptionExtensions.GetDescription(ObjAssociation.Type);
 
             Slots.AddIfNotNull("SubmissionSetStatus", ObjAssociation.SubmissionSetStatus);
 
-            Slots.AddRange(ObjAssociation.ExtraSlots);
+            Slots.Add(ObjAssociation.ExtraSlots);
         }
         public Association(Identifiable source, Identifiable target)
         {
@@ -49,7 +49,7 @@ namespace XdsObjects.XML_InnerObjects
         }
         public void AddClassification(string description, XdsCode c)
         {
-            if (string.IsNullOrEmpty(description) && c == null)
+            if (c == null)
                 return;
             if (Classifications == null)
                 Classifications = new List<Classification>();
@@ -62,7 +62,7 @@ namespace XdsObjects.XML_InnerObjects
             cls.classifiedObject = id;
             cls.nodeRepresentation = c.CodeValue;
             cls.Slots.Add(new Slot("codingScheme", c.CodingScheme));
-            cls.Name = c.CodeMeaning.AsXdsString();
+            cls.Name = XdsInternationalString.ToXml(c.CodeMeaning);
             Classifications.Add(cls);
         }
     }

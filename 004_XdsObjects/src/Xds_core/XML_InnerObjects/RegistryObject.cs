@@ -39,6 +39,8 @@ namespace XdsObjects.XML_InnerObjects
             Result.Slots.Add(new Slot("authorInstitution", Author.Institution));
             Result.Slots.Add(new Slot("authorRole", Author.Role));
             Result.Slots.Add(new Slot("authorSpecialty", Author.Speciality));
+            if (Author.Telecommunication != null)
+                Result.Slots.Add(new Slot("authorTelecommunication", Author.Telecommunication));
             Classifications.Add(Result);
             return Result;
         }
@@ -51,7 +53,7 @@ namespace XdsObjects.XML_InnerObjects
             Result.classifiedObject = id;
             Result.nodeRepresentation = Code.CodeValue;
             Result.Slots.Add(new Slot("codingScheme", Code.CodingScheme));
-            Result.Name = Code.CodeMeaning.AsXdsString();
+            Result.Name = XdsInternationalString.ToXml(Code.CodeMeaning);
             Classifications.Add(Result);
             return Result;
         }
@@ -60,7 +62,7 @@ namespace XdsObjects.XML_InnerObjects
             foreach (Classification C in Classifications)
                 C.Commit();
             foreach (XdsObjects.XML_InnerObjects.Slot S in Slots)
-                S.Commit();
+                S.checkValueLengths();
             foreach (ExternalIdentifier E in ExternalIdentifiers)
                 E.Commit();
         }

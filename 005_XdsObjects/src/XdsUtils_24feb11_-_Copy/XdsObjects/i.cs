@@ -9,7 +9,7 @@ using XdsObjects.XML_InnerObjects.Enums;
 using XdsObjects;
 using XdsObjects.Enums;
 
-class AuditMessageBuilder
+partial class AuditMessageBuilder
 {
     //used for building and modifying the log
 
@@ -53,7 +53,7 @@ class AuditMessageBuilder
     /// <summary>
     /// Log kind
     /// </summary>
-    private o logKind;
+    private AuditEventKind logKind;
 
     private string referenceID;
 
@@ -150,7 +150,7 @@ class AuditMessageBuilder
     /// <summary>
     /// Log kind
     /// </summary>
-    public o LogKind
+    public AuditEventKind LogKind
     {
         get { return logKind; }
         set { logKind = value; }
@@ -163,7 +163,7 @@ class AuditMessageBuilder
     public AuditMessageBuilder(XdsDomain domain)
     {
         this.domain = domain;
-        if (domain.i == null || domain.i.Count == 0) domain.f();
+        if (domain.AuditTemplates == null || domain.AuditTemplates.Count == 0) domain.setAuditCodes();
         auditMessage = new AuditMessage();
     }
 
@@ -275,7 +275,7 @@ class AuditMessageBuilder
         DestinationUri = destination;
         PatientID = patientID;
         EventOutcome = eventOutcome;
-        LogKind = automatedDataCollection ? o.x : o.w;
+        LogKind = AuditEventKind.Export;
         return Process();
     }
     /// <summary>
@@ -290,7 +290,7 @@ class AuditMessageBuilder
         DestinationUri = destination;
         PatientID = patientID;
         EventOutcome = eventOutcome;
-        LogKind = automatedDataCollection ? o.u : o.v;
+        LogKind = AuditEventKind.Import;
         return Process();
     }
     /// <summary>
@@ -305,7 +305,7 @@ class AuditMessageBuilder
         DestinationUri = destination;
         PatientID = patientID;
         EventOutcome = eventOutcome;
-        LogKind = automatedDataCollection ? o.z : o.y;
+        LogKind = automatedDataCollection ? AuditEventKind.RetrieveSent : AuditEventKind.RetrieveReceived;
         return Process();
     }
     /// <summary>
@@ -317,7 +317,7 @@ class AuditMessageBuilder
     /// <param name="automatedDataCollection">Selects the log kind</param>
     public int LogSent(Uri destination, EventOutcomeIndicator eventOutcome, string patientID, bool automatedDataCollection)
     {
-        LogKind = automatedDataCollection ? o.af : o.ag;
+        LogKind = automatedDataCollection ? AuditEventKind.InstancesSent : AuditEventKind.InstancesTransferred;
         DestinationUri = destination;
         PatientID = patientID;
         auditMessage.EventIdentification.EventOutcomeIndicator = eventOutcome;
@@ -329,7 +329,7 @@ class AuditMessageBuilder
     /// <param name="automatedDataCollection">Selects the log kind</param>
     public int LogRegistered(bool automatedDataCollection)
     {
-        LogKind = automatedDataCollection ? o.ac : o.ad;
+        LogKind = automatedDataCollection ? AuditEventKind.RegisterSent : AuditEventKind.RegisterReceived;
         return Process();
     }
     /// <summary>
@@ -338,7 +338,7 @@ class AuditMessageBuilder
     /// <param name="automatedDataCollection">Selects the log kind</param>
     public int LogDeregistered(bool automatedDataCollection)
     {
-        LogKind = automatedDataCollection ? o.a : o.b;
+        LogKind = AuditEventKind.PatientRecordDelete;
         return Process();
     }
     /// <summary>
@@ -346,7 +346,7 @@ class AuditMessageBuilder
     /// </summary>
     public int LogPdqQuery()
     {
-        LogKind = o.q;
+        LogKind = AuditEventKind.Query;
         return Process();
     }
     /// <summary>
@@ -354,7 +354,7 @@ class AuditMessageBuilder
     /// </summary>
     public int LogPixQuery()
     {
-        LogKind = o.p;
+        LogKind = AuditEventKind.PixQuery;
         return Process();
     }
     /// <summary>
@@ -362,7 +362,7 @@ class AuditMessageBuilder
     /// </summary>
     public int LogPixUpdateNotification()
     {
-        LogKind = o.ab;
+        LogKind = AuditEventKind.PatientRecordUpdate;
         return Process();
     }
     /// <summary>
@@ -370,7 +370,7 @@ class AuditMessageBuilder
     /// </summary>
     public int LogCsdRetrieval()
     {
-        LogKind = o.e;
+        LogKind = AuditEventKind.Query;
         return Process();
     }
     /// <summary>
@@ -378,7 +378,7 @@ class AuditMessageBuilder
     /// </summary>
     public int LogCsdUpdateNotification()
     {
-        LogKind = o.f;
+        LogKind = AuditEventKind.Query;
         return Process();
     }
     /// <summary>
@@ -386,7 +386,7 @@ class AuditMessageBuilder
     /// </summary>
     public int LogSvsRetrieval()
     {
-        LogKind = o.t;
+        LogKind = AuditEventKind.Query;
         return Process();
     }
     /// <summary>
@@ -394,7 +394,7 @@ class AuditMessageBuilder
     /// </summary>
     public int LogSvsUpdateNotification()
     {
-        LogKind = o.ae;
+        LogKind = AuditEventKind.Query;
         return Process();
     }
     /// <summary>
@@ -406,7 +406,7 @@ class AuditMessageBuilder
     /// <param name="automatedDataCollection">Selects the log kind</param>
     public int LogSystemEvent(Uri destination, EventOutcomeIndicator eventOutcome, string patientID, bool automatedDataCollection)
     {
-        LogKind = automatedDataCollection ? o.r : o.s;
+        LogKind = automatedDataCollection ? AuditEventKind.HardwareConfigurationAlert : AuditEventKind.SecurityAlert;
         DestinationUri = destination;
         PatientID = patientID;
         auditMessage.EventIdentification.EventOutcomeIndicator = eventOutcome;
@@ -415,10 +415,10 @@ class AuditMessageBuilder
 
     private int Process()
     {
-        foreach (AuditTask task in domain.i[LogKind].Tasks)
+        foreach (AuditTask task in domain.AuditTemplates[LogKind].Tasks)
             task.Apply(this);
 
-        return (domain.a(auditMessage) ? domain.b(auditMessage) : 0);
+        return (domain.ValidateAuditRecord(auditMessage) ? domain.LogAudit(auditMessage) : 0);
     }
     /// <summary>
     /// Source or destination

@@ -44,10 +44,10 @@ namespace XdsObjects
                 ProvideAndRegisterDocumentSetRequest provideAndRegisterDocumentSetRequest = Packaging.FromMessage<ProvideAndRegisterDocumentSetRequest>(request, "urn:ihe:iti:2007:ProvideAndRegisterDocumentSet-b", _xdsDomain);
 
                 // Convert XML Message into XdsSubmissionSet
-                XdsSubmissionSet submissionSet = XdsSubmissionSet.FromSubmitObjectsRequest(provideAndRegisterDocumentSetRequest.SubmitObjectsRequest, provideAndRegisterDocumentSetRequest, false, _mtomServer.StructureIncomingSubmissionSet);
+                XdsSubmissionSet submissionSet = XdsSubmissionSet.FromProvideAndRegisterRequest(provideAndRegisterDocumentSetRequest.SubmitObjectsRequest, provideAndRegisterDocumentSetRequest, false, _mtomServer.StructureIncomingSubmissionSet);
 
                 // Perform Provide and Register transaction
-                response = _mtomServer.ProvideAndRegisterDocumentSet(submissionSet, reqInfo).ToRegistryResponse();
+                response = _mtomServer.ProvideAndRegisterHandlerEvent(submissionSet, reqInfo).ToRegistryResponse();
             }
             catch (Exception ex)
             {
@@ -70,11 +70,11 @@ namespace XdsObjects
             try
             {
                 // Extract request
-                XdsRetrieveRequest req = Packaging.FromMessage<RetrieveDocumentSetRequest>(request, ">urn:ihe:iti:2007:RetrieveDocumentSet", this._xdsDomain).ToXdsRetrieveRequest();
+                XdsRetrieveRequest req = new XdsRetrieveRequest(Packaging.FromMessage<RetrieveDocumentSetRequest>(request, "urn:ihe:iti:2007:RetrieveDocumentSet", this._xdsDomain));
 
                 // Perform MTOM Retrieve
                 Response =
-                    _mtomServer.RetrieveDocumentSet(req, reqInfo)
+                    _mtomServer.RetrieveHandlerEvent(req, reqInfo)
                         .ToRetrieveDocumentSetResponse();
             }
             catch (Exception ex)
@@ -103,7 +103,7 @@ namespace XdsObjects
 
                 // Perform SOAP query
                 Response = 
-                    _soapServer.MultipatientStoredQuery(req,reqInfo)
+                    _soapServer.OnMultiPatientQuery(req,reqInfo)
                         .ToAdhocQueryResponse();
             }
             catch (Exception ex)
@@ -130,7 +130,7 @@ namespace XdsObjects
 
                 // Perform SOAP query
                 Response =
-                    _soapServer.RegistryStoredQuery(req,reqInfo)
+                    _soapServer.OnRegistryStoredQuery(req,reqInfo)
                         .ToAdhocQueryResponse();
             }
             catch (Exception ex)
@@ -154,12 +154,12 @@ namespace XdsObjects
             try
             {
                 // Extract request
-                XdsSubmissionSet submissionSet = XdsSubmissionSet.FromSubmitObjectsRequest(
+                XdsSubmissionSet submissionSet = XdsSubmissionSet.FromRegisterRequest(
                     Packaging.FromMessage<SubmitObjectsRequest>(request, "urn:ihe:iti:2007:RegisterDocumentSet-b", this._xdsDomain), _soapServer.StructureIncomingSubmissionSet);
 
                 // Perform SOAP RDS
                 Response =
-                    _soapServer.RegisterDocumentSet(submissionSet, reqInfo)
+                    _soapServer.OnRegister(submissionSet, reqInfo)
                         .ToRegistryResponse();
             }
             catch (Exception ex)
@@ -184,11 +184,11 @@ namespace XdsObjects
             try
             {
                 // Extract request
-                XdsSubmissionSet submissionSet = XdsSubmissionSet.FromSubmitObjectsRequest(
+                XdsSubmissionSet submissionSet = XdsSubmissionSet.FromRegisterRequest(
                     Packaging.FromMessage<SubmitObjectsRequest>(request, "urn:ihe:iti:2010:RegisterOnDemandDocumentEntry", this._xdsDomain), _soapServer.StructureIncomingSubmissionSet);
 
                 // Perform SOAP ROD
-                response = _soapServer.RegisterOnDemandDocumentEntry(submissionSet, reqInfo).ToRegistryResponse();
+                response = _soapServer.OnRegisterOnDemand(submissionSet, reqInfo).ToRegistryResponse();
             }
             catch (Exception ex)
             {
@@ -213,11 +213,11 @@ namespace XdsObjects
             try
             {
                 // Extract Update Document Set request from message
-                XdsSubmissionSet submissionSet = XdsSubmissionSet.FromSubmitObjectsRequest(
+                XdsSubmissionSet submissionSet = XdsSubmissionSet.FromRegisterRequest(
                     Packaging.FromMessage<SubmitObjectsRequest>(request, "urn:ihe:iti:2010:UpdateDocumentSet", _xdsDomain), _soapServer.StructureIncomingSubmissionSet);
 
                 // Perform Update Document Set transaction
-                response = _soapServer.UpdateDocumentSet(submissionSet, reqInfo).ToRegistryResponse();
+                response = _soapServer.OnUpdate(submissionSet, reqInfo).ToRegistryResponse();
             }
             catch (Exception ex)
             {
@@ -244,7 +244,7 @@ namespace XdsObjects
                 RemoveObjectsRequest submissionSet = Packaging.FromMessage<RemoveObjectsRequest>(request, "urn:ihe:iti:2010:DeleteDocumentSet", _xdsDomain);
 
                 // Perform Delete Document Set transaction
-                response = _soapServer.DeleteDocumentSet(submissionSet, reqInfo).ToRegistryResponse();
+                response = _soapServer.OnDelete(submissionSet, reqInfo).ToRegistryResponse();
             }
             catch (Exception ex)
             {
@@ -271,7 +271,7 @@ namespace XdsObjects
 
                 // Perform SOAP query
                 Response =
-                    _soapServer.CrossGatewayRegistryQuery(req,reqInfo)
+                    _soapServer.OnCrossGatewayQuery(req,reqInfo)
                         .ToAdhocQueryResponse();
             }
             catch (Exception ex)
@@ -300,7 +300,7 @@ namespace XdsObjects
 
                 // Perform MTOM query
                 Response =
-                    _mtomServer.CrossRetrieveDocumentSet(req, reqInfo)
+                    _mtomServer.CrossGatewayRetrieveHandlerEvent(req, reqInfo)
                         .ToRetrieveDocumentSetResponse();
             }
             catch (Exception ex)
@@ -345,10 +345,10 @@ namespace XdsObjects
                 // Extract request
                 XdsSubscriptionRequest req =
                     Packaging.FromMessage<Subscribe>(request, @"http://docs.oasis-open.org/wsn/bw-2/NotificationProducer/SubscribeRequest", _xdsDomain)
-                    .ToXdsSubscriptionRequest();
+                    .get();
 
                 // Perform query
-                _subscribeResponse =_soapServer.SubscribeRequest(req, reqInfo).ToSubscribeResponse();
+                _subscribeResponse =_soapServer.OnSubscribe(req, reqInfo).ConvertToSchemaObject();
             }
             catch (Exception ex)
             {
@@ -374,8 +374,8 @@ namespace XdsObjects
 
                 // Perform query
                 response =
-                    _soapServer.UnsubscribeRequest(req, reqInfo)
-                        .ToUnsubscribeResponse();
+                    _soapServer.OnUnsubscribe(req, reqInfo)
+                        .ConvertToSchemaObject();
             }
             catch
             {
@@ -394,7 +394,7 @@ namespace XdsObjects
                 XdsRequestInfo reqInfo = new XdsRequestInfo(request);
                 XdsObjects.Dsub.XdsNotifyRequest nti = Packaging.FromMessage<Notify>(request, @"http://docs.oasis-open.org/wsn/bw-2/NotificationConsumer/Notify", _xdsDomain).ToXdsNotifyRequest();
                 // Perform query
-                _soapServer.Notify(nti, reqInfo);
+                _soapServer.OnNotify(nti, reqInfo);
             }
             catch (Exception ex)
             {
@@ -412,10 +412,10 @@ namespace XdsObjects
                 var reqInfo = new XdsRequestInfo(request);
                 // Extract request
                 XdsCreatePullPointRequest req =
-                    Packaging.FromMessage<CreatePullPointRequest>(request, @"http://docs.oasis-open.org/wsn/bw2/PullPoint/CreatePullPointRequest", _xdsDomain)
+                    Packaging.FromMessage<CreatePullPoint>(request, @"http://docs.oasis-open.org/wsn/bw2/PullPoint/CreatePullPointRequest", _xdsDomain)
                     .ToXdsCreatePullPointRequest();
                 // Perform query
-                response = _soapServer.CreatePullPointRequest(req, reqInfo).ToCreatePullPointResponse(); 
+                response = _soapServer.OnCreatePullPoint(req, reqInfo).ToCreatePullPointResponse(); 
             }
             catch
             {

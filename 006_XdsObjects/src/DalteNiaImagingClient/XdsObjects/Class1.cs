@@ -339,7 +339,7 @@ namespace XdsObjects.XML_InnerObjects
 
         internal void addToList(string value)
         {
-            this.ValueList.Add(XdsGlobal.a(value));
+            this.ValueList.Add(XdsGlobal.XmlEncode(value));
         }
 
         internal void addToList(IEnumerable<string> values)
@@ -351,7 +351,7 @@ namespace XdsObjects.XML_InnerObjects
                 {
                     stringBuilder.Append(",");
                 }
-                stringBuilder.Append(XdsGlobal.a(str));
+                stringBuilder.Append(XdsGlobal.XmlEncode(str));
             }
             stringBuilder.Append(")");
             this.ValueList.Add(stringBuilder.ToString());

@@ -35,7 +35,7 @@ namespace XdsObjects.XML_InnerObjects
             notifyRequest.Address = NotificationMessage.SubscriptionReference.Address;
             notifyRequest.ProducerReference = NotificationMessage.ProducerReference.Address;
             notifyRequest.SubscriptionId = notifyRequest.Address.Substring(notifyRequest.Address.LastIndexOf("/") + 1, notifyRequest.Address.Length - notifyRequest.Address.LastIndexOf("/") - 1);
-            notifyRequest.Topic = XdsQueryRequest.TranslateStringToQueryType(NotificationMessage.Topic.Type);            
+            notifyRequest.Topic = XdsQueryRequest.PatientIndependentQueryTypeForString(NotificationMessage.Topic.Type);            
             notifyRequest.Message = new XdsObjects.Dsub.DSUBNotificationMessage();
             switch (notifyRequest.Topic)
             {

@@ -4,9 +4,9 @@ namespace XdsObjects.Dsub
 {
     public class XdsCreatePullPointRequest
     {
-        internal x CreateMessage(XdsDomain domain)
+        internal XML_InnerObjects.CreatePullPoint CreateMessage(XdsDomain domain)
         {
-            return new x();
+            return new XML_InnerObjects.CreatePullPoint();
         }
 
     }

@@ -148,7 +148,7 @@ namespace XdsObjects
         public void CreateVisionXdsService(string routing, bool logging, HttpProvider provider)
         {
             // create the binding
-            var binding = XdsServiceProvider.BuildXdsBinding(logging, new WebServiceEndpoint(routing, provider));
+            var binding = Utilities.GetBinding(logging, new WebServiceEndpoint(routing, provider));
 
             CreateVisionXdsService(routing, binding, null);
         }
@@ -197,7 +197,7 @@ namespace XdsObjects
             }
             else
             {
-                Microsoft.IdentityModel.Tokens.FederatedServiceCredentials.ConfigureServiceHost(host);
+                host.Credentials.UseIdentityConfiguration = true;
             }
 
             // add message interceptor

@@ -60,7 +60,7 @@ namespace XdsObjects.Dsub {
 
 		internal Subscribe toRaw(XdsDomain d) {
 			var ret = new Subscribe {ConsumerReference = new AddressReference(){Address = ConsumerReferenceAddress}};
-			if (!Query.hasTopic())
+			if (!Query.IsSubscriptionQuery())
 				throw new Exception("Invalid Query type for subscription : " + Query.QueryType + " (only valid for registry queries");
 			if (Query.QueryType == QueryType.Patient_Independent_SubscriptionFullDocument || Query.QueryType == QueryType.Patient_Independent_SubscriptionMinimalDocument) {
 				if (Query.DocumentEntryClassCodes.Count == 0 && Query.DocumentEntryTypeCodes.Count == 0 &&
@@ -75,9 +75,9 @@ namespace XdsObjects.Dsub {
 					throw new EntryPointNotFoundException("For patient-independent DSUB SubmissionSet metadata subscribe request, " +
 																					"at least SourceId, Author or IntendedRecipient shall be specified");
 			}
-			ret.Filter.AdhocQuery = Query.toRaw(d).AdhocQuery;
+			ret.Filter.AdhocQuery = Query.StructureOutgoingXdsQuery(d).AdhocQuery;
 			ret.Filter.TopicExpression.Dialect = TopicDialect;
-			ret.Filter.TopicExpression.Type = XdsQueryRequest.TopicFromQueryType(Query.QueryType);
+			ret.Filter.TopicExpression.Type = XdsQueryRequest.PatientIndependentQueryStringForQueryType(Query.QueryType);
 			ret.InitialTerminationTime = InitialTerminationTime;
 			return ret;
 		}

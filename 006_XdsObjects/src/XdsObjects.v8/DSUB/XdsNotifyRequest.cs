@@ -39,7 +39,7 @@ namespace XdsObjects.Dsub
                 relative = domain.NotificationRecipientEndpoint.Uri.ToString();
             }
             notify.NotificationMessage.SubscriptionReference.Address = relative + "/" + this.SubscriptionId;
-            notify.NotificationMessage.Topic.Type = XdsQueryRequest.a(this.Topic);
+            notify.NotificationMessage.Topic.Type = XdsQueryRequest.PatientIndependentQueryStringForQueryType(this.Topic);
 
             switch (this.Topic)
             {
@@ -59,7 +59,7 @@ namespace XdsObjects.Dsub
                         while (enumerator.MoveNext())
                         {
                             XdsDocument current = enumerator.Current;
-                            request.RegistryObjectList.ExtrinsicObjects.Add(current.a(false, domain));
+                            request.RegistryObjectList.ExtrinsicObjects.Add(current.documentEntryFor(current.PatientInfo, false, domain));
                         }
                     }
 
@@ -114,7 +114,7 @@ namespace XdsObjects.Dsub
                     }
 
                     SubmitObjectsRequest request3 = new SubmitObjectsRequest();
-                    RegistryPackage item = this.Message.ForderToNotify.a(domain);
+                    RegistryPackage item = this.Message.ForderToNotify.ToRegistryPackageObject(this.Message.ForderToNotify.PatientInfo, domain);
                     request3.RegistryObjectList.RegistryPackages.Add(item);
                     request3.RegistryObjectList.ObjectRefs.Clear();
                     notify.NotificationMessage.Message.SubmitObjectsRequest = request3;
@@ -133,7 +133,7 @@ namespace XdsObjects.Dsub
                     }
 
                     SubmitObjectsRequest request4 = new SubmitObjectsRequest();
-                    RegistryPackage package2 = this.Message.SubmissionSetToNotify.a(this.Message.SubmissionSetToNotify.PatientID, domain, true);
+                    RegistryPackage package2 = this.Message.SubmissionSetToNotify.ToRegistryPackage(this.Message.SubmissionSetToNotify.PatientID, domain, true);
                     request4.RegistryObjectList.RegistryPackages.Add(package2);
                     request4.RegistryObjectList.ObjectRefs.Clear();
                     notify.NotificationMessage.Message.SubmitObjectsRequest = request4;

@@ -8,9 +8,9 @@ namespace XdsObjects.Dsub
     {
         private Uri subScriptionId;
 
-        internal Unsubscribe ToUnsubscribe(XdsDomain domain)
+        internal XML_InnerObjects.Unsubscribe ToUnsubscribe(XdsDomain domain)
         {
-            return new Unsubscribe { SubscriptionId = this.SubscriptionId };
+            return new XML_InnerObjects.Unsubscribe { SubscriptionId = this.SubscriptionId };
         }
 
         public Uri SubscriptionId

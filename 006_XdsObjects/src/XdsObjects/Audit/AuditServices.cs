@@ -284,7 +284,7 @@ namespace XdsObjects
                 parts[index].Apply(this);
             if (!Domain.ValidateAuditRecord(message))
                 return 0;
-            return Domain.SendAuditRecord(message);
+            return Domain.LogAudit(message);
         }
 
         /// <summary>

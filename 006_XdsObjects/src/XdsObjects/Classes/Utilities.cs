@@ -43,7 +43,7 @@ namespace XdsObjects
                 case null: return AvailabilityStatusCode.None;
                 case ("urn:oasis:names:tc:ebxml-regrep:StatusType:Deprecated"): return AvailabilityStatusCode.Deprecated;
                 case ("urn:oasis:names:tc:ebxml-regrep:StatusType:Submitted"): return AvailabilityStatusCode.Submitted;
-                default: Logger.Log(LogLevel.Warnings, "========= Unknown DocumentStatusCode: " + statusString + "========="); return AvailabilityStatusCode.None;
+                default: global::Logger.Log(LogLevel.Warnings, "========= Unknown DocumentStatusCode: " + statusString + "========="); return AvailabilityStatusCode.None;
             }
         }
 
@@ -149,9 +149,9 @@ namespace XdsObjects
         internal static Message BuildRawMessage<T>(WebServiceEndpoint wse, ServiceEndpoint ep, T message, string action, XdsDomain domain)
         {
             if (ep != null)
-                Logger.Log(LogLevel.ContentSummary, "Outgoing " + action + " to: " + ep.Address.ToString());
+                global::Logger.Log(LogLevel.ContentSummary, "Outgoing " + action + " to: " + ep.Address.ToString());
 
-            var writer = new MyXmlSerializer<T>();
+            var writer = new XmlSerializerObjectSerializer<T>();
             Message output = Message.CreateMessage(MessageVersion.Soap12WSAddressing10, action, message, writer);
             output.Headers.MessageId = new UniqueId(Guid.NewGuid());
 
@@ -168,8 +168,8 @@ namespace XdsObjects
             }
 
             var buf = output.CreateBufferedCopy(int.MaxValue);
-            Logger.Log(LogLevel.FullXmlOut, "=== Outgoing Message for " + action + "===");
-            Logger.Log(LogLevel.FullXmlOut, buf.CreateMessage());
+            global::Logger.Log(LogLevel.FullXmlOut, "=== Outgoing Message for " + action + "===");
+            global::Logger.Log(LogLevel.FullXmlOut, buf.CreateMessage());
 
             if (XdsGlobal.Timeout != null && ep != null)
                 ep.Binding.SendTimeout = XdsGlobal.Timeout.Value;
@@ -182,11 +182,11 @@ namespace XdsObjects
         /// </summary>
         internal static T ProcessMessage<T>(Message message, string action, XdsDomain domain)
         {
-            var reader = new MyXmlSerializer<T>();
+            var reader = new XmlSerializerObjectSerializer<T>();
             WriteEndpointMessageProperties(action);
-            Logger.Log(LogLevel.FullXmlIn, "=== Incoming Message: " + action + "===");
+            global::Logger.Log(LogLevel.FullXmlIn, "=== Incoming Message: " + action + "===");
             var buf = message.CreateBufferedCopy(int.MaxValue);
-            Logger.Log(LogLevel.FullXmlIn, buf.CreateMessage());
+            global::Logger.Log(LogLevel.FullXmlIn, buf.CreateMessage());
             return buf.CreateMessage().GetBody<T>(reader);
         }
 
@@ -262,7 +262,7 @@ namespace XdsObjects
                 return;
 
             var remote = oc.IncomingMessageProperties[RemoteEndpointMessageProperty.Name] as RemoteEndpointMessageProperty;
-            Logger.Log(LogLevel.ContentSummary, "=== Incoming Message: " + action + " from " + remote.Address + "===");
+            global::Logger.Log(LogLevel.ContentSummary, "=== Incoming Message: " + action + " from " + remote.Address + "===");
         }
 
         /// <summary>
@@ -317,7 +317,7 @@ namespace XdsObjects
                             if (asso.sourceObject != doc.UUID)
                                 break;
 
-                            doc.DocumentRelationship = new XdsRelationship { DocumentRelation = EnumConverter.FromString<AssociationType>(asso.associationType), ParentUuid = asso.targetObject, UUID = Uuid.NewUuid() };
+                            doc.DocumentRelationship = new XdsRelationship { DocumentRelation = EnumDescriptionExtensions.FromDescription<AssociationType>(asso.associationType), ParentUuid = asso.targetObject, UUID = XdsUuids.NewUuid() };
 
                             if (asso.Classifications.Count == 1)
                                 doc.DocumentRelationship.Reason = new XdsCode(asso.Classifications[0]);

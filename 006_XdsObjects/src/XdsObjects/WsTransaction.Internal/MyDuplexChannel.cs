@@ -48,14 +48,14 @@ namespace XdsObjects.Internal
 
         protected override IAsyncResult OnBeginClose(TimeSpan timeout, AsyncCallback callback, object state)
         {
-            return new b(callback, state);
+            return new MyAsyncResult(callback, state);
         }
 
         protected override IAsyncResult OnBeginOpen(TimeSpan timeout, AsyncCallback callback, object state)
         {
             OnOpen(timeout);
 
-            return new b(callback, state);
+            return new MyAsyncResult(callback, state);
         }
 
         protected override void OnClose(TimeSpan timeout)
@@ -77,12 +77,12 @@ namespace XdsObjects.Internal
         protected override void OnEndClose(IAsyncResult result)
         {
 
-            b.f(result);
+            MyAsyncResult.End(result);
         }
 
         protected override void OnEndOpen(IAsyncResult result)
         {
-            b.f(result);
+            MyAsyncResult.End(result);
         }
 
 
@@ -166,20 +166,20 @@ namespace XdsObjects.Internal
 
         public Message Receive(TimeSpan timeout)
         {
-
-            throw new NotImplementedException();
+            Message message;
+            TryReceive(timeout, out message);
+            return message;
         }
 
         public Message Receive()
         {
-
-            throw new NotImplementedException();
+            return Receive(DefaultReceiveTimeout);
         }
 
         public bool TryReceive(TimeSpan timeout, out Message message)
         {
             MyBodyReader bodyReader = new MyBodyReader(r, encoder.GetType().Name == "MtomMessageEncoder");
-            message = encoder.ReadMessage(bodyReader, int.MaxValue);
+            message = MixedMessageReader.ReadMessage(encoder, bodyReader, encoder.GetType().Name == "MtomMessageEncoder");
             return true;
         }
 

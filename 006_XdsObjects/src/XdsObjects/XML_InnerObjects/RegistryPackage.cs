@@ -1,4 +1,5 @@
 using System.Xml.Serialization;
+using System.ServiceModel;
 using XdsObjects.Dsub;
 
 namespace XdsObjects.XML_InnerObjects
@@ -25,8 +26,8 @@ namespace XdsObjects.XML_InnerObjects
         public ExternalIdentifier AddPatientID(string PatientID)
         {
             if (this.pot == ProvideObjectType.SubmitResponse)
-                return AddExternalIdentifier(AssigningAuthority.siteID, PatientID);
-            return AddExternalIdentifier(AssigningAuthority.PatientID, PatientID);
+                return xIdent(XdsInternal.wsSubmissionSetPatientId, PatientID);
+            return xIdent(XdsInternal.wsFolderPatientId, PatientID);
         }
         /// <summary>
         /// Convenience function to add a unique ID classification to a provide and register request or a submit response
@@ -36,23 +37,52 @@ namespace XdsObjects.XML_InnerObjects
         public ExternalIdentifier AddUniqueID(string UniqueUD)
         {
             if (this.pot == ProvideObjectType.SubmitResponse)
-                return AddExternalIdentifier(AssigningAuthority.submissionID, UniqueUD);
-            return AddExternalIdentifier(AssigningAuthority.uniqueID, UniqueUD);
+                return xIdent(XdsInternal.wsSubmissionSetUniqueId, UniqueUD);
+            return xIdent(XdsInternal.wsFolderUniqueId, UniqueUD);
         }
 
         public ExternalIdentifier AddSourceID(string SourceUD)
         {
-            return AddExternalIdentifier(AssigningAuthority.SourceID, SourceUD);
+            return xIdent(XdsInternal.wsSubmissionSetSourceId, SourceUD);
         }
 
         public Classification AddContentTypeCode(XdsCode Code)
         {
-            return AddClassification(AssigningAuthority.contentCode, Code);
+            return Cls(XdsInternal.wsSubmissionSetContentTypeCode, Code);
         }
 
         public Classification AddAuthor(XdsAuthor a)
         {
-            return AddClassification(AssigningAuthority.author, a);
+            return Cls(XdsInternal.wsSubmissionSetAuthor, a);
+        }
+
+        /// <summary>
+        /// Adds a coded classification (e.g. a folder code) under the given classification scheme
+        /// </summary>
+        /// <param name="ClassificationScheme">the classification scheme (urn:uuid:...)</param>
+        /// <param name="Code">the code to add</param>
+        /// <returns></returns>
+        internal Classification AddXdsCode(string ClassificationScheme, XdsCode Code)
+        {
+            Classification classification = new Classification(ClassificationScheme, id, Code.CodeValue, null);
+            classification.Slots.Add(new Slot("codingScheme", Code.CodingScheme));
+            classification.Name = XdsInternationalString.ToXml(Code.CodeMeaning);
+            Classifications.Add(classification);
+            return classification;
+        }
+
+        /// <summary>
+        /// Checks that no slot value of the package (or of its classifications) is longer than the 256 characters ebRIM allows
+        /// </summary>
+        internal void CheckLength()
+        {
+            foreach (Slot slot in Slots)
+                slot.checkValueLengths();
+            foreach (Classification classification in Classifications)
+            {
+                foreach (Slot slot in classification.Slots)
+                    slot.checkValueLengths();
+            }
         }
     }
 }

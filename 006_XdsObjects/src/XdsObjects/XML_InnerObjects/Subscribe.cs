@@ -43,9 +43,9 @@ namespace XdsObjects.XML_InnerObjects
             XdsSubscriptionRequest xsr = new XdsSubscriptionRequest();
             xsr.ConsumerReferenceAddress = ConsumerReference.Address;
             xsr.Query = getQuery(Filter.AdhocQuery);
-            if (xsr.Query.hasRequiredItems())
+            if (xsr.Query.IsSubscriptionQuery())
             {
-                xsr.Query.QueryType = XdsQueryRequest.getQueryID(Filter.AdhocQuery.ID);
+                xsr.Query.QueryType = XdsQueryRequest.QueryTypeForQueryID(Filter.AdhocQuery.ID);
                 xsr.TopicDialect = Filter.TopicExpression.Dialect;
             }
             xsr.InitialTerminationTime = InitialTerminationTime;
@@ -56,7 +56,7 @@ namespace XdsObjects.XML_InnerObjects
             AdhocQueryRequest qr = new AdhocQueryRequest();
             qr.AdhocQuery = aq;
             XdsQueryRequest xqr = new XdsQueryRequest();
-            return qr.getInner();
+            return qr.ToXdsQueryRequest();
         }
     }
 }

@@ -119,9 +119,18 @@ namespace XdsObjects
     }
 
     /// <summary>
+    /// The status of the response, worked out from the documents and errors when not set yet
+    /// </summary>
+    internal override RegistryResponseStatus GetStatus()
+    {
+      getStatus();
+      return Status;
+    }
+
+    /// <summary>
     /// Translator Method
     /// </summary>
-    internal RetrieveDocumentSetResponse Translate()
+    internal RetrieveDocumentSetResponse ToRetrieveDocumentSetResponse()
     {
       //Load the Objects
       RetrieveDocumentSetResponse Response = new RetrieveDocumentSetResponse();
@@ -140,6 +149,7 @@ namespace XdsObjects
         DocR.DocumentUniqueID     = DR.UniqueID;
         DocR.MimeType             = DR.MimeType;
         DocR.RepositoryUniqueID   = DR.RepositoryUniqueId;
+        DocR.HomeCommunityID      = DR.HomeCommunityID;
 
         //Load to the outer object
         Response.DocumentResponseList.Add(DocR);
@@ -149,10 +159,10 @@ namespace XdsObjects
       RegistryResponse Registry = new RegistryResponse();
 
       //Load the status
-      Registry.Status = StatusTranslator.Translate(this.Status);
+      Registry.Status = Utilities.BuildResponseStatusString(this.Status);
 
       //Invoke the Load
-      base.Translate(Registry);
+      base.FillErrorList(Registry);
 
       //Load to the main object
       Response.RegistryResponse = Registry;

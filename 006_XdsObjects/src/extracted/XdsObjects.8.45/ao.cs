@@ -10,7 +10,7 @@ using Microsoft.Win32;
 using XdsObjects;
 using XdsObjects.Enums;
 
-internal abstract class MachineIdManager : @as
+internal abstract class MachineIdManager : LicenseBase
 {
     internal static Encoding TextEncoding;
     internal static Encoding AnsiEncoding;
@@ -46,20 +46,20 @@ internal abstract class MachineIdManager : @as
         get { return MachineIds[0]; }
     }
 
-    internal abstract void GetLicenseData(out string A_0, out ushort A_1, out ushort A_2, out string A_3, out LicensedFunctions A_4, out LicenseTypes A_5, out DateTime A_6, out DateTime A_7, out ar A_8, out byte[] A_9);
+    internal abstract void GetLicenseDetails(out string A_0, out ushort A_1, out ushort A_2, out string A_3, out LicensedFunctions A_4, out LicenseTypes A_5, out DateTime A_6, out DateTime A_7, out n A_8, out byte[] A_9);
 
     public static void Fail(int code, string message) { throw new Exception(message); }
 
-    protected static void LogInfo(string message) { global::h.a(LogLevel.Information, (object)message); }
+    protected static void LogInfo(string message) { XdsObjects.Logger.Write(LogLevel.Information, (object)message); }
 
     internal LicensedFunctions Functions
     {
-        get { return (LicensedFunctions)(base.g & @as.c); }
+        get { return (LicensedFunctions)(base.FunctionBits & LicenseBase.FunctionMask); }
     }
 
     internal LicenseTypes LicenseType
     {
-        get { return (LicenseTypes)((base.g & @as.d) >> 14); }
+        get { return (LicenseTypes)((base.FunctionBits & LicenseBase.LicenseTypeMask) >> 14); }
     }
 
     public static List<string> GetMacAddressIds(int length)
@@ -73,7 +73,7 @@ internal abstract class MachineIdManager : @as
                 string macAddress = adapter["MACAddress"] as string;
                 if (!string.IsNullOrEmpty(macAddress))
                 {
-                    global::h.a("MACAddress", macAddress);
+                    XdsObjects.Logger.LogMachineInfo("MACAddress", macAddress);
                     ids.Add(Hash(macAddress, length));
                 }
             }
@@ -110,8 +110,8 @@ internal abstract class MachineIdManager : @as
                         string combined = serial + drive["Signature"].ToString();
                         if (!string.IsNullOrEmpty(combined))
                         {
-                            global::h.a("Using Serial+Signature as serial: ", combined ?? "{null}");
-                            global::h.a("HD Serial used", combined);
+                            XdsObjects.Logger.LogMachineInfo("Using Serial+Signature as serial: ", combined ?? "{null}");
+                            XdsObjects.Logger.LogMachineInfo("HD Serial used", combined);
                             ids.Add(Hash(combined, length));
                         }
                         serial = drive["Signature"].ToString();
@@ -119,7 +119,7 @@ internal abstract class MachineIdManager : @as
 
                     if (!string.IsNullOrEmpty(serial))
                     {
-                        global::h.a("HD Serial used", serial);
+                        XdsObjects.Logger.LogMachineInfo("HD Serial used", serial);
                         ids.Add(Hash(serial, length));
                     }
                 }
@@ -140,20 +140,20 @@ internal abstract class MachineIdManager : @as
                 return cachedMachineIds;
 
             List<string> ids = new List<string>();
-            if (XdsGlobal.p == global::p.b)
+            if (XdsGlobal.Platform == OperatingPlatform.Linux)
             {
-                string diskId = at.b();
+                string diskId = MachineInfo.GetMachineHash();
                 if (diskId != null)
                 {
-                    global::h.a("machineID based on HD info ", diskId);
+                    XdsObjects.Logger.LogMachineInfo("machineID based on HD info ", diskId);
                     ids.Add(diskId);
                 }
                 if (ids.Count == 0)
                 {
-                    string macId = at.a();
+                    string macId = MachineInfo.GetMacHash();
                     if (macId != null)
                     {
-                        global::h.a("machineID based on MAC address ", macId);
+                        XdsObjects.Logger.LogMachineInfo("machineID based on MAC address ", macId);
                         ids.Add(macId);
                     }
                 }
@@ -165,7 +165,7 @@ internal abstract class MachineIdManager : @as
                     List<string> found = GetDiskIds(length);
                     if (found != null)
                     {
-                        global::h.a("machineID based on HD info ", string.Join(" , ", found.ToArray()));
+                        XdsObjects.Logger.LogMachineInfo("machineID based on HD info ", string.Join(" , ", found.ToArray()));
                         ids.AddRange(found);
                     }
                     if (ids.Count == 0)
@@ -173,7 +173,7 @@ internal abstract class MachineIdManager : @as
                         found = GetMacAddressIds(length);
                         if (found != null)
                         {
-                            global::h.a("machineID based on MAC address ", string.Join(" , ", found.ToArray()));
+                            XdsObjects.Logger.LogMachineInfo("machineID based on MAC address ", string.Join(" , ", found.ToArray()));
                             ids.AddRange(found);
                         }
                     }
@@ -218,9 +218,9 @@ internal abstract class MachineIdManager : @as
                             if (!ids.Contains(fileId))
                             {
                                 ids.Add(fileId);
-                                global::h.a("File creation time", new FileInfo(licenseFile).CreationTimeUtc.ToString());
-                                global::h.a("File creation time - warped", stampedSeed);
-                                global::h.a("machineID based on file creation time ", fileId);
+                                XdsObjects.Logger.LogMachineInfo("File creation time", new FileInfo(licenseFile).CreationTimeUtc.ToString());
+                                XdsObjects.Logger.LogMachineInfo("File creation time - warped", stampedSeed);
+                                XdsObjects.Logger.LogMachineInfo("machineID based on file creation time ", fileId);
                             }
                         }
 
@@ -228,8 +228,8 @@ internal abstract class MachineIdManager : @as
                         if (!ids.Contains(productKeyId))
                         {
                             ids.Add(productKeyId);
-                            global::h.a("ProductID - warped", seed);
-                            global::h.a("machineID based on X ", productKeyId);
+                            XdsObjects.Logger.LogMachineInfo("ProductID - warped", seed);
+                            XdsObjects.Logger.LogMachineInfo("machineID based on X ", productKeyId);
                         }
                     }
                 }
@@ -247,11 +247,11 @@ internal abstract class MachineIdManager : @as
             else
             {
                 if (cachedMachineIds.Count != ids.Count)
-                    global::g.q();
+                    LicenseGuard.ReportLicenseInconsistency();
                 for (int index = 0; index < ids.Count; index++)
                 {
                     if (ids[index] != cachedMachineIds[index])
-                        global::g.q();
+                        LicenseGuard.ReportLicenseInconsistency();
                 }
             }
             return ids;
@@ -319,31 +319,31 @@ internal abstract class MachineIdManager : @as
             RegistryKey software = root.OpenSubKey(SoftwareKey);
             if (software == null)
             {
-                global::h.a(root.ToString() + "\\Software", " IS NULL");
+                XdsObjects.Logger.LogMachineInfo(root.ToString() + "\\Software", " IS NULL");
                 result = null;
             }
             else
             {
-                global::h.a(software.ToString(), " Found");
+                XdsObjects.Logger.LogMachineInfo(software.ToString(), " Found");
                 RegistryKey company = software.OpenSubKey(CompanyKey);
                 if (company == null)
                 {
-                    global::h.a(software.ToString() + CompanyKey, " IS NULL");
+                    XdsObjects.Logger.LogMachineInfo(software.ToString() + CompanyKey, " IS NULL");
                     result = null;
                 }
                 else
                 {
-                    global::h.a(company.ToString(), "Found");
+                    XdsObjects.Logger.LogMachineInfo(company.ToString(), "Found");
                     RegistryKey licenses = company.OpenSubKey(LicensesKey);
                     if (licenses == null)
                     {
-                        global::h.a(company.ToString() + LicensesKey, " IS NULL");
+                        XdsObjects.Logger.LogMachineInfo(company.ToString() + LicensesKey, " IS NULL");
                         result = null;
                     }
                     else
                     {
-                        global::h.a(licenses.ToString(), "Found");
-                        global::h.a("Found Control", ApplicationKey);
+                        XdsObjects.Logger.LogMachineInfo(licenses.ToString(), "Found");
+                        XdsObjects.Logger.LogMachineInfo("Found Control", ApplicationKey);
                         result = licenses.OpenSubKey(ApplicationKey);
                     }
                 }
@@ -351,8 +351,8 @@ internal abstract class MachineIdManager : @as
         }
         catch (Exception ex)
         {
-            global::h.a("Exception while reading Registry - ", ex.Message);
-            global::h.a("StackTrace", ex.StackTrace);
+            XdsObjects.Logger.LogMachineInfo("Exception while reading Registry - ", ex.Message);
+            XdsObjects.Logger.LogMachineInfo("StackTrace", ex.StackTrace);
             result = null;
         }
 
@@ -400,9 +400,9 @@ internal abstract class MachineIdManager : @as
     {
         get
         {
-            return XdsGlobal.p == global::p.b
-                ? new string[] { Path.Combine(ai.d(), LicenseFileName) }
-                : new string[] { Path.Combine(ai.d(), LicenseFileName), Path.Combine(LicenseFolder, LicenseFileName) };
+            return XdsGlobal.Platform == OperatingPlatform.Linux
+                ? new string[] { Path.Combine(AppDataFolders.ProductDataFolder, LicenseFileName) }
+                : new string[] { Path.Combine(AppDataFolders.ProductDataFolder, LicenseFileName), Path.Combine(LicenseFolder, LicenseFileName) };
         }
     }
 

@@ -18,7 +18,7 @@ namespace XdsObjects
   public class XdsDocumentViewer : ScrollableControl
   {
     private SplitContainer hh;
-    private XdsImagingClient.RetrieveDataDelegate addDataSet;
+    private XdsImagingClient.RetrieveCallback addDataSet;
     private System.ComponentModel.IContainer components;
     /// <summary>
     /// A dictionary of handleable stylesheets.  
@@ -65,7 +65,7 @@ namespace XdsObjects
     /// <param name="doc">The xds document to display.</param>
     public void Display(XdsDocument doc)
     {
-      Guard.Check();
+      LicenseGuard.CheckViewer();
       String stylesheet = "";
       bool canStyle;
       string mt = doc.MimeType.ToUpper();
@@ -89,7 +89,7 @@ namespace XdsObjects
       XmlNodeList nl = null;
       XmlNode xn = null;
       string txt = null;
-      Guard.Check();
+      LicenseGuard.CheckViewer();
       Clear();
       if (string.IsNullOrEmpty(MimeType))
         return;
@@ -122,7 +122,7 @@ namespace XdsObjects
             {
               xn = nl[0];
 
-              Mtyp = Utils.GetFileExtension(xn.Attributes["mediaType"].Value);
+              Mtyp = Utilities.ExtensionToMime(xn.Attributes["mediaType"].Value);
               txt = xn.InnerText.Replace("\r\n", "").Replace(" ", "").Trim();
 
               location = Path.GetTempFileName() + Mtyp;
@@ -176,14 +176,14 @@ namespace XdsObjects
           this.displayDicom(Data);
           break;
         case "MULTIPART/RELATED":
-          List<XdsObjects.Utils.Item> li = Utils.ExtractMime(Data);
-          Display(li[0].Data, li[0].Mime, StyleSheet);
+          List<BodyPart> li = Utilities.DecodeMessage(Data);
+          Display(li[0].Bytes, li[0].Type, StyleSheet);
           break;
         default:
           hh.Panel2Collapsed = true;
           hh.Panel1Collapsed = false;
           WebBrowser wb2 = new WebBrowser();
-          string fld1 = Path.GetTempFileName() + Utils.GetFileExtension(MimeType);
+          string fld1 = Path.GetTempFileName() + Utilities.ExtensionToMime(MimeType);
           File.WriteAllBytes(fld1, Data);
           wb2.Navigate(fld1);
           wb2.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -198,7 +198,7 @@ namespace XdsObjects
         this.Invoke(new Action<byte[]>(this.displayDicom), data);
       else
       {
-        Guard.Check();
+        LicenseGuard.CheckViewer();
         ImageOneViewer oneViewer = new ImageOneViewer();
         oneViewer.Size = new System.Drawing.Size(100, 100);
         oneViewer.MultiColumns = 1;
@@ -210,8 +210,8 @@ namespace XdsObjects
         if (ds.SOPClass == DicomObjects.DicomUIDs.SOPClasses.KeyObjectSelectionDocument)
         {
           oneViewer.Images.Clear();
-          addDataSet = new XdsImagingClient.RetrieveDataDelegate(oneViewer.AddRetrievedData);
-          ImagingClient.RetrieveImages(ds, addDataSet, ImagingClient.XdsDomain);
+          addDataSet = new XdsImagingClient.RetrieveCallback(oneViewer.AddRetrievedData);
+          ImagingClient.RetrieveFromKOS(ds, addDataSet, ImagingClient.XdsDomain);
           addDataSet = null;
         }
         else oneViewer.Images.Add(new DicomObjects.DicomImage(ds));
@@ -231,7 +231,7 @@ namespace XdsObjects
       string Mtyp;
       rd = File.ReadAllBytes(FileName);
 
-      Mtyp = Utils.GetMimeType(FileName);
+      Mtyp = Utilities.ExtensionToUti(FileName);
       Display(rd, Mtyp, "");
     }
 
@@ -250,7 +250,7 @@ namespace XdsObjects
     /// <param name="DataSet">The dataset to be displayed.</param>
     public void AddImage(DicomObjects.DicomDataSet DataSet)
     {
-      Guard.Check();
+      LicenseGuard.CheckViewer();
       if (addDataSet == null)
         throw new System.Exception("Data received when unexpected");
       addDataSet.Invoke(null, DataSet, "application/dicom", DataSet.InstanceUID);
@@ -293,7 +293,7 @@ namespace XdsObjects
 
         if (base.InvokeRequired)
         {
-          base.Invoke(new XdsImagingClient.RetrieveDataDelegate(AddRetrievedData), stream, data, mimeType, uid);
+          base.Invoke(new XdsImagingClient.RetrieveCallback(AddRetrievedData), stream, data, mimeType, uid);
           return;
         }
         switch (mimeType.ToLower())

@@ -153,7 +153,7 @@ internal static class XdsObjectsExtensions
             XdsGlobal.Log(LogLevel.ContentSummary, "Outgoing " + actionElement + " to: " + serviceEndpoint.Address);
         }
 
-        var serializer = new MySerializer<T>();
+        var serializer = new XmlSerializerObjectSerializer<T>();
 
         var message =
             Message.CreateMessage(MessageVersion.Soap12WSAddressing10,
@@ -188,7 +188,7 @@ internal static class XdsObjectsExtensions
 
     internal static T ReadMessage<T>(this Message message, string messageGuid, XdsDomain domain)
     {
-        var serializer = new MySerializer<T>();
+        var serializer = new XmlSerializerObjectSerializer<T>();
         LogInComingMessage(messageGuid);
         XdsGlobal.Log(LogLevel.FullXmlIn, $"=== Incoming Message: {messageGuid}===");
 
@@ -314,7 +314,7 @@ internal static class XdsObjectsExtensions
                 if (association.sourceObject != doc.UUID) continue;
 
                 doc.DocumentRelationship = new XdsRelationship();
-                doc.DocumentRelationship.DocumentRelation = XdsIdMap.IntendedToActual<AssociationType>(association.associationType);
+                doc.DocumentRelationship.DocumentRelation = EnumDescriptionExtensions.FromDescription<AssociationType>(association.associationType);
                 doc.DocumentRelationship.ParentUuid = association.targetObject;
                 doc.DocumentRelationship.UUID = GuidConstants.GenerateGuid();
 
@@ -449,9 +449,9 @@ internal static class XdsObjectsExtensions
         }
     }
 
-    internal static List<MimeData> ParseMime(byte[] rawData)
+    internal static List<BodyPart> ParseMime(byte[] rawData)
     {
-        List<MimeData> retVal = new List<MimeData>();
+        List<BodyPart> retVal = new List<BodyPart>();
         var stream = new StreamReader(new MemoryStream(rawData));
         string nextLine = stream.ReadLine();
         string boundary = "--" + nextLine.Substring(nextLine.IndexOf("boundary=") + 9);
@@ -460,7 +460,7 @@ internal static class XdsObjectsExtensions
         {
             string nextHeading = "";
             bool hasContent = false;
-            MimeData data = new MimeData();
+            BodyPart data = new BodyPart();
 
             // Read the part headers, up to the empty line
             do
@@ -499,11 +499,11 @@ internal static class XdsObjectsExtensions
             }
             if (nextHeading == "BASE64")
             {
-                data.Data = Convert.FromBase64String(builder.ToString());
+                data.Bytes = Convert.FromBase64String(builder.ToString());
             }
             else
             {
-                data.Data = Encoding.ASCII.GetBytes(builder.ToString());
+                data.Bytes = Encoding.ASCII.GetBytes(builder.ToString());
             }
             retVal.Add(data);
         }

@@ -128,7 +128,9 @@ namespace XdsObjects.Enums
         ImageConsumer = 256,
         PixConsumer = 512,
         Gateway = 1024,
-        XDR = 2048
+        XDR = 2048,
+        Console = 4096,
+        XdsObjects = Viewer | Console
     }
 
     [Flags()]

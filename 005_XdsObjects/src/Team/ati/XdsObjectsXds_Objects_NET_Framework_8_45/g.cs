@@ -22,9 +22,9 @@ internal sealed class LicenseGuard
 		XdsObjects.Enums.LicensedFunctions licensedFunctions;
 		DateTime dateTime;
 		DateTime dateTime2;
-		ar licenseDetails;
+		n licenseDetails;
 		XdsObjects.XdsLicense.CurrentLicense.a(out licenseTypes, out licensedFunctions, out dateTime, out dateTime2, out licenseDetails);
-		return global::f.a(false);
+		return XdsObjects.f.a(false);
 	}
 	
 	private static void RequireFunctions(XdsObjects.Enums.LicensedFunctions functions)
@@ -236,7 +236,7 @@ internal sealed class LicenseGuard
 				XdsObjects.XdsLicense.Dialog.ShowActivation(true);
 				XdsObjects.XdsLicense.Dialog.ShowDialog();
 			}
-			global::f.a(true);
+			XdsObjects.f.a(true);
 		}
 	}
 	

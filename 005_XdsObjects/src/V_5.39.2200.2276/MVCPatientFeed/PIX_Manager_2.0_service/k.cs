@@ -383,14 +383,14 @@ namespace XdsObjects
 
 
 
-            e oPatientRegistryRecordAdded_Object =
-                new e(
+            WebServicesClient oPatientRegistryRecordAdded_Object =
+                new WebServicesClient(
                     domain.PixManager,
                     false,
                     domain
                     );
 
-            oPatientRegistryRecordAdded_Object.a(
+            oPatientRegistryRecordAdded_Object.PatientIdentityFeed(
                 oPatientRegistryRecordAdded
                 );
         }

@@ -87,7 +87,7 @@ namespace XdsObjects
 
             var request = ToXML();
 
-            XDSb.RetrieveObjectsRequest3 req = new XDSb.RetrieveObjectsRequest3(endpoint, true, Domain);
+            WebServicesClient req = new WebServicesClient(endpoint, true, Domain);
             return new XdsRetrieveResponse(req.RetrieveDocumentSet(request), Domain);
         }
 
@@ -98,8 +98,8 @@ namespace XdsObjects
 
             var request = ToXML();
 
-            XDSb.RetrieveObjectsRequest3 req = new XDSb.RetrieveObjectsRequest3(endpoint, true, Domain);
-            return new XdsRetrieveResponse(req.RetrieveDocumentSet_2007(request), Domain);
+            WebServicesClient req = new WebServicesClient(endpoint, true, Domain);
+            return new XdsRetrieveResponse(req.CrossGatewayRetrieve(request), Domain);
         }
 
         private XML_InnerObjects.RetrieveDocumentSetRequest ToXML()

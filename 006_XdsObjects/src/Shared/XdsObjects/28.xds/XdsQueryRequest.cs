@@ -491,11 +491,11 @@ namespace XdsObjects
 
                 if (DoNotRepeat)
                 {
-                    XdsResponse = pDomain.Registry.SendDocumentQueryNoRepeat(XdsRequest);
+                    XdsResponse = pDomain.Registry.MultiPatientStoredQuery(XdsRequest);
                 }
                 else
                 {
-                    XdsResponse = pDomain.Registry.SendDocumentQuery(XdsRequest);
+                    XdsResponse = pDomain.Registry.RegistryStoredQuery(XdsRequest);
                 }
 
                 responseObject = new XdsQueryResponse(XdsResponse, pDomain.StructureIncomingSubmissionSet, pDomain);
@@ -516,8 +516,8 @@ namespace XdsObjects
             try
             {
                 XdsRequest = StructureOutgoingXdsQuery(pDomain);
-                GetIdProvider sender = new GetIdProvider(pDomain.RegistryEndpoint, false, pDomain);
-                responseObject = new XdsQueryResponse(sender.GetPatientId(XdsRequest), pDomain.StructureIncomingSubmissionSet, pDomain);
+                WebServicesClient sender = new WebServicesClient(pDomain.RegistryEndpoint, false, pDomain);
+                responseObject = new XdsQueryResponse(sender.CrossGatewayQuery(XdsRequest), pDomain.StructureIncomingSubmissionSet, pDomain);
             }
             catch (Exception exc)
             {
@@ -581,7 +581,7 @@ namespace XdsObjects
             Slot valueSlot = this.StructureSlot(sqlName, string.IsNullOrEmpty(value), neverEmpty, queryField);
             if (!string.IsNullOrEmpty(value))
             {
-                valueSlot.AddValue(value);
+                valueSlot.addToList(value);
                 requestObject.AdhocQuery.Slots.Add(valueSlot);
             }
         }
@@ -593,7 +593,7 @@ namespace XdsObjects
             Slot slot = this.StructureSlot(sqlName, empty, neverEmpty, queryField);
             if (!empty)
             {
-                slot.AddValue(codes);
+                slot.addToList(codes);
                 requestObject.AdhocQuery.Slots.Add(slot);
             }
         }
@@ -616,7 +616,7 @@ namespace XdsObjects
 
                 if (XdsGlobal.UseQuotesForDateTimeInQueries)
                 {
-                    valueSlot.AddValue(date);
+                    valueSlot.addToList(date);
                 }
                 else
                 {
@@ -633,7 +633,7 @@ namespace XdsObjects
             Slot valueSlot = this.StructureSlot(sqlName, valueEmpty, neverEmpty, queryField);
             if (!valueEmpty)
             {
-                valueSlot.AddValue(value.UUID);
+                valueSlot.addToList(value.UUID);
                 requestObject.AdhocQuery.Slots.Add(valueSlot);
             }
         }
@@ -644,7 +644,7 @@ namespace XdsObjects
             Slot valueSlot = this.StructureSlot(sqlName, valueEmpty, neverEmpty, queryField);
 			if (!valueEmpty)
 			{
-				valueSlot.AddValue(value.StringList());
+				valueSlot.addToList(value.StringList());
 				requestObject.AdhocQuery.Slots.Add(valueSlot);
 			}
 		}
@@ -655,7 +655,7 @@ namespace XdsObjects
             Slot valueSlot = this.StructureSlot(sqlName, valueEmpty, neverEmpty, queryField);
             if (!valueEmpty)
             {
-                valueSlot.AddValue(value.Strings);
+                valueSlot.addToList(value.Strings);
                 requestObject.AdhocQuery.Slots.Add(valueSlot);
             }
         }
@@ -676,7 +676,7 @@ namespace XdsObjects
                 scanner = (AvailabilityStatusCode)(1 << index);
                 if (((int)value & (int)scanner) > 0)
                 {
-                    valueSlot.AddValue(new String[] { "urn:oasis:names:tc:ebxml-regrep:StatusType:" + scanner.ToString() });
+                    valueSlot.addToList(new String[] { "urn:oasis:names:tc:ebxml-regrep:StatusType:" + scanner.ToString() });
                 }
                 
                 index++;
@@ -918,7 +918,7 @@ namespace XdsObjects
                         List<string> strings = new List<string>();
                         foreach (AssociationType associationType in AssociationTypes)
                         {
-                            strings.Add(EnumHelper.ToSign(associationType));
+                            strings.Add(EnumDescriptionExtensions.GetDescription(associationType));
                         }
                         this.StructureParameter(requestObject, queryField, "$AssociationTypes", (XdsMultiString)strings, structure.NeverEmpty);
                         break;

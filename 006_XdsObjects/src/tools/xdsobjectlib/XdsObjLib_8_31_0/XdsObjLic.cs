@@ -199,7 +199,7 @@ internal class XdsObjectsLic : License
                 return null;
             }
 
-            LicenseLog.Write("Verifying licence file ", text2);
+            XdsObjects.Logger.LogMachineInfo("Verifying licence file ", text2);
             var array = new SHA1Managed().ComputeHash(File.ReadAllBytes(file2));
             var streamReader = new StreamReader(text2, LicenseEncoding);
             var builder = new StringBuilder();
@@ -237,11 +237,11 @@ internal class XdsObjectsLic : License
 
             if (!verifier.VerifyData(array, new SHA1Managed(), array2))
             {
-                LicenseLog.Write("Licence file verification ", "Failed");
+                XdsObjects.Logger.LogMachineInfo("Licence file verification ", "Failed");
                 return null;
             }
 
-            LicenseLog.Write("Licence file verification ", "Successful");
+            XdsObjects.Logger.LogMachineInfo("Licence file verification ", "Successful");
             for (var num4 = 0; num4 < array3.Length - 2; num4++)
             {
                 array3[num4] ^= (byte) (array3[array3.Length - 2 + (num4 % 2)] ^ ((num4 * 23) % 241) ^ 135);
@@ -250,8 +250,8 @@ internal class XdsObjectsLic : License
         }
         catch (Exception ex)
         {
-            LicenseLog.Write("Error Verifying Lic File", ex.Message);
-            LicenseLog.Write("StackTrace", ex.StackTrace);
+            XdsObjects.Logger.LogMachineInfo("Error Verifying Lic File", ex.Message);
+            XdsObjects.Logger.LogMachineInfo("StackTrace", ex.StackTrace);
             return null;
         }
     }

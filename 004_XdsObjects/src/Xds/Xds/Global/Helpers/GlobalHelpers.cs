@@ -123,11 +123,11 @@ namespace XdsObjects
             {
                 if (endpoint != null)
                 {
-                    Trace.Write(LogLevel.ContentSummary, "Outgoing " + action + " to: " + endpoint.Address.ToString());
+                    global::Logger.Log(LogLevel.ContentSummary, "Outgoing " + action + " to: " + endpoint.Address.ToString());
                 }
 
                 // create message using DataContractSerializer
-                message = Message.CreateMessage(MessageVersion.Soap12WSAddressing10, action, objectToSend, new MtomDataContractSerializer<T>());
+                message = Message.CreateMessage(MessageVersion.Soap12WSAddressing10, action, objectToSend, new XmlSerializerObjectSerializer<T>());
 
                 if (webServiceEndpoint != null)
                 {
@@ -142,8 +142,8 @@ namespace XdsObjects
             // Show the full soap envelop
             MessageBuffer buffer;
             buffer = message.CreateBufferedCopy(int.MaxValue);
-            Trace.Write(LogLevel.FullXmlOut, "=== Outgoing Message for " + action + "===");
-            Trace.Write(LogLevel.FullXmlOut, buffer.CreateMessage());
+            global::Logger.Log(LogLevel.FullXmlOut, "=== Outgoing Message for " + action + "===");
+            global::Logger.Log(LogLevel.FullXmlOut, buffer.CreateMessage());
 
             if (XdsGlobal.Timeout.HasValue && endpoint != null)
                 endpoint.Binding.SendTimeout = XdsGlobal.Timeout.Value;
@@ -157,13 +157,13 @@ namespace XdsObjects
         internal static T CreateObject<T>(Message message, string action, XdsDomain parent)
         {
             // create message using DataContractSerializer
-            XmlObjectSerializer serializar = new MtomDataContractSerializer<T>();
+            XmlObjectSerializer serializar = new XmlSerializerObjectSerializer<T>();
 
             // Show the full soap envelop
             TraceMessage(action);
-            Trace.Write(LogLevel.FullXmlIn, "=== Incoming Message: " + action + "===");
+            global::Logger.Log(LogLevel.FullXmlIn, "=== Incoming Message: " + action + "===");
             MessageBuffer buffer = message.CreateBufferedCopy(int.MaxValue);
-            Trace.Write(LogLevel.FullXmlIn, buffer.CreateMessage());
+            global::Logger.Log(LogLevel.FullXmlIn, buffer.CreateMessage());
 
             T ret = buffer.CreateMessage().GetBody<T>(serializar);
 
@@ -228,7 +228,7 @@ namespace XdsObjects
             RemoteEndpointMessageProperty endpointProp =
                 messageProp[RemoteEndpointMessageProperty.Name] as RemoteEndpointMessageProperty;
             string endpoint = endpointProp.Address;
-            Trace.Write(LogLevel.ContentSummary,"=== Incoming Message: " + action + " from " + endpointProp.Address + "===");
+            global::Logger.Log(LogLevel.ContentSummary,"=== Incoming Message: " + action + " from " + endpointProp.Address + "===");
          
             return;
         }

@@ -20,7 +20,7 @@ namespace XdsObjects
 
         public void open(string endpoint, bool security, HttpProvider httpProvider)
         {
-            Binding binding = BindingFactory.GetBinding(security, new WebServiceEndpoint(endpoint, httpProvider));
+            Binding binding = Utilities.GetBinding(security, new WebServiceEndpoint(endpoint, httpProvider));
             this.open(endpoint, binding, null);
         }
 
@@ -53,11 +53,11 @@ namespace XdsObjects
             if (XdsGlobal.HttpProvider == HttpProvider.KeepStarted)
             {
                 host.Description.Behaviors.Remove<ServiceCredentials>();
-                host.Description.Behaviors.Add(new SamlServiceCredentials());
+                host.Description.Behaviors.Add(new CustomServiceCredentials());
             }
             else
             {
-                FederatedServiceCredentials.ConfigureServiceHost(host);
+                host.Credentials.UseIdentityConfiguration = true;
             }
             if (action != null) {
                 action(host);

@@ -50,7 +50,7 @@ namespace XdsObjects
             UUID = A.id;
             SourceUUID = A.sourceObject;
             TargetUUID = A.targetObject;
-            Type = ad.a<AssociationType>(A.associationType);
+            Type = EnumDescriptionExtensions.FromDescription<AssociationType>(A.associationType);
             var S = A.Slots.GetAndRemove("SubmissionSetStatus");
             if (S != null)
                 SubmissionSetStatus = S.ValueList[0];
@@ -60,7 +60,7 @@ namespace XdsObjects
             foreach (Slot s in A.Slots)
                 ExtraSlots.Add(new XdsSlot(s));
 
-            Classification Cl = A.Classifications.FirstOrDefault(A2 => A2.classificationScheme == XdsAssociationSlots.CodingScheme);
+            Classification Cl = A.Classifications.FirstOrDefault(A2 => A2.classificationScheme == XdsInternal.wsAssociationDocument.Scheme);
 
             if (Cl != null)
             {
@@ -69,12 +69,12 @@ namespace XdsObjects
                 if (CS != null && Cl.Name != null)
                     XdsRelationship = new XdsRelationship()
                     {
-                        DocumentRelation = ad.a<AssociationType>(A.associationType),
+                        DocumentRelation = EnumDescriptionExtensions.FromDescription<AssociationType>(A.associationType),
                         ParentUuid = TargetUUID,
                         Reason = new XdsCode()
                         {
-                            CodingScheme = Cl.classificationScheme,
-                            CodeValue = CS.ValueList[0],
+                            CodingScheme = CS.ValueList[0],
+                            CodeValue = Cl.nodeRepresentation,
                             CodeMeaning = new XdsInternationalString(Cl.Name)
 
                         }

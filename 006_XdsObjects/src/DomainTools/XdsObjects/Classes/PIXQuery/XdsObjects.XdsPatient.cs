@@ -26,8 +26,8 @@ namespace XdsObjects
         {
             List<string> RequestedRoot = WantedRoot == null ? new List<string>() : WantedRoot.ToList();
             PRPA_IN201309UV02 ControlActProcess = GenerateQueryIn(WantedRoot, CurrentInfo, RequestedRoot);
-            PixV2PixV3Engine Engine = new PixV2PixV3Engine(Domain.PixManager, false, Domain);
-            PRPA_IN201310UV02 Resp  = Engine.SendQuery(ControlActProcess);
+            WebServicesClient Engine = new WebServicesClient(Domain.PixManager, false, Domain);
+            PRPA_IN201310UV02 Resp  = Engine.PatientIdentifierQuery(ControlActProcess);
             BinaryFormatter _BFormatter = new BinaryFormatter();
             using (MemoryStream MS = new MemoryStream())
             {
@@ -273,7 +273,7 @@ namespace XdsObjects
                     }
 
                     CurrentInfo.CompositeId = _Cache[key];
-                    Result.Add(CurrentInfo.ToCanonical());
+                    Result.Add(CurrentInfo.Cast());
                 }
             }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Numerics;
 using System.Security;
 using System.Security.Cryptography;
 using System.Diagnostics;
@@ -30,7 +31,7 @@ internal class TokenLicense : ao
 
 	internal static LicenseService service;
 
-	private static ak machineKey;
+	private static BigInteger machineKey;
 
 	private static string[] licenseFiles;
 
@@ -70,7 +71,7 @@ internal class TokenLicense : ao
 		{
 			ao.a(599, "Machine ID Mismatch");
 		}
-		global::h.a("Machine ID mismatch in License token", licenseToken);
+		XdsObjects.Logger.LogMachineInfo("Machine ID mismatch in License token", licenseToken);
 		return null;
 	}
 
@@ -94,7 +95,7 @@ internal class TokenLicense : ao
 		bool result;
 		try
 		{
-			byte[] data = ak.a(aq.a(licenseToken), TokenLicense.machineKey, ap.a).g();
+			byte[] data = BigInteger.ModPow(KeyCodec.Decode(licenseToken), TokenLicense.machineKey, LicenseKeys.VerificationKey).ToByteArray();
 			bool valid = this.Decode(data, ao.d());
 			if (valid)
 			{
@@ -126,7 +127,7 @@ internal class TokenLicense : ao
 				}
 				catch (UnauthorizedAccessException)
 				{
-					ai.er = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+					AppDataFolders.baseFolder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 					TokenLicense.AppendToFile(authenticationHash, licenseToken, ref stored, file.Replace(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)));
 				}
 				catch (Exception)
@@ -204,9 +205,9 @@ internal class TokenLicense : ao
 		bool stored = XdsLicense.a(licenseToken, authenticationHash);
 		if (!stored)
 		{
-			bool inMachine = (XdsGlobal.p != global::p.b || XdsGlobal.q) && TokenLicense.StoreInRegistry(Registry.LocalMachine, authenticationHash, licenseToken, ((@as)license).g);
-			bool inUser = TokenLicense.StoreInRegistry(Registry.CurrentUser, authenticationHash, licenseToken, ((@as)license).g);
-			bool inFiles = TokenLicense.StoreInFiles(authenticationHash, licenseToken, ((@as)license).g) > 0;
+			bool inMachine = (XdsGlobal.Platform != OperatingPlatform.Linux || XdsGlobal.IsAdmin) && TokenLicense.StoreInRegistry(Registry.LocalMachine, authenticationHash, licenseToken, ((LicenseBase)license).FunctionBits);
+			bool inUser = TokenLicense.StoreInRegistry(Registry.CurrentUser, authenticationHash, licenseToken, ((LicenseBase)license).FunctionBits);
+			bool inFiles = TokenLicense.StoreInFiles(authenticationHash, licenseToken, ((LicenseBase)license).FunctionBits) > 0;
 			stored = inMachine | inUser | inFiles;
 		}
 		if (stored)
@@ -236,8 +237,8 @@ internal class TokenLicense : ao
 				return false;
 			}
 			ushort days = BitConverter.ToUInt16(data, 6);
-			this.i = ((days == 65535) ? DateTime.MaxValue : @as.f + new TimeSpan((int)days, 0, 0, 0));
-			((@as)this).g = BitConverter.ToUInt16(data, 4);
+			this.i = ((days == 65535) ? DateTime.MaxValue : LicenseBase.ReleaseDate + new TimeSpan((int)days, 0, 0, 0));
+			((LicenseBase)this).FunctionBits = BitConverter.ToUInt16(data, 4);
 			this.j = BitConverter.ToUInt16(data, 8);
 			this.k = BitConverter.ToUInt16(data, 10);
 			return true;
@@ -258,10 +259,10 @@ internal class TokenLicense : ao
 				continue;
 			}
 			licenses.Add(candidate);
-			global::h.a(new string('=', 40), string.Empty);
-			global::h.a("Valid licence found ", ((@as)candidate).g.ToString() + ", " + candidate.i.ToString());
-			global::h.a("Using LicenseToken ", (candidate as TokenLicense).token);
-			global::h.a("Using Hash ", (candidate as TokenLicense).hash);
+			XdsObjects.Logger.LogMachineInfo(new string('=', 40), string.Empty);
+			XdsObjects.Logger.LogMachineInfo("Valid licence found ", ((LicenseBase)candidate).FunctionBits.ToString() + ", " + candidate.i.ToString());
+			XdsObjects.Logger.LogMachineInfo("Using LicenseToken ", (candidate as TokenLicense).token);
+			XdsObjects.Logger.LogMachineInfo("Using Hash ", (candidate as TokenLicense).hash);
 		}
 	}
 
@@ -291,7 +292,7 @@ internal class TokenLicense : ao
 			for (int i = 0; i < array.Length; i = num)
 			{
 				string file = array[i];
-				global::h.a("Checking file for licence", file);
+				XdsObjects.Logger.LogMachineInfo("Checking file for licence", file);
 				TokenLicense.Merge(list, TokenLicense.ReadFile(file));
 				num = i + 1;
 			}
@@ -299,7 +300,7 @@ internal class TokenLicense : ao
 			for (int i = 0; i < array.Length; i = num)
 			{
 				string file = array[i];
-				global::h.a("Checking file for licence", file);
+				XdsObjects.Logger.LogMachineInfo("Checking file for licence", file);
 				TokenLicense.Merge(list, TokenLicense.ReadFile(file));
 				num = i + 1;
 			}
@@ -309,7 +310,7 @@ internal class TokenLicense : ao
 
 	private static List<ao> ReadRegistry(RegistryKey root)
 	{
-		global::h.a("Reading from Registry", root.ToString());
+		XdsObjects.Logger.LogMachineInfo("Reading from Registry", root.ToString());
 		List<ao> list = new List<ao>();
 		RegistryKey registryKey = ao.b(root);
 		checked
@@ -322,7 +323,7 @@ internal class TokenLicense : ao
 				{
 					string name = valueNames[num];
 					string licenseToken = registryKey.GetValue(name) as string;
-					global::h.a("LicenseToken Found ", registryKey.ToString() + "\\" + licenseToken);
+					XdsObjects.Logger.LogMachineInfo("LicenseToken Found ", registryKey.ToString() + "\\" + licenseToken);
 					TokenLicense license = TokenLicense.Create(licenseToken, name, false);
 					if (license != null)
 					{
@@ -330,7 +331,7 @@ internal class TokenLicense : ao
 					}
 					else
 					{
-						global::h.a("Failed to Initiate a license from Token", registryKey.ToString() + "\\" + licenseToken);
+						XdsObjects.Logger.LogMachineInfo("Failed to Initiate a license from Token", registryKey.ToString() + "\\" + licenseToken);
 					}
 					num++;
 				}
@@ -341,7 +342,7 @@ internal class TokenLicense : ao
 
 	private static List<ao> ReadFile(string path)
 	{
-		global::h.a("Checking license file ", path);
+		XdsObjects.Logger.LogMachineInfo("Checking license file ", path);
 		List<ao> list = new List<ao>();
 		if (!File.Exists(path))
 		{
@@ -354,7 +355,7 @@ internal class TokenLicense : ao
 			{
 				string authenticationHash = streamReader.ReadLine();
 				string licenseToken = streamReader.ReadLine();
-				global::h.a("LicenseToken Found from " + path, licenseToken);
+				XdsObjects.Logger.LogMachineInfo("LicenseToken Found from " + path, licenseToken);
 				TokenLicense license = TokenLicense.Create(licenseToken, authenticationHash, false);
 				if (license != null)
 				{
@@ -362,7 +363,7 @@ internal class TokenLicense : ao
 				}
 				else
 				{
-					global::h.a("Failed to initiate license from license file ", path);
+					XdsObjects.Logger.LogMachineInfo("Failed to initiate license from license file ", path);
 				}
 			}
 		}
@@ -781,13 +782,13 @@ internal class TokenLicense : ao
 		{
 			if (TokenLicense.licenseFiles == null)
 			{
-				TokenLicense.licenseFiles = at.c();
+				TokenLicense.licenseFiles = MachineInfo.GetLicenseFilePaths();
 			}
 			return TokenLicense.licenseFiles;
 		}
 	}
 
-	internal override void c(out string hashValue, out ushort firstValue, out ushort secondValue, out string licenseToken, out LicensedFunctions functions, out LicenseTypes types, out DateTime expires, out DateTime otherDate, out ar kind, out byte[] data)
+	internal override void c(out string hashValue, out ushort firstValue, out ushort secondValue, out string licenseToken, out LicensedFunctions functions, out LicenseTypes types, out DateTime expires, out DateTime otherDate, out n kind, out byte[] data)
 	{
 		hashValue = this.hash;
 		firstValue = this.j;
@@ -797,13 +798,13 @@ internal class TokenLicense : ao
 		types = this.g();
 		expires = this.i;
 		otherDate = this.h;
-		kind = ar.a;
+		kind = n.a;
 		data = null;
 	}
 
 	static TokenLicense()
 	{
-		TokenLicense.machineKey = ak.b(3);
+		TokenLicense.machineKey = new BigInteger(3);
 		TokenLicense.licenseFiles = null;
 	}
 }

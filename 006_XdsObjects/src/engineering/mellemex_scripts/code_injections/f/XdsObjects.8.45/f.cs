@@ -21,7 +21,7 @@ namespace XdsObjects
 			LicensedFunctions m_Functions;
 			DateTime m_StartDate;
 			DateTime m_ExpiryDate;
-			ar m_Client;
+			n m_Client;
 			int m_Days;
 			DateTime m_DeveloperLastRun, m_EvaluationLastRun, m_ExpiryLastRun;
 			while (true)
@@ -38,11 +38,11 @@ namespace XdsObjects
 					if (m_LicenseType == LicenseTypes.Developer)
 					{
 						m_DeveloperLastRun = f.a("developer");
-						h.a(LogLevel.Information, "Last Developer Run: " + m_DeveloperLastRun.ToString());
+						Logger.Write(LogLevel.Information, "Last Developer Run: " + m_DeveloperLastRun.ToString());
 						if (DateTime.Now > m_DeveloperLastRun + TimeSpan.FromDays(10d))
 						{
 							XdsLicense newLicense = f.a("This copy of XXX is licensed for development and demonstration purposes only.", "It is not for use in a clinical or other production environment.  If this message appears in such a clinical environment, please contact Larkspur Systems (support@larkspur.example) to arrange licensing.", false, true, out lastMessage);
-							h.a(LogLevel.Information, "Dialog result = " + lastMessage);
+							Logger.Write(LogLevel.Information, "Dialog result = " + lastMessage);
 							f.a("developer", DateTime.Now);
 							if (newLicense != null)
 								continue;
@@ -89,7 +89,7 @@ namespace XdsObjects
 						continue;
 					if (lastMessage != null && lastMessage != "")
 					{
-						h.a(LogLevel.Information, "License expired");
+						Logger.Write(LogLevel.Information, "License expired");
 						throw new Exception(lastMessage);
 					}
 				}
@@ -117,15 +117,15 @@ namespace XdsObjects
 					frm = new LicenseDialog();
 				else
 					frm = XdsLicense.Dialog;
-				frm.gs = null;
+				frm.ActivatedLicense = null;
 				frm.ShowActivation(false);
 				frm.Description.Text = text;
 				frm.ShowDialog();
-				if (fatal && frm.gs == null)
+				if (fatal && frm.ActivatedLicense == null)
 					message = title;
 				else
 					message = "";
-				return frm.gs;
+				return frm.ActivatedLicense;
 			}
 			message = "";
 			if (fatal)
@@ -175,7 +175,7 @@ namespace XdsObjects
 			}
 			catch (Exception m_Exception)
 			{
-				h.a(LogLevel.Errors, "*** GetLastRun *** " + m_Exception.Message);
+				Logger.Write(LogLevel.Errors, "*** GetLastRun *** " + m_Exception.Message);
 				ret = DateTime.MinValue;
 			}
 			return ret;
@@ -193,7 +193,7 @@ namespace XdsObjects
 			}
 			catch (Exception ex)
 			{
-				h.a(LogLevel.Errors, "*** SaveLastRun *** " + ex.Message);
+				Logger.Write(LogLevel.Errors, "*** SaveLastRun *** " + ex.Message);
 			}
 		}
 	}
