@@ -55,11 +55,15 @@ internal class WebServicesClient : XdsClientBase<IWebServices>
     {
         SecurityToken token = domain.GetStsToken();
         if (token != null)
-        {
-            ChannelFactory.Credentials.SupportInteractive = false;
-            return ChannelFactory.CreateChannelWithIssuedToken(token);
-        }
+            return GetChannelWithIssuedToken(token);
         return Channel;
+    }
+
+    // apart from GetChannel: Mono lacks ChannelFactory<T>.CreateChannelWithIssuedToken, and a method naming it fails as a whole
+    private IWebServices GetChannelWithIssuedToken(SecurityToken token)
+    {
+        ChannelFactory.Credentials.SupportInteractive = false;
+        return ChannelFactory.CreateChannelWithIssuedToken(token);
     }
 
     internal AdhocQueryResponse RegistryStoredQuery(AdhocQueryRequest request)

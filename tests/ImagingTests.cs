@@ -1,0 +1,175 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using DicomObjects;
+using XdsObjects;
+using XdsObjects.Enums;
+using XdsObjects.XML_InnerObjects;
+using Xunit;
+
+namespace Tests
+{
+    public class ImagingTests
+    {
+        const string Rad69 = "urn:ihe:rad:2009:RetrieveImagingDocumentSet";
+        internal const string Study = "1.2.10", SeriesA = "1.2.10.1", SeriesB = "1.2.10.2";
+
+        internal static DicomDataSet Item(params (int g, int e, object v)[] values)
+        {
+            var ds = new DicomDataSet();
+            foreach (var (g, e, v) in values)
+                ds.Add(g, e, v);
+            return ds;
+        }
+
+        static DicomDataSetCollection Items(params DicomDataSet[] items)
+        {
+            var c = new DicomDataSetCollection();
+            foreach (var i in items)
+                c.Add(i);
+            return c;
+        }
+
+        // A key object selection manifest: one study, series A at a repository (Retrieve Location UID),
+        // series B at an AE title (null: a series with neither).
+        internal static DicomDataSet Kos(string repository, string aet)
+        {
+            var sops = Items(Item((0x0008, 0x1155, SeriesA + ".1")), Item((0x0008, 0x1155, SeriesA + ".2")));
+            var seriesA = Item((0x0020, 0x000E, SeriesA), (0x0040, 0xE011, repository), (0x0008, 0x1199, sops));
+            var seriesB = Item((0x0020, 0x000E, SeriesB), (0x0008, 0x1199, Items(Item((0x0008, 0x1155, SeriesB + ".1")))));
+            if (aet != null)
+                seriesB.Add(0x0008, 0x0054, aet);
+            var kos = new DicomDataSet { SOPClass = DicomObjects.DicomUIDs.SOPClasses.KeyObjectSelectionDocument, InstanceUID = "1.2.99", StudyUID = Study };
+            kos.Add(0x0040, 0xA375, Items(Item((0x0020, 0x000D, Study), (0x0008, 0x1115, Items(seriesA, seriesB)))));
+            return kos;
+        }
+
+        internal static byte[] Instance(string series, string sop)
+        {
+            var ds = new DicomDataSet { SOPClass = "1.2.840.10008.5.1.4.1.1.7", StudyUID = Study, SeriesUID = series, InstanceUID = sop };
+            ds.Write(out byte[] data, null);
+            return data;
+        }
+
+        [Fact]
+        public void KosManifestBecomesOneRequestPerSeriesAtItsRepositoryOrAe()
+        {
+            var client = new XdsImagingClient();
+            client.AddCMoveEndpoint("PACS", "1.9.9", "127.0.0.1", 104, "VIEWER", "PACS", null);
+
+            var requests = client.CreateRequestsFromKOS(Kos("1.2.3.4", "PACS"));
+
+            Assert.Equal(new[] { "1.2.3.4", "1.9.9" }, requests.Select(r => r.RepositoryUniqueId));
+            Assert.All(requests, r => Assert.Equal(Study, r.Studies.Single().StudyInstanceUID));
+            Assert.Equal(new[] { SeriesA, SeriesB }, requests.Select(r => r.Studies[0].Series.Single().SeriesInstanceUID));
+            Assert.Equal(new[] { SeriesA + ".1", SeriesA + ".2" }, requests[0].Studies[0].Series[0].DocumentUniqueIds);
+            Assert.Equal(new[] { SeriesB + ".1" }, requests[1].Studies[0].Series[0].DocumentUniqueIds);
+            Assert.Equal(new[] { "1.2.840.10008.1.2", "1.2.840.10008.1.2.4.70" }, requests[0].TransferSyntaxes);
+        }
+
+        // RAD-69 from a KOS request: the body of WebServicesClient.RetrieveImagingDocumentSet after its licence check,
+        // against XdsImagingServer on 127.0.0.1, whose event gets the request and whose instances come back
+        // (before a handler is added, the server answers with a repository error).
+        [Fact]
+        public void Rad69RetrieveReachesTheImagingServerAndReturnsItsInstances()
+        {
+            string address = "http://127.0.0.1:" + SecurityTests.FreePort() + "/imaging";
+            var imaging = new XdsImagingClient();
+            imaging.AddWebServiceEndpoint("PACS", "1.2.3.4", address, XdsIRetrievalMethod.Rad69, null);
+            var request = imaging.CreateRequestsFromKOS(Kos("1.2.3.4", "PACS"))[0];
+            var inner = (RetrieveImagingDocumentSetRequest)typeof(XdsImagingRetrieveRequest).GetMethod("Build", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(request, null);
+            var domain = new XdsDomain();
+            var endpoint = new XdsImagingClient.WebServiceTransport(address, XdsIRetrievalMethod.Rad69);
+            XdsRetrieveResponse Retrieve()
+            {
+                var client = new WebServicesClient(endpoint, true, domain);
+                var message = Packaging.ToMessage(endpoint, client.Endpoint, inner, Rad69, domain);
+                return new XdsRetrieveResponse(Packaging.FromMessage<RetrieveDocumentSetResponse>(client.GetChannel().RetrieveImagingDocumentSet(message), Rad69, domain), domain);
+            }
+
+            var server = new XdsImagingServer();
+            server.Listen(address);
+            try
+            {
+                var refused = Retrieve();
+                Assert.Equal(RegistryResponseStatus.Failure, refused.Status);
+                Assert.Equal(XdsErrorCode.XDSRepositoryError, refused.Errors.ErrorList.Single().ErrorCode);
+                Assert.Contains("No handler for RetrieveImagingDocumentSet request", refused.Errors.ErrorList[0].CodeContext);
+
+                XdsImagingRetrieveRequest seen = null;
+                server.ImageRequestReceived += (r, info) =>
+                {
+                    seen = r;
+                    var response = new XdsRetrieveResponse();
+                    foreach (string sop in r.Studies[0].Series[0].DocumentUniqueIds)
+                        response.Documents.Add(new XdsDocument { Data = Instance(r.Studies[0].Series[0].SeriesInstanceUID, sop), MimeType = "application/dicom", UniqueID = sop, RepositoryUniqueId = r.RepositoryUniqueId });
+                    return response;
+                };
+                var result = Retrieve();
+
+                Assert.Equal("1.2.3.4", seen.RepositoryUniqueId);
+                Assert.Equal(Study, seen.Studies.Single().StudyInstanceUID);
+                Assert.Equal(SeriesA, seen.Studies[0].Series.Single().SeriesInstanceUID);
+                Assert.Equal(new[] { "1.2.840.10008.1.2", "1.2.840.10008.1.2.4.70" }, seen.TransferSyntaxes);
+                Assert.Equal(RegistryResponseStatus.Success, result.Status);
+                Assert.All(result.Documents, d => Assert.Equal("application/dicom", d.MimeType));
+                var instances = result.Documents.Select(d => new DicomDataSet(d.Data)).ToList();
+                Assert.Equal(new[] { SeriesA + ".1", SeriesA + ".2" }, instances.Select(d => d.InstanceUID));
+                Assert.All(instances, d => Assert.Equal(SeriesA, d.SeriesUID));
+            }
+            finally
+            {
+                server.UnListenAll();
+            }
+        }
+
+        [Fact]
+        public void WebServiceRetrievesStopAtTheImageConsumerLicenceCheck()
+        {
+            var client = new XdsImagingClient();
+            client.AddWebServiceEndpoint("PACS", "1.2.3.4", "http://127.0.0.1:1/imaging", XdsIRetrievalMethod.Rad69, null);
+            var request = client.CreateRequestsFromKOS(Kos("1.2.3.4", "PACS"))[0];
+
+            Assert.Equal("ImageConsumer Operations are not Licensed", Assert.Throws<Exception>(() => client.RetrieveObjects(request, client.XdsDomain)).Message);
+            Assert.Equal("ImageConsumer Operations are not Licensed", Assert.Throws<Exception>(() => client.RetrieveImages(Kos("1.2.3.4", "PACS"))).Message);
+        }
+
+        // C-MOVE is not licence-guarded: the repository of the KOS leads to its host and port, the association opens there,
+        // and the move itself stops in the DicomObjects stand-in (no DICOM network).
+        [Fact]
+        public void CMoveRetrieveOpensAnAssociationToTheEndpointOfTheManifest()
+        {
+            var pacs = new TcpListener(IPAddress.Loopback, 0);
+            pacs.Start();
+            try
+            {
+                var connected = pacs.AcceptTcpClientAsync();
+                var client = new XdsImagingClient();
+                client.AddCMoveEndpoint("PACS", "1.9.9", "127.0.0.1", ((IPEndPoint)pacs.LocalEndpoint).Port, "VIEWER", "PACS", null);
+
+                var e = Assert.Throws<NotSupportedException>(() => client.RetrieveImages(Kos("1.9.9", "PACS")));
+                Assert.Contains("C-MOVE", e.Message);
+                Assert.True(connected.Wait(5000));
+            }
+            finally
+            {
+                pacs.Stop();
+            }
+        }
+
+        [Fact]
+        public void ManifestErrors()
+        {
+            var client = new XdsImagingClient();
+            client.AddCMoveEndpoint("PACS", "1.9.9", "127.0.0.1", 104, "VIEWER", "PACS", null);
+
+            Assert.Equal("No manifest found", Assert.Throws<Exception>(() => client.RetrieveImages(new DicomDataSet { InstanceUID = "1.2.99" })).Message);
+            Assert.Equal("Either AET or repository UID is needed!", Assert.Throws<Exception>(() => client.CreateRequestsFromKOS(Kos("1.2.3.4", null))).Message);
+            Assert.Equal("Need either AET or RepositoryOID", Assert.Throws<Exception>(() => client.CreateRequestsFromKOS(Kos("1.2.3.4", "UNKNOWN"))).Message);
+            var request = client.CreateRequestsFromKOS(Kos("1.2.3.4", "PACS"))[0];
+            Assert.Equal("Unknown Repository Unique ID", Assert.Throws<Exception>(() => client.RetrieveObjects(request, client.XdsDomain)).Message);
+        }
+    }
+}
