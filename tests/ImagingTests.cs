@@ -1,8 +1,12 @@
 using System;
+using System.Collections;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
 using DicomObjects;
 using XdsObjects;
 using XdsObjects.Enums;
@@ -16,7 +20,7 @@ namespace Tests
         const string Rad69 = "urn:ihe:rad:2009:RetrieveImagingDocumentSet";
         internal const string Study = "1.2.10", SeriesA = "1.2.10.1", SeriesB = "1.2.10.2";
 
-        internal static DicomDataSet Item(params (int g, int e, object v)[] values)
+        static DicomDataSet Item(params (int g, int e, object v)[] values)
         {
             var ds = new DicomDataSet();
             foreach (var (g, e, v) in values)
@@ -32,17 +36,15 @@ namespace Tests
             return c;
         }
 
-        // A key object selection manifest: one study, series A at a repository (Retrieve Location UID),
-        // series B at an AE title (null: a series with neither).
+        // A key object selection manifest: one study, series A at a repository (Retrieve Location UID; "": none),
+        // series B (when aet is not null) at an AE title.
         internal static DicomDataSet Kos(string repository, string aet)
         {
             var sops = Items(Item((0x0008, 0x1155, SeriesA + ".1")), Item((0x0008, 0x1155, SeriesA + ".2")));
             var seriesA = Item((0x0020, 0x000E, SeriesA), (0x0040, 0xE011, repository), (0x0008, 0x1199, sops));
-            var seriesB = Item((0x0020, 0x000E, SeriesB), (0x0008, 0x1199, Items(Item((0x0008, 0x1155, SeriesB + ".1")))));
-            if (aet != null)
-                seriesB.Add(0x0008, 0x0054, aet);
+            var seriesB = Item((0x0020, 0x000E, SeriesB), (0x0008, 0x0054, aet), (0x0008, 0x1199, Items(Item((0x0008, 0x1155, SeriesB + ".1")))));
             var kos = new DicomDataSet { SOPClass = DicomObjects.DicomUIDs.SOPClasses.KeyObjectSelectionDocument, InstanceUID = "1.2.99", StudyUID = Study };
-            kos.Add(0x0040, 0xA375, Items(Item((0x0020, 0x000D, Study), (0x0008, 0x1115, Items(seriesA, seriesB)))));
+            kos.Add(0x0040, 0xA375, Items(Item((0x0020, 0x000D, Study), (0x0008, 0x1115, aet == null ? Items(seriesA) : Items(seriesA, seriesB)))));
             return kos;
         }
 
@@ -166,10 +168,85 @@ namespace Tests
             client.AddCMoveEndpoint("PACS", "1.9.9", "127.0.0.1", 104, "VIEWER", "PACS", null);
 
             Assert.Equal("No manifest found", Assert.Throws<Exception>(() => client.RetrieveImages(new DicomDataSet { InstanceUID = "1.2.99" })).Message);
-            Assert.Equal("Either AET or repository UID is needed!", Assert.Throws<Exception>(() => client.CreateRequestsFromKOS(Kos("1.2.3.4", null))).Message);
+            Assert.Equal("Either AET or repository UID is needed!", Assert.Throws<Exception>(() => client.CreateRequestsFromKOS(Kos("", null))).Message);
             Assert.Equal("Need either AET or RepositoryOID", Assert.Throws<Exception>(() => client.CreateRequestsFromKOS(Kos("1.2.3.4", "UNKNOWN"))).Message);
             var request = client.CreateRequestsFromKOS(Kos("1.2.3.4", "PACS"))[0];
             Assert.Equal("Unknown Repository Unique ID", Assert.Throws<Exception>(() => client.RetrieveObjects(request, client.XdsDomain)).Message);
+        }
+    }
+
+    public class ViewerTests
+    {
+        // The repository of a KOS, as the RAD-69 transport hands retrieved instances to the retrieve callback.
+        class Repository : XdsImagingClient.IRetrievalTransport
+        {
+            public void Retrieve(XdsImagingRetrieveRequest request, XdsImagingClient.RetrieveCallback callback, XdsDomain domain)
+            {
+                foreach (var series in request.Studies.SelectMany(s => s.Series))
+                    foreach (string sop in series.DocumentUniqueIds)
+                    {
+                        var document = new XdsDocument { Data = ImagingTests.Instance(series.SeriesInstanceUID, sop), MimeType = "application/dicom", UniqueID = sop };
+                        callback(new MemoryStream(document.Data), document, document.MimeType, sop);
+                    }
+            }
+        }
+
+        const string Cda = "<ClinicalDocument xmlns='urn:hl7-org:v3'><component><nonXMLBody>"
+                         + "<text mediaType='text/plain' representation='B64'>aGVsbG8=</text></nonXMLBody></component></ClinicalDocument>";
+
+        static string Children(Control c) => string.Join(",", c.Controls.Cast<Control>().Select(x => x.GetType().Name));
+
+        // The viewer on a form, behind its licence checks: a CDA document with a stylesheet, then a KOS whose two
+        // images its imaging client retrieves into one multi-image viewer.
+        [DisplayScenario]
+        public static void ViewerShowsXmlAndImages()
+        {
+            // the files the viewer leaves in the temp folder: <temp file>.tmp.xml / .TXT beside the <temp file>.tmp
+            string[] Left() => Directory.GetFiles(Path.GetTempPath(), "tmp*.tmp.*");
+            var before = Left();
+            var form = new Form { Width = 640, Height = 480 };
+            var viewer = new XdsDocumentViewer { Dock = DockStyle.Fill };
+            form.Controls.Add(viewer);
+            form.Show();
+            try
+            {
+                var split = (SplitContainer)viewer.Controls.Cast<Control>().Single();
+                viewer.displayData(Encoding.UTF8.GetBytes(Cda), "text/xml", "cda.xsl");
+                Application.DoEvents();
+                string saved = Left().Except(before).Single(f => f.EndsWith(".xml"));
+                Console.WriteLine($"xml: panel1={Children(split.Panel1)} panel2={Children(split.Panel2)} panel2collapsed={split.Panel2Collapsed}"
+                                + $" stylesheet={File.ReadAllText(saved).Contains("href=\"cda.xsl\"")}");
+                var browser = (WebBrowser)split.Panel1.Controls[0];
+                Console.WriteLine($"browser: url={browser.Url?.ToString() ?? "none"} document={(browser.Document == null ? "none" : browser.Document.Body?.InnerText)}");
+
+                var transports = (IDictionary)typeof(XdsImagingClient).GetField("transports", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(viewer.ImagingClient);
+                transports["1.2.3.4"] = new Repository();
+                ImagingTests.Kos("1.2.3.4", null).Write(out byte[] kos, null);
+                viewer.Clear();
+                viewer.displayDicomData(kos);
+                Application.DoEvents();
+                var images = (DicomViewer)split.Panel1.Controls.Cast<Control>().Single();
+                Console.WriteLine($"dicom: panel1={Children(split.Panel1)} panel2collapsed={split.Panel2Collapsed} images={images.Images.Count}"
+                                + $" current={images.CurrentIndex} grid={images.MultiRows}x{images.MultiColumns}"
+                                + $" uids={string.Join(",", images.Images.Select(i => i.DataSet.InstanceUID))}");
+            }
+            finally
+            {
+                form.Close();
+                foreach (string f in Left().Except(before))
+                {
+                    File.Delete(f);
+                    File.Delete(Path.ChangeExtension(f, null));
+                }
+            }
+        }
+
+        [Fact]
+        public void ViewerShowsADocumentAndTheImagesOfAManifest()
+        {
+            string output = Display.Run(nameof(ViewerShowsXmlAndImages));
+            Assert.Contains("xml: panel1=WebBrowser panel2=WebBrowser panel2collapsed=False stylesheet=True", output);
+            Assert.Contains($"dicom: panel1=ImageOneViewer panel2collapsed=True images=2 current=0 grid=2x2 uids={ImagingTests.SeriesA}.1,{ImagingTests.SeriesA}.2", output);
         }
     }
 }

@@ -84,12 +84,18 @@ namespace XdsObjects
     /// <param name="StyleSheet">The path to a style to apply to the data.</param>
     public void Display(byte[] Data, string MimeType, string StyleSheet)
     {
+      LicenseGuard.CheckViewer();
+      displayData(Data, MimeType, StyleSheet);
+    }
+
+    // Display after its licence check
+    internal void displayData(byte[] Data, string MimeType, string StyleSheet)
+    {
       XmlDocument xDoc = null;
       String Mtyp = null, location = null;
       XmlNodeList nl = null;
       XmlNode xn = null;
       string txt = null;
-      LicenseGuard.CheckViewer();
       Clear();
       if (string.IsNullOrEmpty(MimeType))
         return;
@@ -199,26 +205,32 @@ namespace XdsObjects
       else
       {
         LicenseGuard.CheckViewer();
-        ImageOneViewer oneViewer = new ImageOneViewer();
-        oneViewer.Size = new System.Drawing.Size(100, 100);
-        oneViewer.MultiColumns = 1;
-        oneViewer.MultiRows = 1;
-        DicomObjects.DicomDataSet ds = new DicomObjects.DicomDataSet(data);
-        hh.Panel2Collapsed = true;
-        oneViewer.Dock = DockStyle.Fill;
-        hh.Panel1.Controls.Add(oneViewer);
-        if (ds.SOPClass == DicomObjects.DicomUIDs.SOPClasses.KeyObjectSelectionDocument)
-        {
-          oneViewer.Images.Clear();
-          addDataSet = new XdsImagingClient.RetrieveCallback(oneViewer.AddRetrievedData);
-          ImagingClient.RetrieveFromKOS(ds, addDataSet, ImagingClient.XdsDomain);
-          addDataSet = null;
-        }
-        else oneViewer.Images.Add(new DicomObjects.DicomImage(ds));
-        oneViewer.MultiColumns = (short) System.Math.Max(1, System.Math.Ceiling(System.Math.Sqrt(oneViewer.Images.Count)));
-        oneViewer.MultiRows = (short)System.Math.Max(1, System.Math.Ceiling(System.Math.Sqrt(oneViewer.Images.Count)));
-        oneViewer.CurrentIndex = 0;
+        displayDicomData(data);
       }
+    }
+
+    // displayDicom after its licence check
+    internal void displayDicomData(byte[] data)
+    {
+      ImageOneViewer oneViewer = new ImageOneViewer();
+      oneViewer.Size = new System.Drawing.Size(100, 100);
+      oneViewer.MultiColumns = 1;
+      oneViewer.MultiRows = 1;
+      DicomObjects.DicomDataSet ds = new DicomObjects.DicomDataSet(data);
+      hh.Panel2Collapsed = true;
+      oneViewer.Dock = DockStyle.Fill;
+      hh.Panel1.Controls.Add(oneViewer);
+      if (ds.SOPClass == DicomObjects.DicomUIDs.SOPClasses.KeyObjectSelectionDocument)
+      {
+        oneViewer.Images.Clear();
+        addDataSet = new XdsImagingClient.RetrieveCallback(oneViewer.AddRetrievedData);
+        ImagingClient.RetrieveFromKOS(ds, addDataSet, ImagingClient.XdsDomain);
+        addDataSet = null;
+      }
+      else oneViewer.Images.Add(new DicomObjects.DicomImage(ds));
+      oneViewer.MultiColumns = (short) System.Math.Max(1, System.Math.Ceiling(System.Math.Sqrt(oneViewer.Images.Count)));
+      oneViewer.MultiRows = (short)System.Math.Max(1, System.Math.Ceiling(System.Math.Sqrt(oneViewer.Images.Count)));
+      oneViewer.CurrentIndex = 0;
     }
 
     /// <summary>
