@@ -19,18 +19,111 @@ namespace Tests
     /// </summary>
     public class LicensingTests
     {
-        // A made-up activation record: a 20-symbol token (valid symbols, not a licence) and the 40-digit hash it is stored under
-        private const string MadeUpToken = "Y5QA-XD60-MVNJ-P7F9-GH4B";
-        private const string MadeUpHash = "0123456789ABCDEF0123456789ABCDEF01234567";
-
         [Fact]
         public void WithNothingInstalledThereIsNoLicenceAndTheMachineIdComesFromThisMachine()
         {
-            string output = Run(nameof(NothingInstalled));
+            string output = Run(nameof(LicensingScenarios.NothingInstalled));
             Assert.Contains("current: null, get: null, get(Registry): null, installed: 0", output);
             // Mono has no WMI: on Linux the id is the hash of the disk UUID (udevadm) or else of the MAC address (ifconfig)
             Assert.Contains("machine id: " + (MachineInfo.GetMachineHash() ?? MachineInfo.GetMacHash()), output);
         }
+
+        [Fact]
+        public void OnLineActivationIsRefusedByTheLicenceServer()
+        {
+            string output = Run(nameof(LicensingScenarios.ActivateOnLineAgainstTheStandIn));
+            Assert.Contains("license: null, result: ERROR: Unknown Authentication ID, current: null", output);
+            Assert.Contains("server got: GetLicense2 TEST-AUTH-1 Site Contact, machine id sent: True", output);
+        }
+
+        [Fact]
+        public void OffLineActivationWithAMadeUpTokenIsRefused()
+        {
+            Assert.Contains("refused: Machine ID Mismatch, stored: False, current: null, installed: 0", Run(nameof(LicensingScenarios.ActivateOffLineWithAMadeUpToken)));
+        }
+
+        [Fact]
+        public void HostSuppliedTokensThatAreNoLicenceAreRefused()
+        {
+            string output = Run(nameof(LicensingScenarios.RetrieveLicenseFromTheHost));
+            Assert.Contains("5 characters: Length of token must be exactly 64 characters", output);
+            Assert.Contains("64 characters: Machine ID Mismatch", output);
+        }
+
+        [Fact]
+        public void LicenceReadersFindNothingValid()
+        {
+            string output = Run(nameof(LicensingScenarios.ReadLicences));
+            Assert.Contains("strong name: 0, signature file: 0, tokens: 0, installed: 0", output);
+            Assert.Contains("record refused from registry: True, from file: True", output);
+        }
+
+        [Fact]
+        public void DeleteAllLicensesRemovesTheActivationRecords()
+        {
+            Assert.Contains("in registry: False, in file: False", Run(nameof(LicensingScenarios.DeleteAllLicenses)));
+        }
+
+        [Fact]
+        public void WithADisplayTheGuardShowsTheActivationDialogModallyThenRefuses()
+        {
+            string output = Run(nameof(LicensingScenarios.GuardWithADisplay));
+            Assert.Matches("modal LicenseDialog: [0-9A-F]{8}\n", output);
+            Assert.Contains("guard: Registry Operations are not Licensed", output);
+        }
+
+        [Fact]
+        public void LicenseDialogShowsTheMachineIdAndTheRefusalsOfBothActivations()
+        {
+            string output = Run(nameof(LicensingScenarios.UseTheLicenseDialog));
+            Assert.Matches("shown: True, machine id: [0-9A-F]{8}\n", output);
+            Assert.Contains("message: ERROR: Unknown Authentication ID\nonline activated: False", output);
+            Assert.Contains("message: License Activation failed - error was : Machine ID Mismatch\noffline activated: False", output);
+            Assert.Contains("open windows: 0", output);
+        }
+
+        /// <summary>
+        /// Runs a scenario under Xvfb. The licence code writes on this machine: its data folder (under CommonApplicationData,
+        /// or LocalApplicationData without rights there) and the licences keys of Mono's file registry; whatever the
+        /// scenario created there is removed afterwards.
+        /// </summary>
+        private static string Run(string scenario)
+        {
+            string machineRegistry = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH")
+                ?? Path.Combine(Path.GetDirectoryName(RuntimeEnvironment.SystemConfigurationFile), "..", "registry");
+            string[] roots =
+            {
+                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Example Vendor"),
+                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Example Vendor"),
+                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono", "registry", "CurrentUser"),
+                Path.GetFullPath(Path.Combine(machineRegistry, "LocalMachine"))
+            };
+            Func<HashSet<string>> entries = () => new HashSet<string>(roots.Where(Directory.Exists)
+                .SelectMany(root => Directory.GetFileSystemEntries(root, "*", SearchOption.AllDirectories).Append(root)));
+            HashSet<string> before = entries();
+            try
+            {
+                return Display.Run(scenario, 60).Replace("\r\n", "\n");
+            }
+            finally
+            {
+                foreach (string created in entries().Except(before).OrderBy(path => path.Length))
+                {
+                    if (Directory.Exists(created))
+                        Directory.Delete(created, true);
+                    else if (File.Exists(created))
+                        File.Delete(created);
+                }
+            }
+        }
+    }
+
+    /// <summary>The scenarios of LicensingTests, run under Xvfb in a child process</summary>
+    public static class LicensingScenarios
+    {
+        // A made-up activation record: a 20-symbol token (valid symbols, not a licence) and the 40-digit hash it is stored under
+        internal const string MadeUpToken = "Y5QA-XD60-MVNJ-P7F9-GH4B";
+        internal const string MadeUpHash = "0123456789ABCDEF0123456789ABCDEF01234567";
 
         [DisplayScenario]
         public static void NothingInstalled()
@@ -40,14 +133,6 @@ namespace Tests
                 XdsLicense.InstalledLicenses.Length);
             Console.WriteLine("machine id: " + XdsLicense.MachineID);
             XdsLicense.Dialog.Close();
-        }
-
-        [Fact]
-        public void OnLineActivationIsRefusedByTheLicenceServer()
-        {
-            string output = Run(nameof(ActivateOnLineAgainstTheStandIn));
-            Assert.Contains("license: null, result: ERROR: Unknown Authentication ID, current: null", output);
-            Assert.Contains("server got: GetLicense2 TEST-AUTH-1 Site Contact, machine id sent: True", output);
         }
 
         [DisplayScenario]
@@ -65,12 +150,6 @@ namespace Tests
                 }
             }
             XdsLicense.Dialog.Close();
-        }
-
-        [Fact]
-        public void OffLineActivationWithAMadeUpTokenIsRefused()
-        {
-            Assert.Contains("refused: Machine ID Mismatch, stored: False, current: null, installed: 0", Run(nameof(ActivateOffLineWithAMadeUpToken)));
         }
 
         [DisplayScenario]
@@ -91,14 +170,6 @@ namespace Tests
             XdsLicense.Dialog.Close();
         }
 
-        [Fact]
-        public void HostSuppliedTokensThatAreNoLicenceAreRefused()
-        {
-            string output = Run(nameof(RetrieveLicenseFromTheHost));
-            Assert.Contains("5 characters: Length of token must be exactly 64 characters", output);
-            Assert.Contains("64 characters: Machine ID Mismatch", output);
-        }
-
         [DisplayScenario]
         public static void RetrieveLicenseFromTheHost()
         {
@@ -117,14 +188,6 @@ namespace Tests
                 XdsLicense.RetrieveLicense -= supply;
             }
             XdsLicense.Dialog.Close();
-        }
-
-        [Fact]
-        public void LicenceReadersFindNothingValid()
-        {
-            string output = Run(nameof(ReadLicences));
-            Assert.Contains("strong name: 0, signature file: 0, tokens: 0, installed: 0", output);
-            Assert.Contains("record refused from registry: True, from file: True", output);
         }
 
         [DisplayScenario]
@@ -154,12 +217,6 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void DeleteAllLicensesRemovesTheActivationRecords()
-        {
-            Assert.Contains("in registry: False, in file: False", Run(nameof(DeleteAllLicenses)));
-        }
-
         [DisplayScenario]
         public static void DeleteAllLicenses()
         {
@@ -167,14 +224,6 @@ namespace Tests
             XdsLicense.DeleteAllLicenses();
             Console.WriteLine("in registry: {0}, in file: {1}", ao.b(Registry.CurrentUser).GetValueNames().Contains(MadeUpHash), File.ReadAllText(file).Contains(MadeUpHash));
             XdsLicense.Dialog.Close();
-        }
-
-        [Fact]
-        public void WithADisplayTheGuardShowsTheActivationDialogModallyThenRefuses()
-        {
-            string output = Run(nameof(GuardWithADisplay));
-            Assert.Matches("modal LicenseDialog: [0-9A-F]{8}\n", output);
-            Assert.Contains("guard: Registry Operations are not Licensed", output);
         }
 
         [DisplayScenario]
@@ -191,16 +240,6 @@ namespace Tests
                     Console.WriteLine("guard: " + e.Message);
                 }
             }
-        }
-
-        [Fact]
-        public void LicenseDialogShowsTheMachineIdAndTheRefusalsOfBothActivations()
-        {
-            string output = Run(nameof(UseTheLicenseDialog));
-            Assert.Matches("shown: True, machine id: [0-9A-F]{8}\n", output);
-            Assert.Contains("message: ERROR: Unknown Authentication ID\nonline activated: False", output);
-            Assert.Contains("message: License Activation failed - error was : Machine ID Mismatch\noffline activated: False", output);
-            Assert.Contains("open windows: 0", output);
         }
 
         [DisplayScenario]
@@ -224,8 +263,6 @@ namespace Tests
             }
             Console.WriteLine("open windows: " + Application.OpenForms.Count);
         }
-
-        // ---- helpers ----
 
         /// <summary>The stand-in licence server on a free port, with XdsLicense pointed at it (the address used as it is)</summary>
         private static LicenseServiceStandIn StartLicenceServer()
@@ -263,41 +300,6 @@ namespace Tests
             };
             timer.Start();
             return timer;
-        }
-
-        /// <summary>
-        /// Runs a scenario under Xvfb. The licence code writes on this machine: its data folder (under CommonApplicationData,
-        /// or LocalApplicationData without rights there) and the licences keys of Mono's file registry; whatever the
-        /// scenario created there is removed afterwards.
-        /// </summary>
-        private static string Run(string scenario)
-        {
-            string machineRegistry = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH")
-                ?? Path.Combine(Path.GetDirectoryName(RuntimeEnvironment.SystemConfigurationFile), "..", "registry");
-            string[] roots =
-            {
-                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Example Vendor"),
-                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Example Vendor"),
-                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono", "registry", "CurrentUser"),
-                Path.GetFullPath(Path.Combine(machineRegistry, "LocalMachine"))
-            };
-            Func<HashSet<string>> entries = () => new HashSet<string>(roots.Where(Directory.Exists)
-                .SelectMany(root => Directory.GetFileSystemEntries(root, "*", SearchOption.AllDirectories).Append(root)));
-            HashSet<string> before = entries();
-            try
-            {
-                return Display.Run(scenario, 60).Replace("\r\n", "\n");
-            }
-            finally
-            {
-                foreach (string created in entries().Except(before).OrderBy(path => path.Length))
-                {
-                    if (Directory.Exists(created))
-                        Directory.Delete(created, true);
-                    else if (File.Exists(created))
-                        File.Delete(created);
-                }
-            }
         }
     }
 }
