@@ -248,6 +248,8 @@ namespace XdsObjects
 
             rp.AddPatientID(XdsDomain.AssigningAuthority(OurDomain, patient));
             rp.AddUniqueID(this.UniqueID);
+            if (this.AvailabilityStatus != AvailabilityStatusCode.None)
+                rp.status = "urn:oasis:names:tc:ebxml-regrep:StatusType:" + this.AvailabilityStatus.ToString();
 
 
             rp.Name = new InternationalString();

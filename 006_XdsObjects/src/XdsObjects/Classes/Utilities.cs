@@ -319,7 +319,7 @@ namespace XdsObjects
 
                             doc.DocumentRelationship = new XdsRelationship { DocumentRelation = EnumDescriptionExtensions.FromDescription<AssociationType>(asso.associationType), ParentUuid = asso.targetObject, UUID = XdsUuids.NewUuid() };
 
-                            if (asso.Classifications.Count == 1)
+                            if (asso.Classifications?.Count == 1)
                                 doc.DocumentRelationship.Reason = new XdsCode(asso.Classifications[0]);
                             break;
                     }

@@ -18,6 +18,7 @@ namespace XdsObjects
     /// </summary>
     public XdsRetrieveResponse()
     {
+      Status = RegistryResponseStatus.Unknown;
     }
 
     /// <summary>

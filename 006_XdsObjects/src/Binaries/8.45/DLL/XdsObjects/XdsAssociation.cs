@@ -60,7 +60,7 @@ namespace XdsObjects
             foreach (Slot s in A.Slots)
                 ExtraSlots.Add(new XdsSlot(s));
 
-            Classification Cl = A.Classifications.FirstOrDefault(A2 => A2.classificationScheme == XdsInternal.wsAssociationDocument.Scheme);
+            Classification Cl = A.Classifications?.FirstOrDefault(A2 => A2.classificationScheme == XdsInternal.wsAssociationDocument.Scheme);
 
             if (Cl != null)
             {
