@@ -65,6 +65,12 @@ namespace XdsObjects
 			{
 				return Channel;
 			}
+			return GetChannelWithIssuedToken(securityToken);
+		}
+
+		// apart from GetChannel: Mono lacks ChannelFactory<T>.CreateChannelWithIssuedToken, and a method naming it fails as a whole
+		private IWebServices GetChannelWithIssuedToken(SecurityToken securityToken)
+		{
 			ChannelFactory.Credentials.SupportInteractive = false;
 			return ChannelFactory.CreateChannelWithIssuedToken(securityToken);
 		}

@@ -14,6 +14,23 @@ namespace XdsObjects
             XdsDomain domain,
             XdsPatient patient)
         {
+            PRPA_IN201301UV02 oPatientRegistryRecordAdded = PatientAdd(patient);
+
+            WebServicesClient oPatientRegistryRecordAdded_Object =
+                new WebServicesClient(
+                    domain.PixManager,
+                    false,
+                    domain
+                    );
+
+            oPatientRegistryRecordAdded_Object.PatientIdentityFeed(
+                oPatientRegistryRecordAdded
+                );
+        }
+
+        // the message, apart from the licence-checked feed (so that it can be tested behind the check)
+        internal static PRPA_IN201301UV02 PatientAdd(XdsPatient patient)
+        {
             PRPA_IN201301UV02 oPatientRegistryRecordAdded =
 
                         new PRPA_IN201301UV02();
@@ -379,20 +396,7 @@ namespace XdsObjects
             oPatientRegistryRecordAdded.controlActProcess.subject[0].registrationEvent.custodian.assignedEntity.Item =
                     oPatientRegistryRecordAdded_custodian_Org;
 
-
-
-
-
-            WebServicesClient oPatientRegistryRecordAdded_Object =
-                new WebServicesClient(
-                    domain.PixManager,
-                    false,
-                    domain
-                    );
-
-            oPatientRegistryRecordAdded_Object.PatientIdentityFeed(
-                oPatientRegistryRecordAdded
-                );
+            return oPatientRegistryRecordAdded;
         }
     }
 }

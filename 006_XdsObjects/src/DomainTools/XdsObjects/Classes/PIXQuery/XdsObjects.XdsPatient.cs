@@ -35,6 +35,12 @@ namespace XdsObjects
                 _Query = MS.ToArray();
             }
 
+            return ExtractQueryResult(Resp, WantedRoot, RequestedRoot);
+        }
+
+        // the reading of the response, apart from the licence-checked query (so that it can be tested behind the check)
+        internal static List<XdsPatient> ExtractQueryResult(PRPA_IN201310UV02 Resp, IEnumerable<string> WantedRoot, List<string> RequestedRoot)
+        {
             List<XdsPatient> RV     = new List<XdsPatient>();
             if (Resp.controlActProcess.subject == null || Resp.controlActProcess.subject.Length == 0)
             {
