@@ -197,7 +197,7 @@ namespace XdsObjects
             }
             else
             {
-                host.Credentials.UseIdentityConfiguration = true;
+                ConfigureServiceHost(host);
             }
 
             // add message interceptor
@@ -207,6 +207,12 @@ namespace XdsObjects
                 xdsHostRef(host);
 
             host.Open();
+        }
+
+        // apart from CreateVisionXdsService: Mono's ServiceCredentials lacks UseIdentityConfiguration, and a method naming it fails as a whole
+        private static void ConfigureServiceHost(System.ServiceModel.ServiceHost host)
+        {
+            host.Credentials.UseIdentityConfiguration = true;
         }
 
         internal void CloseXdsServices()

@@ -57,12 +57,18 @@ namespace XdsObjects
             }
             else
             {
-                host.Credentials.UseIdentityConfiguration = true;
+                ConfigureServiceHost(host);
             }
             if (action != null) {
                 action(host);
             }
             host.Open();
+        }
+
+        // apart from open: Mono's ServiceCredentials lacks UseIdentityConfiguration, and a method naming it fails as a whole
+        private static void ConfigureServiceHost(ServiceHost host)
+        {
+            host.Credentials.UseIdentityConfiguration = true;
         }
 
         internal void close()

@@ -14,7 +14,9 @@ namespace XdsObjects
             try
             {
                 XmlNode node = new XmlDocument { PreserveWhitespace = true }.ReadNode(reader);
-                return new Saml2SecurityToken(new Saml2Assertion(this.GetIssuer(node)));
+                XmlNode issuer = this.GetSamlElement(node, "Issuer");
+                XmlAttribute format = this.GetAttribute(issuer, "Format");
+                return this.CreateToken(issuer.InnerText, new Uri(format.Value));
             }
             catch (Exception ex)
             {
@@ -23,11 +25,10 @@ namespace XdsObjects
             }
         }
 
-        private Saml2NameIdentifier GetIssuer(XmlNode node)
+        // apart from ReadTokenCore: Mono's System.IdentityModel has no Saml2 types, and a method naming them fails as a whole
+        private SecurityToken CreateToken(string issuer, Uri format)
         {
-            XmlNode issuer = this.GetSamlElement(node, "Issuer");
-            XmlAttribute format = this.GetAttribute(issuer, "Format");
-            return new Saml2NameIdentifier(issuer.InnerText, new Uri(format.Value));
+            return new Saml2SecurityToken(new Saml2Assertion(new Saml2NameIdentifier(issuer, format)));
         }
 
         private XmlNode GetSamlElement(XmlNode node, string name)

@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.IdentityModel.Tokens;
+using System.IO;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
+using System.ServiceModel.Security;
+using System.Xml;
+using ValreTix.Security.Enums;
+using XdsObjects;
+using XdsObjects.EventArguments;
+using Xunit;
+
+namespace Tests
+{
+    [ServiceContract]
+    public interface IEcho
+    {
+        [OperationContract(Action = "urn:echo", ReplyAction = "*")]
+        Message Echo(Message request);
+    }
+
+    public class SamlTests
+    {
+        const string WsSecurity = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-secext-1.0.xsd";
+
+        // A SAML 2 assertion as an STS issues it (XUA); format null: an Issuer without its Format attribute.
+        static string Assertion(string issuer = "<saml2:Issuer Format='urn:oasis:names:tc:SAML:2.0:nameid-format:entity'>https://sts.test</saml2:Issuer>") =>
+            "<saml2:Assertion xmlns:saml2='urn:oasis:names:tc:SAML:2.0:assertion' ID='_a1' IssueInstant='" + XmlConvert.ToString(DateTime.UtcNow, XmlDateTimeSerializationMode.Utc) + "' Version='2.0'>" +
+            issuer + "<saml2:Subject><saml2:NameID>dr.who</saml2:NameID></saml2:Subject></saml2:Assertion>";
+
+        static XmlReader Reader(string xml)
+        {
+            var reader = XmlReader.Create(new StringReader(xml));
+            reader.MoveToContent();
+            return reader;
+        }
+
+        // The server side of the tests: hosts of the code's two service bases, each serving IEcho;
+        // EchoServices keeps the WS-Security header of the request it received.
+        internal class EchoGlobalService : XdsGlobalService<IEcho>, IEcho
+        {
+            public Message Echo(Message request) => Message.CreateMessage(request.Version, "urn:echo-reply");
+        }
+
+        internal class EchoServices : XdsServices<IEcho>, IEcho
+        {
+            internal string Security;
+            public Message Echo(Message request) { Security = SecurityHeader(request); return Message.CreateMessage(request.Version, "urn:echo-reply"); }
+        }
+
+        static string SecurityHeader(Message request)
+        {
+            int i = request.Headers.FindHeader("Security", WsSecurity);
+            return i < 0 ? null : request.Headers.GetReaderAtHeader(i).ReadOuterXml();
+        }
+
+        // A client endpoint that puts the XUA assertion into every outgoing message (as 005's imaging web endpoint does).
+        class XuaEndpoint : WebServiceEndpoint
+        {
+            public XuaEndpoint(string address) : base(address, HttpProvider.Windows) { }
+            public override void ModifyHeaders(ModifyHeadersArgs args) => args.Message.Headers.Add(new XuaMessageHeader(() => Assertion()));
+        }
+
+        static Message Send(string address)
+        {
+            var endpoint = new XuaEndpoint(address);
+            var factory = new ChannelFactory<IEcho>(Utilities.GetBinding(false, endpoint), endpoint);
+            try
+            {
+                return factory.CreateChannel().Echo(Packaging.ToMessage(endpoint, factory.Endpoint, "ping", "urn:echo", new XdsDomain()));
+            }
+            finally
+            {
+                factory.Abort();
+            }
+        }
+
+        static T WithProvider<T>(HttpProvider provider, Func<T> run)
+        {
+            HttpProvider before = XdsGlobal.HttpProvider;
+            XdsGlobal.HttpProvider = provider;
+            try { return run(); }
+            finally { XdsGlobal.HttpProvider = before; }
+        }
+
+        // XdsServices<T>.CreateVisionXdsService hosts the service with the custom credentials and the behaviour that adds
+        // XdsMessageInspector; a library client message carries the XUA header (XuaMessageHeader from ModifyHeaders),
+        // the service receives it, and the inspector logs the request (with its WS-Security header) and the reply.
+        [Fact]
+        public void SecuredServiceHostReceivesTheXuaHeaderAndLogsRequestAndReply()
+        {
+            string address = "http://127.0.0.1:" + SecurityTests.FreePort() + "/xua";
+            var service = new EchoServices();
+            var log = new List<string>();
+            XdsGlobal.LogEventHandler handler = (level, text) => { lock (log) log.Add(text); };
+            XdsGlobal.LogEvent += handler;
+            try
+            {
+                WithProvider(HttpProvider.VisionService, () => { service.CreateVisionXdsService(address, false, HttpProvider.Windows); return 0; });
+                Message reply = Send(address);
+
+                Assert.Equal("urn:echo-reply", reply.Headers.Action);
+                var header = new XmlDocument();
+                header.LoadXml(service.Security);
+                Assert.Equal("wsse:Security", header.DocumentElement.Name);
+                Assert.Equal("https://sts.test", header.GetElementsByTagName("Issuer", "urn:oasis:names:tc:SAML:2.0:assertion")[0].InnerText);
+                lock (log)
+                {
+                    Assert.Contains(log, l => l.EndsWith("Incoming urn:echo to " + address + " (WS-Security header present)"));
+                    Assert.Contains(log, l => l.EndsWith("Reply to urn:echo: urn:echo-reply"));
+                }
+            }
+            finally
+            {
+                XdsGlobal.LogEvent -= handler;
+                service.CloseXdsServices();
+            }
+        }
+
+        // XdsGlobalService<T>.open with the custom provider replaces the host's credentials with CustomServiceCredentials,
+        // whose token manager hands WCF the SAML token authenticator and serializer, and serves requests.
+        // With any other provider both hosts turn to the identity configuration, which Mono's ServiceCredentials lacks.
+        [Fact]
+        public void GlobalServiceHostsWithTheSamlCredentialsOrStopsAtIdentityConfiguration()
+        {
+            string address = "http://127.0.0.1:" + SecurityTests.FreePort() + "/global";
+            var service = new EchoGlobalService();
+            ServiceHost host = null;
+            try
+            {
+                WithProvider(HttpProvider.KeepStarted, () => { service.open(address, Utilities.GetBinding(false, new WebServiceEndpoint(address, HttpProvider.Windows)), h => host = h); return 0; });
+                Assert.Equal("urn:echo-reply", Send(address).Headers.Action);
+
+                var credentials = Assert.IsType<CustomServiceCredentials>(host.Description.Behaviors.Find<ServiceCredentials>());
+                var manager = (CustomSecurityTokenManager)credentials.CreateSecurityTokenManager();
+                var requirement = new System.IdentityModel.Selectors.SecurityTokenRequirement { TokenType = "http://docs.oasis-open.org/wss/oasis-wss-saml-token-profile-1.1#SAMLV2.0" };
+                Assert.IsType<SamlTokenAuthenticator>(manager.CreateSecurityTokenAuthenticator(requirement, out var resolver));
+                Assert.Null(resolver);
+                Assert.IsType<SamlTokenSerializer>(manager.CreateSecurityTokenSerializer(MessageSecurityVersion.Default.SecurityTokenVersion));
+            }
+            finally
+            {
+                service.close();
+            }
+
+            string other = "http://127.0.0.1:" + SecurityTests.FreePort() + "/other";
+            var binding = Utilities.GetBinding(false, new WebServiceEndpoint(other, HttpProvider.Windows));
+            var global = new EchoGlobalService();
+            var services = new EchoServices();
+            try
+            {
+                Assert.Contains("UseIdentityConfiguration", WithProvider(HttpProvider.Windows, () => Assert.Throws<MissingMethodException>(() => global.open(other, binding))).Message);
+                Assert.Contains("UseIdentityConfiguration", WithProvider(HttpProvider.Windows, () => Assert.Throws<MissingMethodException>(() => services.CreateVisionXdsService(other, binding))).Message);
+            }
+            finally
+            {
+                global.close();
+                services.CloseXdsServices();
+            }
+        }
+
+        // SamlTokenSerializer reads the assertion element: one without an Issuer, or whose Issuer has no Format,
+        // is refused (and logged); a whole one goes on to the SAML 2 token, which Mono's System.IdentityModel lacks.
+        // The authenticator's validation (which accepts every SAML 2 token: it checks neither expiry nor signature)
+        // stops at the same missing type.
+        [Fact]
+        public void SamlTokenSerializerChecksTheIssuerAndStopsAtMonosMissingSaml2Token()
+        {
+            var serializer = new SamlTokenSerializer();
+            var log = new List<string>();
+            XdsGlobal.LogEventHandler handler = (level, text) => log.Add(text);
+            XdsGlobal.LogEvent += handler;
+            try
+            {
+                var noIssuer = Assert.Throws<MessageSecurityException>(() => serializer.ReadToken(Reader(Assertion("")), null));
+                Assert.Equal("XML element Issuer could not be found", noIssuer.Message);
+                var noFormat = Assert.Throws<MessageSecurityException>(() => serializer.ReadToken(Reader(Assertion("<saml2:Issuer>https://sts.test</saml2:Issuer>")), null));
+                Assert.Equal("Missing attribute Format on element saml2:Issuer", noFormat.Message);
+                Assert.Contains(log, l => l.EndsWith("Error reading Token - Missing attribute Format on element saml2:Issuer"));
+
+                var whole = Assert.Throws<TypeLoadException>(() => serializer.ReadToken(Reader(Assertion()), null));
+                Assert.Contains(log, l => l.Contains("Error reading Token - ") && l.Contains("Saml2"));
+            }
+            finally
+            {
+                XdsGlobal.LogEvent -= handler;
+            }
+
+            var issued = new GenericXmlSecurityToken(new XmlDocument { InnerXml = Assertion() }.DocumentElement, null, DateTime.UtcNow, DateTime.UtcNow.AddHours(1), null, null, null);
+            Assert.Contains("Saml2SecurityToken", Assert.Throws<TypeLoadException>(() => new SamlTokenAuthenticator().ValidateToken(issued)).Message);
+        }
+
+        // With an STS delegate set on the domain, the client's channel is made with the issued token
+        // (ChannelFactory<T>.CreateChannelWithIssuedToken), which Mono's WCF lacks; without one, the plain channel.
+        [Fact]
+        public void ClientAsksTheStsAndStopsAtCreateChannelWithIssuedToken()
+        {
+            var domain = new XdsDomain();
+            var endpoint = new WebServiceEndpoint("http://127.0.0.1:1/registry");
+            Assert.NotNull(new WebServicesClient(endpoint, false, domain).GetChannel());
+
+            int asked = 0;
+            domain.GetSts += () => { asked++; return new GenericXmlSecurityToken(new XmlDocument { InnerXml = Assertion() }.DocumentElement, null, DateTime.UtcNow, DateTime.UtcNow.AddHours(1), null, null, null); };
+            var stop = Assert.Throws<MissingMethodException>(() => new WebServicesClient(endpoint, false, domain).GetChannel());
+            Assert.Contains("CreateChannelWithIssuedToken", stop.Message);
+            Assert.Equal(1, asked);
+        }
+    }
+}
