@@ -102,7 +102,7 @@ namespace XdsObjects
             return new XdsRetrieveResponse(req.CrossGatewayRetrieve(request), Domain);
         }
 
-        private XML_InnerObjects.RetrieveDocumentSetRequest ToXML()
+        internal XML_InnerObjects.RetrieveDocumentSetRequest ToXML()
         {
             XML_InnerObjects.RetrieveDocumentSetRequest request = new XML_InnerObjects.RetrieveDocumentSetRequest();
             
