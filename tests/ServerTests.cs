@@ -125,6 +125,26 @@ namespace Tests
             }
         }
 
+        // With the library's own HTTP stack as the provider (whose listener cannot answer requests), a server still listens
+        [Fact]
+        public void ServersListenWhenTheOwnTransportIsTheHttpProvider()
+        {
+            string url = Url("registry");
+            var server = new XdsSoapServer();
+            server.RegisterReceived += (s, i) => new XdsRegistryResponse { Status = RegistryResponseStatus.Success };
+            XdsGlobal.HttpProvider = ValreTix.Security.Enums.HttpProvider.ValreTix;
+            try
+            {
+                server.Listen(url);
+                Assert.EndsWith(":Success", Post<SubmitObjectsRequest, RegistryResponse>(url, Submission(new byte[] { 1 }).ToSubmitObjectsRequest(Patient, null, true, null), "urn:ihe:iti:2007:RegisterDocumentSet-b", false).Status);
+            }
+            finally
+            {
+                XdsGlobal.HttpProvider = ValreTix.Security.Enums.HttpProvider.Windows;
+                server.UnListenAll();
+            }
+        }
+
         // No handler, or a handler that fails: the answer is the registry error the server builds
         [Fact]
         public void ARequestWithoutHandlerOrWithAFailingHandlerGetsARegistryError()

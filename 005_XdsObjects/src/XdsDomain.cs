@@ -38,9 +38,9 @@ namespace XdsObjects
             set { _SubscriptionBrokerEndpoint = value; }
         }
 
-        internal WebServicesClient SubscriptionBroker
+        internal global::WebServicesClient SubscriptionBroker
         {
-            get { return new WebServicesClient(SubscriptionBrokerEndpoint, false, this); }
+            get { return new global::WebServicesClient(SubscriptionBrokerEndpoint, false, this); }
         }
         
 
@@ -54,9 +54,9 @@ namespace XdsObjects
             get { return _NotificationRecipientEndpoint; }
             set { _NotificationRecipientEndpoint = value; }
         }
-        internal WebServicesClient NotificationRecipient
+        internal global::WebServicesClient NotificationRecipient
         {
-            get { return new WebServicesClient(NotificationRecipientEndpoint, false, this); }
+            get { return new global::WebServicesClient(NotificationRecipientEndpoint, false, this); }
         }
 
         private WebServiceEndpoint _CreatePullPointRecipientEndpoint = null;
@@ -69,9 +69,9 @@ namespace XdsObjects
             get { return _CreatePullPointRecipientEndpoint; }
             set { _CreatePullPointRecipientEndpoint = value; }
         }
-        internal WebServicesClient CreatePullPointRecipient
+        internal global::WebServicesClient CreatePullPointRecipient
         {
-            get { return new WebServicesClient(CreatePullPointRecipientEndpoint, false, this); }
+            get { return new global::WebServicesClient(CreatePullPointRecipientEndpoint, false, this); }
         }
 
         private WebServiceEndpoint _DestroyPullPointRecipientEndpoint = null;
@@ -84,9 +84,9 @@ namespace XdsObjects
             set { _DestroyPullPointRecipientEndpoint = value; }
         }
 
-        internal WebServicesClient DestroyPullPointRecipient
+        internal global::WebServicesClient DestroyPullPointRecipient
         {
-            get { return new WebServicesClient(DestroyPullPointRecipientEndpoint, false, this); }
+            get { return new global::WebServicesClient(DestroyPullPointRecipientEndpoint, false, this); }
         }
 
         /// <summary>
@@ -518,14 +518,14 @@ namespace XdsObjects
         }
 
 
-        internal WebServicesClient Registry
+        internal global::WebServicesClient Registry
         {
-            get { return new WebServicesClient(RegistryEndpoint, false, this); }
+            get { return new global::WebServicesClient(RegistryEndpoint, false, this); }
         }
 
-        internal WebServicesClient SubmissionRepository
+        internal global::WebServicesClient SubmissionRepository
         {
-            get { return new WebServicesClient(SubmissionRepositoryEndpoint, true, this); }
+            get { return new global::WebServicesClient(SubmissionRepositoryEndpoint, true, this); }
         }
 
 

@@ -57,7 +57,7 @@ internal class WebServicesClient : XdsClientBase<IWebServices>
         if (token != null)
         {
             ChannelFactory.Credentials.SupportInteractive = false;
-            return ChannelFactory.CreateChannelWithIssuedToken(token);
+            return IssuedTokenChannel.Create(ChannelFactory, token);
         }
         return Channel;
     }

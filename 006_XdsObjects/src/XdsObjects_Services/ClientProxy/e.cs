@@ -66,7 +66,7 @@ namespace XdsObjects
 				return Channel;
 			}
 			ChannelFactory.Credentials.SupportInteractive = false;
-			return ChannelFactory.CreateChannelWithIssuedToken(securityToken);
+			return IssuedTokenChannel.Create(ChannelFactory, securityToken);
 		}
 
 		internal AdhocQueryResponse RegistryStoredQuery(AdhocQueryRequest request)
