@@ -26,7 +26,7 @@ internal class WebServicesClient : XdsClientBase<IWebServices>
         LicenseGuard.CheckStoredQueryClient();
         Message message = Packaging.ToMessage(endpoint, Endpoint, request, "http://docs.oasis-open.org/wsn/bw-2/SubscriptionManager/UnsubscribeRequest", domain);
         Endpoint.Address = new EndpointAddress(request.SubscriptionId, new AddressHeader[0]);
-        Endpoint.Behaviors.Add(new ClientViaBehavior(endpoint.Uri));
+        Endpoint.Behaviors.Add(new ClientVia(endpoint.Uri));
         return Packaging.FromMessage<UnsubscribeResponse>(GetChannel().UnsubscriptionRequest(message), "http://docs.oasis-open.org/wsn/bw-2/SubscriptionManager/UnsubscribeRequest", domain);
     }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
+using System.ServiceModel.Dispatcher;
 using ValreTix.Security.Enums;
 using XdsObjects.Enums;
 
@@ -65,7 +66,7 @@ namespace XdsObjects
                 ServiceHost host = new ServiceHost(this);
                 try
                 {
-                    host.AddServiceEndpoint(typeof(T), Binding, uri);
+                    ServiceEndpoint endpoint = host.AddServiceEndpoint(typeof(T), Binding, uri);
 
                     // Offer the service description on the same address
                     ServiceMetadataBehavior metadata = host.Description.Behaviors.Find<ServiceMetadataBehavior>();
@@ -101,6 +102,12 @@ namespace XdsObjects
                         Setup(host);
 
                     host.Open();
+
+                    // Mono ignores AddressFilterMode: the contract's endpoints are told to take every To themselves
+                    foreach (ChannelDispatcher channels in host.ChannelDispatchers)
+                        foreach (EndpointDispatcher dispatcher in channels.Endpoints)
+                            if (dispatcher.ContractName == endpoint.Contract.Name && dispatcher.ContractNamespace == endpoint.Contract.Namespace)
+                                dispatcher.AddressFilter = new MatchAllMessageFilter();
                 }
                 catch
                 {

@@ -2,6 +2,7 @@ using System;
 using System.Xml.Serialization;
 using System.ServiceModel;
 using XdsObjects.Dsub;
+using QueryType = XdsObjects.Enums.QueryType;
 namespace XdsObjects.XML_InnerObjects
 {
     [XmlSerializerFormat]
@@ -46,6 +47,9 @@ namespace XdsObjects.XML_InnerObjects
             if (xsr.Query.IsSubscriptionQuery())
             {
                 xsr.Query.QueryType = XdsQueryRequest.QueryTypeForQueryID(Filter.AdhocQuery.ID);
+                // full and minimal document entry subscriptions share their query id: the topic tells them apart
+                if (Filter.TopicExpression.Type == XdsQueryRequest.PatientIndependentQueryStringForQueryType(QueryType.SubsriptionFullDocument))
+                    xsr.Query.QueryType = xsr.Query.QueryType == QueryType.Patient_Independent_SubscriptionMinimalDocument ? QueryType.Patient_Independent_SubscriptionFullDocument : QueryType.SubsriptionFullDocument;
                 xsr.TopicDialect = Filter.TopicExpression.Dialect;
             }
             xsr.InitialTerminationTime = InitialTerminationTime;
