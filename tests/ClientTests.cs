@@ -20,52 +20,20 @@ using static Tests.ServerTests;
 namespace Tests
 {
     /// <summary>
-    /// The repository and gateway the client tests send to. The library's repository server (XdsMtomServer) checks its
-    /// licence before it raises its events, and no licence can be had: this host is the library's WebServiceServer,
-    /// whose repository operations are taken up here behind that check, with the same message packaging and model
-    /// conversions, the handler's part played by the test.
-    /// </summary>
-    class RepositoryBehindTheGuard : WebServiceServer, IWebServices
-    {
-        internal readonly List<XdsSubmissionSet> Received = new List<XdsSubmissionSet>();
-
-        internal RepositoryBehindTheGuard() : base(new XdsMtomServer(), null) { }
-
-        // the content the repository holds for a document unique id (over 1 KB: it travels as a MIME part)
-        internal static byte[] Content(string uniqueId) => Encoding.ASCII.GetBytes(string.Concat(Enumerable.Repeat(uniqueId + ";", 400)));
-
-        public new Message ProvideAndRegisterDocumentSet(Message request)
-        {
-            var r = Deserialize<ProvideAndRegisterDocumentSetRequest>(request, "urn:ihe:iti:2007:ProvideAndRegisterDocumentSet-b", null);
-            Received.Add(XdsSubmissionSet.FromProvideAndRegisterRequest(r.SubmitObjectsRequest, r, true, false));
-            return Serialize(null, null, new XdsRegistryResponse { Status = RegistryResponseStatus.Success }.ToRegistryResponse(), "urn:ihe:iti:2007:ProvideAndRegisterDocumentSet-bResponse", null);
-        }
-
-        public new Message RetrieveDocumentSet(Message request) => Retrieve(request, "urn:ihe:iti:2007:RetrieveDocumentSetResponse");
-
-        public new Message CrossGatewayRetrieve(Message request) => Retrieve(request, "urn:ihe:iti:2007:CrossGatewayRetrieveResponse");
-
-        Message Retrieve(Message request, string replyAction)
-        {
-            var retrieve = new XdsRetrieveRequest(Deserialize<RetrieveDocumentSetRequest>(request, replyAction, null));
-            var response = new XdsRetrieveResponse();
-            foreach (XdsRetrieveItem item in retrieve.Requests)
-                response.Documents.Add(new XdsDocument(Content(item.DocumentUniqueID)) { UniqueID = item.DocumentUniqueID, RepositoryUniqueId = item.RepositoryUniqueID, MimeType = "text/plain" });
-            return Serialize(null, null, response.ToRetrieveDocumentSetResponse(), replyAction, null);
-        }
-    }
-
-    /// <summary>
-    /// The library's registry server (XdsSoapServer) and the repository above, on 127.0.0.1, for all client tests.
-    /// The handlers keep what they receive.
+    /// The registry and the repository (and gateway) the client tests send to, on 127.0.0.1, behind the servers'
+    /// licence checks (ServerBehindTheGuard). The handlers keep what they receive.
     /// </summary>
     public class ClientServers : IDisposable
     {
         internal readonly string RegistryUrl = $"http://127.0.0.1:{SecurityTests.FreePort()}/registry";
         internal readonly string RepositoryUrl = $"http://127.0.0.1:{SecurityTests.FreePort()}/repository";
-        internal readonly XdsSoapServer Registry = new XdsSoapServer();
-        internal readonly RepositoryBehindTheGuard Repository = new RepositoryBehindTheGuard();
+        internal readonly ServerBehindTheGuard Registry = new ServerBehindTheGuard(new XdsSoapServer());
+        internal readonly ServerBehindTheGuard Repository = new ServerBehindTheGuard(new XdsMtomServer());
         internal readonly Dictionary<string, object> Received = new Dictionary<string, object>();
+        internal readonly List<XdsSubmissionSet> Provided = new List<XdsSubmissionSet>();
+
+        // the content the repository holds for a document unique id (over 1 KB: it travels as a MIME part)
+        internal static byte[] Content(string uniqueId) => Encoding.ASCII.GetBytes(string.Concat(Enumerable.Repeat(uniqueId + ";", 400)));
 
         XdsRegistryResponse Keep(string kind, XdsSubmissionSet set)
         {
@@ -75,16 +43,26 @@ namespace Tests
                 : new XdsRegistryResponse { Status = RegistryResponseStatus.Success };
         }
 
+        static XdsRetrieveResponse Retrieve(XdsRetrieveRequest retrieve, XdsRequestInfo info)
+        {
+            var response = new XdsRetrieveResponse();
+            foreach (XdsRetrieveItem item in retrieve.Requests)
+                response.Documents.Add(new XdsDocument(Content(item.DocumentUniqueID)) { UniqueID = item.DocumentUniqueID, RepositoryUniqueId = item.RepositoryUniqueID, MimeType = "text/plain" });
+            return response;
+        }
+
         public ClientServers()
         {
-            Registry.RegisterReceived += (s, i) => Keep("register", s);
-            Registry.RegisterOnDemandReceived += (s, i) => Keep("on-demand", s);
-            Registry.UpdateReceived += (s, i) => Keep("update", s);
-            Registry.DeleteReceived += (d, i) => { Received["delete"] = d; return new XdsRegistryResponse { Status = RegistryResponseStatus.Success }; };
-            Registry.RegistryStoredQueryReceived += (q, i) => { Received["stored"] = q; return Answer(q.QueryType == QueryType.GetDocuments ? q.DocumentEntryEntryUUID[0].UUID : "1.1"); };
-            Registry.RegistryMultiPatientQueryReceived += (q, i) => { Received["multi"] = q; return Answer("2.2"); };
-            Registry.CrossGatewayQueryReceived += (q, i) => { Received["gateway"] = q; return Answer("3.3"); };
-            Registry.Listen(RegistryUrl);
+            Registry.RegisterReceived = (s, i) => Keep("register", s);
+            Registry.RegisterOnDemandReceived = (s, i) => Keep("on-demand", s);
+            Registry.UpdateReceived = (s, i) => Keep("update", s);
+            Registry.DeleteReceived = (d, i) => { Received["delete"] = d; return new XdsRegistryResponse { Status = RegistryResponseStatus.Success }; };
+            Registry.RegistryStoredQueryReceived = (q, i) => { Received["stored"] = q; return Answer(q.QueryType == QueryType.GetDocuments ? q.DocumentEntryEntryUUID[0].UUID : "1.1"); };
+            Registry.RegistryMultiPatientQueryReceived = (q, i) => { Received["multi"] = q; return Answer("2.2"); };
+            Registry.CrossGatewayQueryReceived = (q, i) => { Received["gateway"] = q; return Answer("3.3"); };
+            Repository.ProvideAndRegisterReceived = (s, i) => { Provided.Add(s); return new XdsRegistryResponse { Status = RegistryResponseStatus.Success }; };
+            Repository.RetrieveReceived = Repository.CrossGatewayRetrieveReceived = Retrieve;
+            Registry.Listen(RegistryUrl, false);
             Repository.Listen(RepositoryUrl, true);
         }
 
@@ -154,7 +132,7 @@ namespace Tests
         public void ProvideAndRegisterDeliversBothDocumentsWithTheirBytes(HttpProvider provider)
         {
             var domain = Domain(provider);
-            var set = Submission(RepositoryBehindTheGuard.Content("first"), Encoding.ASCII.GetBytes("second"));
+            var set = Submission(ClientServers.Content("first"), Encoding.ASCII.GetBytes("second"));
 
             // XdsDomain.ProvideAndRegisterDocumentSet after the check
             var client = domain.SubmissionRepository;
@@ -162,7 +140,7 @@ namespace Tests
                 set.ToProvideAndRegisterRequest(domain), "urn:ihe:iti:2007:ProvideAndRegisterDocumentSet-b", (c, m) => c.ProvideAndRegisterDocumentSet(m)), domain);
 
             Assert.Equal(RegistryResponseStatus.Success, response.Status);
-            var received = servers.Repository.Received.Last().Documents.ToDictionary(d => d.UniqueID, d => d.Data);
+            var received = servers.Provided.Last().Documents.ToDictionary(d => d.UniqueID, d => d.Data);
             Assert.Equal(2, received.Count);
             foreach (XdsDocument sent in set.Documents)
                 Assert.Equal(sent.Data, received[sent.UniqueID]);
@@ -176,15 +154,21 @@ namespace Tests
             var domain = Domain(provider);
 
             Assert.Equal(RegistryResponseStatus.Success, Register(domain, Submission(new byte[] { 1 })).Status);
-            Assert.Equal("1.2.3.4.5.1", Assert.Single(((XdsSubmissionSet)servers.Received["register"]).Documents).UniqueID);
+            var registered = (XdsSubmissionSet)servers.Received["register"];
+            Assert.Equal(Patient, registered.PatientID);
+            Assert.Equal("1.2.3.4.5.1", Assert.Single(registered.Documents).UniqueID);
 
             var onDemand = Submission(new byte[] { 1 });
             onDemand.Documents[0].IsOnDemand = true;
             Assert.Equal(RegistryResponseStatus.Success, Submit(domain, onDemand, "urn:ihe:iti:2010:RegisterOnDemandDocumentEntry", (c, m) => c.RegisterOnDemandDocumentEntry(m)).Status);
             Assert.True(Assert.Single(((XdsSubmissionSet)servers.Received["on-demand"]).Documents).IsOnDemand);
 
-            Assert.Equal(RegistryResponseStatus.Success, Submit(domain, Submission(new byte[] { 1 }, new byte[] { 2 }), "urn:ihe:iti:2010:UpdateDocumentSet", (c, m) => c.UpdateDocumentSet(m)).Status);
-            Assert.Equal(2, ((XdsSubmissionSet)servers.Received["update"]).Documents.Count);
+            var update = Submission(new byte[] { 1 });
+            update.Documents[0].LogicalId = "urn:uuid:7d0b2c2e-1111-4c5b-9a0e-0a1b2c3d4e5f";
+            update.Documents[0].VersionInfo = "2";
+            Assert.Equal(RegistryResponseStatus.Success, Submit(domain, update, "urn:ihe:iti:2010:UpdateDocumentSet", (c, m) => c.UpdateDocumentSet(m)).Status);
+            XdsDocument updated = Assert.Single(((XdsSubmissionSet)servers.Received["update"]).Documents);
+            Assert.Equal(("urn:uuid:7d0b2c2e-1111-4c5b-9a0e-0a1b2c3d4e5f", "2"), (updated.LogicalId, updated.VersionInfo));
 
             // XdsDomain.DeleteDocumentSet after the check
             var ids = new List<string> { "urn:uuid:" + Guid.NewGuid() };
@@ -209,12 +193,15 @@ namespace Tests
             // the query sends the UUIDs upper-cased (XdsObjectRefList.StringList)
             Assert.Equal("urn:uuid:5cbbdb8a-0000-4f48-9aa3-5e4b4f1a2b3c", Assert.Single(StoredQuery(domain, getDocuments, false).ReturnedDocuments).UniqueID, ignoreCase: true);
 
-            var multi = new XdsQueryRequest { QueryType = QueryType.FindDocumentsForMultiplePatients, DocumentEntryStatus = AvailabilityStatusCode.Approved };
+            var multi = new XdsQueryRequest { QueryType = QueryType.FindDocumentsForMultiplePatients, DocumentEntryStatus = AvailabilityStatusCode.Approved, MultiPatientQueryPatientId = new[] { Patient, "P2^^^&1.2.3.4&ISO" } };
             Assert.Equal("2.2", Assert.Single(StoredQuery(domain, multi, true).ReturnedDocuments).UniqueID);
-            Assert.Equal(QueryType.FindDocumentsForMultiplePatients, ((XdsQueryRequest)servers.Received["multi"]).QueryType);
+            var receivedMulti = (XdsQueryRequest)servers.Received["multi"];
+            Assert.Equal(QueryType.FindDocumentsForMultiplePatients, receivedMulti.QueryType);
+            // both ids, in the slot's list form, as the query reader keeps them
+            Assert.Equal($"('{Patient}','P2^^^&1.2.3.4&ISO')", Assert.Single(receivedMulti.MultiPatientQueryPatientId.Strings));
 
-            // XdsQueryRequest.ManagePatientIdAndExecuteQuery after the check: 006's copy of the client
-            var gateway = new XdsObjects.WebServicesClient(domain.RegistryEndpoint, false, domain);
+            // XdsQueryRequest.ManagePatientIdAndExecuteQuery after the check
+            var gateway = new WebServicesClient(domain.RegistryEndpoint, false, domain);
             var crossGateway = new XdsQueryResponse(Send<AdhocQueryRequest, AdhocQueryResponse>(gateway, gateway.GetChannel(), domain, domain.RegistryEndpoint,
                 FindDocuments().StructureOutgoingXdsQuery(domain), "urn:ihe:iti:2007:CrossGatewayQuery", (c, m) => c.CrossGatewayQuery(m)), domain.StructureIncomingSubmissionSet, domain);
             Assert.Equal("3.3", Assert.Single(crossGateway.ReturnedDocuments).UniqueID);
@@ -236,13 +223,13 @@ namespace Tests
                 retrieve.ToXML(), "urn:ihe:iti:2007:RetrieveDocumentSet", (c, m) => c.RetrieveDocumentSet(m)), domain);
             Assert.Equal(RegistryResponseStatus.Success, retrieved.Status);
             Assert.Equal(new[] { "1.2.3.4.5.1", "1.2.3.4.5.2" }, retrieved.Documents.Select(d => d.UniqueID));
-            Assert.All(retrieved.Documents, d => Assert.Equal(RepositoryBehindTheGuard.Content(d.UniqueID), d.Data));
+            Assert.All(retrieved.Documents, d => Assert.Equal(ClientServers.Content(d.UniqueID), d.Data));
 
             // XdsDomain.CrossGatewayRetrieve -> XdsRetrieveRequest.RetrieveDocuments_2007 after the check
             var gateway = new WebServicesClient(domain.RetrieveGateway, true, domain);
             var crossGateway = new XdsRetrieveResponse(Send<RetrieveDocumentSetRequest, RetrieveDocumentSetResponse>(gateway, gateway.GetChannel(), domain, domain.RetrieveGateway,
                 retrieve.ToXML(), "urn:ihe:iti:2007:CrossGatewayRetrieve", (c, m) => c.CrossGatewayRetrieve(m)), domain);
-            Assert.Equal(RepositoryBehindTheGuard.Content("1.2.3.4.5.2"), crossGateway.Documents[1].Data);
+            Assert.Equal(ClientServers.Content("1.2.3.4.5.2"), crossGateway.Documents[1].Data);
         }
 
         // Mono's HTTP listener serves https with the certificate and key it finds for the port under
@@ -279,12 +266,12 @@ namespace Tests
         {
             int port = SecurityTests.FreePort();
             string url = $"https://127.0.0.1:{port}/registry";
-            var registry = new XdsSoapServer();
+            var registry = new ServerBehindTheGuard(new XdsSoapServer());
             XdsSubmissionSet received = null;
-            registry.RegisterReceived += (s, i) => { received = s; return new XdsRegistryResponse { Status = RegistryResponseStatus.Success }; };
+            registry.RegisterReceived = (s, i) => { received = s; return new XdsRegistryResponse { Status = RegistryResponseStatus.Success }; };
             using (BindCertificate(port))
             {
-                registry.Listen(url);
+                registry.Listen(url, false);
                 try
                 {
                     var tls = new TlsClientBouncyCastle { RemoteHostName = "localhost", CheckHostName = true };

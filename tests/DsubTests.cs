@@ -17,7 +17,8 @@ namespace Tests
 {
     /// <summary>
     /// Document subscription (DSUB): the XdsDomain client calls, after their licence check, against the
-    /// library's XdsSoapServer on 127.0.0.1, whose DSUB events play the broker, recipient and pull point.
+    /// library's registry server on 127.0.0.1 behind its licence check (ServerBehindTheGuard), whose DSUB
+    /// handlers play the broker, recipient and pull point.
     /// </summary>
     public class DsubTests : IDisposable
     {
@@ -28,12 +29,12 @@ namespace Tests
         static readonly XNamespace Wsnt = "http://docs.oasis-open.org/wsn/b-2", Wsa = "http://www.w3.org/2005/08/addressing", Rim = "urn:oasis:names:tc:ebxml-regrep:xsd:rim:3.0", Lcm = "urn:oasis:names:tc:ebxml-regrep:xsd:lcm:3.0";
 
         readonly string url = $"http://127.0.0.1:{SecurityTests.FreePort()}/dsub";
-        readonly XdsSoapServer server = new XdsSoapServer();
+        readonly ServerBehindTheGuard server = new ServerBehindTheGuard(new XdsSoapServer());
         readonly XdsDomain domain;
 
         public DsubTests()
         {
-            server.Listen(url);
+            server.Listen(url, false);
             var endpoint = new WebServiceEndpoint(url, HttpProvider.WCF);
             domain = new XdsDomain { SubscriptionBrokerEndpoint = endpoint, NotificationRecipientEndpoint = endpoint, CreatePullPointRecipientEndpoint = endpoint };
         }
@@ -64,7 +65,7 @@ namespace Tests
         {
             XdsSubscriptionRequest received = null;
             var terminates = new DateTime(2030, 6, 7, 8, 9, 10, DateTimeKind.Utc);
-            server.SubscriptionRequestReceived += (r, i) => { received = r; return new XdsSubscriptionResponse { Address = url + "/subscriptions/s-17", TerminationTime = terminates }; };
+            server.SubscriptionRequestReceived = (r, i) => { received = r; return new XdsSubscriptionResponse { Address = url + "/subscriptions/s-17", TerminationTime = terminates }; };
 
             var response = Subscribe(Subscription());
 
@@ -82,7 +83,7 @@ namespace Tests
         public void UnsubscribeReachesTheSubscriptionItNames()
         {
             XdsUnsubscriptionRequest received = null;
-            server.UnsubscriptionRequestReceived += (r, i) => { received = r; return new XdsUnsubscriptionResponse { Status = RegistryResponseStatus.Success }; };
+            server.UnsubscriptionRequestReceived = (r, i) => { received = r; return new XdsUnsubscriptionResponse { Status = RegistryResponseStatus.Success }; };
             var request = new XdsUnsubscriptionRequest { SubscriptionId = new Uri(url + "/subscriptions/s-17") };
 
             // XdsDomain.UnSubscribe after the check: the message goes to the subscription's address, via the broker's
@@ -102,7 +103,7 @@ namespace Tests
         {
             XdsNotifyRequest received = null;
             var done = new ManualResetEventSlim();
-            server.NotifyRequestReceived += (r, i) => { received = r; done.Set(); };
+            server.NotifyRequestReceived = (r, i) => { received = r; done.Set(); };
             var request = new XdsNotifyRequest { SubscriptionId = "s-17", Topic = QueryType.SubscriptionSubmissionSet, ProducerReference = "http://127.0.0.1:1/broker" };
             request.Message.SubmissionSetToNotify = Submission(new byte[] { 1 });
             request.Message.SubmissionSetToNotify.UniqueID = "1.2.3.9";
@@ -124,7 +125,7 @@ namespace Tests
         public void CreatePullPointBringsThePullPointsAddressBack()
         {
             XdsCreatePullPointRequest received = null;
-            server.CreatePullPointRequestReceived += (r, i) => { received = r; return new XdsCreatePullPointResponse { Address = url + "/pullpoints/p-3" }; };
+            server.CreatePullPointRequestReceived = (r, i) => { received = r; return new XdsCreatePullPointResponse { Address = url + "/pullpoints/p-3" }; };
 
             // XdsDomain.CreatePullPoint after the check
             var client = domain.CreatePullPointRecipient;
@@ -139,7 +140,7 @@ namespace Tests
         public void FullAndMinimalDocumentSubscriptionsStayApartAtTheBroker()
         {
             var received = new List<QueryType>();
-            server.SubscriptionRequestReceived += (r, i) => { received.Add(r.Query.QueryType); return new XdsSubscriptionResponse { Address = url + "/s" }; };
+            server.SubscriptionRequestReceived = (r, i) => { received.Add(r.Query.QueryType); return new XdsSubscriptionResponse { Address = url + "/s" }; };
             var types = new[] { QueryType.SubsriptionFullDocument, QueryType.SubscriptionMinimalDocument, QueryType.Patient_Independent_SubscriptionFullDocument, QueryType.Patient_Independent_SubscriptionMinimalDocument };
             foreach (QueryType type in types)
             {
@@ -204,20 +205,34 @@ namespace Tests
             Assert.Throws<EntryPointNotFoundException>(() => independent.toRaw(domain));
             Assert.Equal("SubscriptionId cannot be null", Assert.Throws<Exception>(() => new XdsNotifyRequest().ToNotify(domain)).Message);
 
-            // the broker's error (no handler) does not travel in a SubscribeResponse: the reply names no subscription
-            var response = Subscribe(Subscription());
-            Assert.Null(response.Address);
-            Assert.Equal("Unknown", response.SubscriptionId);
+            // the broker's refusal (XdsSoapServer without a licence) does not travel in a SubscribeResponse: the reply names no subscription
+            var broker = new XdsSoapServer();
+            bool reached = false;
+            broker.SubscriptionRequestReceived += (r, i) => { reached = true; return new XdsSubscriptionResponse(); };
+            string brokerUrl = $"http://127.0.0.1:{SecurityTests.FreePort()}/broker";
+            broker.Listen(brokerUrl);
+            try
+            {
+                domain.SubscriptionBrokerEndpoint = new WebServiceEndpoint(brokerUrl, HttpProvider.WCF);
+                var response = Subscribe(Subscription());
+                Assert.Null(response.Address);
+                Assert.Equal("Unknown", response.SubscriptionId);
+                Assert.False(reached);
+            }
+            finally
+            {
+                broker.UnListenAll();
+            }
         }
 
         [Fact]
         public void ThePublicDsubCallsStopAtTheLicenceGuard()
         {
             bool reached = false;
-            server.SubscriptionRequestReceived += (r, i) => { reached = true; return new XdsSubscriptionResponse(); };
-            server.UnsubscriptionRequestReceived += (r, i) => { reached = true; return new XdsUnsubscriptionResponse(); };
-            server.NotifyRequestReceived += (r, i) => reached = true;
-            server.CreatePullPointRequestReceived += (r, i) => { reached = true; return new XdsCreatePullPointResponse(); };
+            server.SubscriptionRequestReceived = (r, i) => { reached = true; return new XdsSubscriptionResponse(); };
+            server.UnsubscriptionRequestReceived = (r, i) => { reached = true; return new XdsUnsubscriptionResponse(); };
+            server.NotifyRequestReceived = (r, i) => reached = true;
+            server.CreatePullPointRequestReceived = (r, i) => { reached = true; return new XdsCreatePullPointResponse(); };
             var notification = new XdsNotifyRequest { SubscriptionId = "s-1", Topic = QueryType.SubscriptionSubmissionSet };
             notification.Message.SubmissionSetToNotify = Submission(new byte[] { 1 });
 

@@ -71,9 +71,9 @@ namespace Tests
             Assert.Equal(new[] { "1.2.840.10008.1.2", "1.2.840.10008.1.2.4.70" }, requests[0].TransferSyntaxes);
         }
 
-        // RAD-69 from a KOS request: the body of WebServicesClient.RetrieveImagingDocumentSet after its licence check,
-        // against XdsImagingServer on 127.0.0.1, whose event gets the request and whose instances come back
-        // (before a handler is added, the server answers with a repository error).
+        // RAD-69 from a KOS request: the body of WebServicesClient.RetrieveImagingDocumentSet after its licence check.
+        // XdsImagingServer on 127.0.0.1 refuses without a licence (its handler does not run); behind its check
+        // (ImagingBehindTheGuard) the handler gets the request and its instances come back.
         [Fact]
         public void Rad69RetrieveReachesTheImagingServerAndReturnsItsInstances()
         {
@@ -92,23 +92,35 @@ namespace Tests
             }
 
             var server = new XdsImagingServer();
+            bool handled = false;
+            server.ImageRequestReceived += (r, info) => { handled = true; return new XdsRetrieveResponse(); };
             server.Listen(address);
             try
             {
                 var refused = Retrieve();
                 Assert.Equal(RegistryResponseStatus.Failure, refused.Status);
                 Assert.Equal(XdsErrorCode.XDSRepositoryError, refused.Errors.ErrorList.Single().ErrorCode);
-                Assert.Contains("No handler for RetrieveImagingDocumentSet request", refused.Errors.ErrorList[0].CodeContext);
+                Assert.Equal("Image Source Operations are not Licensed", refused.Errors.ErrorList[0].CodeContext);
+                Assert.False(handled);
+            }
+            finally
+            {
+                server.UnListenAll();
+            }
 
-                XdsImagingRetrieveRequest seen = null;
-                server.ImageRequestReceived += (r, info) =>
-                {
-                    seen = r;
-                    var response = new XdsRetrieveResponse();
-                    foreach (string sop in r.Studies[0].Series[0].DocumentUniqueIds)
-                        response.Documents.Add(new XdsDocument { Data = Instance(r.Studies[0].Series[0].SeriesInstanceUID, sop), MimeType = "application/dicom", UniqueID = sop, RepositoryUniqueId = r.RepositoryUniqueId });
-                    return response;
-                };
+            var behind = new ImagingBehindTheGuard();
+            XdsImagingRetrieveRequest seen = null;
+            behind.ImageRequestReceived = (r, info) =>
+            {
+                seen = r;
+                var response = new XdsRetrieveResponse();
+                foreach (string sop in r.Studies[0].Series[0].DocumentUniqueIds)
+                    response.Documents.Add(new XdsDocument { Data = Instance(r.Studies[0].Series[0].SeriesInstanceUID, sop), MimeType = "application/dicom", UniqueID = sop, RepositoryUniqueId = r.RepositoryUniqueId });
+                return response;
+            };
+            behind.Listen(address, true);
+            try
+            {
                 var result = Retrieve();
 
                 Assert.Equal("1.2.3.4", seen.RepositoryUniqueId);
@@ -123,7 +135,7 @@ namespace Tests
             }
             finally
             {
-                server.UnListenAll();
+                behind.UnListenAll();
             }
         }
 

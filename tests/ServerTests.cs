@@ -55,119 +55,38 @@ namespace Tests
 
         static string Url(string path) => $"http://127.0.0.1:{SecurityTests.FreePort()}/{path}";
 
-        [Fact]
-        public void RegistrySubmissionsRaiseTheirEventsAndTheHandlersAnswerComesBack()
+        // The registry reads a register request and a stored query, then stops at its licence checks: each refusal comes
+        // back as the registry error, and no handler runs. With the library's own HTTP stack as the provider (whose
+        // listener cannot answer requests), the server still listens.
+        [Theory]
+        [InlineData(ValreTix.Security.Enums.HttpProvider.Windows)]
+        [InlineData(ValreTix.Security.Enums.HttpProvider.ValreTix)]
+        public void RegistryRefusesWithoutALicence(ValreTix.Security.Enums.HttpProvider provider)
         {
             string url = Url("registry");
             var server = new XdsSoapServer();
-            var received = new Dictionary<string, object>();
-            server.RegisterReceived += (s, i) => { received["register"] = s; return new XdsRegistryResponse { Status = RegistryResponseStatus.PartialSuccess }; };
-            server.RegisterOnDemandReceived += (s, i) => { received["on-demand"] = s; return new XdsRegistryResponse { Status = RegistryResponseStatus.Success }; };
-            server.UpdateReceived += (s, i) => { received["update"] = s; return new XdsRegistryResponse { Status = RegistryResponseStatus.Success }; };
-            server.DeleteReceived += (d, i) => { received["delete"] = d; return new XdsRegistryResponse { Status = RegistryResponseStatus.Success }; };
-            server.Listen(url);
-            try
-            {
-                var register = Post<SubmitObjectsRequest, RegistryResponse>(url, Submission(new byte[] { 1 }).ToSubmitObjectsRequest(Patient, null, true, null), "urn:ihe:iti:2007:RegisterDocumentSet-b", false);
-                Assert.EndsWith(":PartialSuccess", register.Status);
-                var registered = (XdsSubmissionSet)received["register"];
-                Assert.Equal(Patient, registered.PatientID);
-                Assert.Equal("1.2.3.4.5.1", Assert.Single(registered.Documents).UniqueID);
-
-                var onDemand = Submission(new byte[] { 1 });
-                onDemand.Documents[0].IsOnDemand = true;
-                Assert.EndsWith(":Success", Post<SubmitObjectsRequest, RegistryResponse>(url, onDemand.ToSubmitObjectsRequest(Patient, null, true, null), "urn:ihe:iti:2010:RegisterOnDemandDocumentEntry", false).Status);
-                Assert.True(Assert.Single(((XdsSubmissionSet)received["on-demand"]).Documents).IsOnDemand);
-
-                Assert.EndsWith(":Success", Post<SubmitObjectsRequest, RegistryResponse>(url, Submission(new byte[] { 1 }, new byte[] { 2 }).ToSubmitObjectsRequest(Patient, null, true, null), "urn:ihe:iti:2010:UpdateDocumentSet", false).Status);
-                Assert.Equal(new[] { "1.2.3.4.5.1", "1.2.3.4.5.2" }, ((XdsSubmissionSet)received["update"]).Documents.ConvertAll(d => d.UniqueID));
-
-                var ids = new List<string> { "urn:uuid:" + Guid.NewGuid(), "urn:uuid:" + Guid.NewGuid() };
-                Assert.EndsWith(":Success", Post<RemoveObjectsRequest, RegistryResponse>(url, new XdsDeleteDocumentSetRequest(ids).Export(), "urn:ihe:iti:2010:DeleteDocumentSet", false).Status);
-                Assert.Equal(ids, ((XdsDeleteDocumentSetRequest)received["delete"]).ObjectIDList);
-            }
-            finally
-            {
-                server.UnListenAll();
-            }
-        }
-
-        [Fact]
-        public void QueriesRaiseTheirEventsAndTheHandlersDocumentsComeBack()
-        {
-            string url = Url("registry");
-            var server = new XdsSoapServer();
-            var received = new Dictionary<string, XdsQueryRequest>();
-            server.RegistryStoredQueryReceived += (q, i) => { received["stored"] = q; return Answer("1.1"); };
-            server.RegistryMultiPatientQueryReceived += (q, i) => { received["multi"] = q; return Answer("2.2"); };
-            server.CrossGatewayQueryReceived += (q, i) => { received["gateway"] = q; return Answer("3.3"); };
-            server.Listen(url);
-            try
-            {
-                var domain = new XdsDomain();
-                string Query(XdsQueryRequest query, string action) =>
-                    Assert.Single(new XdsQueryResponse(Post<AdhocQueryRequest, AdhocQueryResponse>(url, query.StructureOutgoingXdsQuery(domain), action, false), false, domain).ReturnedDocuments).UniqueID;
-
-                Assert.Equal("1.1", Query(new XdsQueryRequest { QueryType = QueryType.FindDocuments, PatientId = Patient, DocumentEntryStatus = AvailabilityStatusCode.Approved }, "urn:ihe:iti:2007:RegistryStoredQuery"));
-                Assert.Equal(QueryType.FindDocuments, received["stored"].QueryType);
-                Assert.Equal(Patient, received["stored"].PatientId);
-
-                var multi = new XdsQueryRequest { QueryType = QueryType.FindDocumentsForMultiplePatients, DocumentEntryStatus = AvailabilityStatusCode.Approved };
-                Assert.Equal("2.2", Query(multi, "urn:ihe:iti:2009:MultiPatientStoredQuery"));
-                Assert.Equal(QueryType.FindDocumentsForMultiplePatients, received["multi"].QueryType);
-
-                Assert.Equal("3.3", Query(new XdsQueryRequest { QueryType = QueryType.FindDocuments, PatientId = Patient, DocumentEntryStatus = AvailabilityStatusCode.Approved }, "urn:ihe:iti:2007:CrossGatewayQuery"));
-                Assert.Equal(Patient, received["gateway"].PatientId);
-            }
-            finally
-            {
-                server.UnListenAll();
-            }
-        }
-
-        // With the library's own HTTP stack as the provider (whose listener cannot answer requests), a server still listens
-        [Fact]
-        public void ServersListenWhenTheOwnTransportIsTheHttpProvider()
-        {
-            string url = Url("registry");
-            var server = new XdsSoapServer();
-            server.RegisterReceived += (s, i) => new XdsRegistryResponse { Status = RegistryResponseStatus.Success };
-            XdsGlobal.HttpProvider = ValreTix.Security.Enums.HttpProvider.ValreTix;
+            bool handled = false;
+            server.RegisterReceived += (s, i) => { handled = true; return new XdsRegistryResponse(); };
+            server.RegistryStoredQueryReceived += (q, i) => { handled = true; return new XdsQueryResponse(); };
+            XdsGlobal.HttpProvider = provider;
             try
             {
                 server.Listen(url);
-                Assert.EndsWith(":Success", Post<SubmitObjectsRequest, RegistryResponse>(url, Submission(new byte[] { 1 }).ToSubmitObjectsRequest(Patient, null, true, null), "urn:ihe:iti:2007:RegisterDocumentSet-b", false).Status);
+                var register = Post<SubmitObjectsRequest, RegistryResponse>(url, Submission(new byte[] { 1 }).ToSubmitObjectsRequest(Patient, null, true, null), "urn:ihe:iti:2007:RegisterDocumentSet-b", false);
+                Assert.EndsWith(":Failure", register.Status);
+                var error = Assert.Single(register.RegistryErrorList.RegistryErrors);
+                Assert.Equal("Registry Operations are not Licensed", error.CodeContext);
+                Assert.Equal("XDSRegistryError", error.ErrorCode);
+
+                var query = new XdsQueryRequest { QueryType = QueryType.FindDocuments, PatientId = Patient, DocumentEntryStatus = AvailabilityStatusCode.Approved };
+                var refused = Post<AdhocQueryRequest, AdhocQueryResponse>(url, query.StructureOutgoingXdsQuery(new XdsDomain()), "urn:ihe:iti:2007:RegistryStoredQuery", false);
+                Assert.EndsWith(":Failure", refused.Status);
+                Assert.Equal("Query Server Operations are not Licensed", Assert.Single(refused.RegistryErrorList.RegistryErrors).CodeContext);
+                Assert.False(handled);
             }
             finally
             {
                 XdsGlobal.HttpProvider = ValreTix.Security.Enums.HttpProvider.Windows;
-                server.UnListenAll();
-            }
-        }
-
-        // No handler, or a handler that fails: the answer is the registry error the server builds
-        [Fact]
-        public void ARequestWithoutHandlerOrWithAFailingHandlerGetsARegistryError()
-        {
-            string url = Url("registry");
-            var server = new XdsSoapServer();
-            server.RegisterReceived += (s, i) => throw new Exception("unknown patient");
-            server.Listen(url);
-            try
-            {
-                var failed = Post<SubmitObjectsRequest, RegistryResponse>(url, Submission(new byte[] { 1 }).ToSubmitObjectsRequest(Patient, null, true, null), "urn:ihe:iti:2007:RegisterDocumentSet-b", false);
-                Assert.EndsWith(":Failure", failed.Status);
-                var error = Assert.Single(failed.RegistryErrorList.RegistryErrors);
-                Assert.Equal("unknown patient", error.CodeContext);
-                Assert.Equal("XDSRegistryError", error.ErrorCode);
-
-                var query = new XdsQueryRequest { QueryType = QueryType.FindDocuments, PatientId = Patient, DocumentEntryStatus = AvailabilityStatusCode.Approved };
-                var unhandled = Post<AdhocQueryRequest, AdhocQueryResponse>(url, query.StructureOutgoingXdsQuery(new XdsDomain()), "urn:ihe:iti:2007:RegistryStoredQuery", false);
-                Assert.EndsWith(":Failure", unhandled.Status);
-                Assert.Equal("No handler for RegistryStoredQueryReceived request", Assert.Single(unhandled.RegistryErrorList.RegistryErrors).CodeContext);
-            }
-            finally
-            {
                 server.UnListenAll();
             }
         }

@@ -5,7 +5,7 @@ using XdsObjects;
 internal class XdsClientBase<TChannel> : ClientBase<TChannel> where TChannel : class
 {
     internal XdsClientBase(WebServiceEndpoint endpoint, bool secured, XdsDomain domain)
-        : base(domain.GetBindingDelegate(secured, endpoint), (EndpointAddress)endpoint)
+        : base(domain.a(secured, endpoint), (EndpointAddress)endpoint)
     {
         ModifyCredentialArgs args = new ModifyCredentialArgs { Credentials = ClientCredentials };
         if (endpoint.Security != null)

@@ -38,9 +38,9 @@ namespace XdsObjects
             set { _SubscriptionBrokerEndpoint = value; }
         }
 
-        internal global::WebServicesClient SubscriptionBroker
+        internal WebServicesClient SubscriptionBroker
         {
-            get { return new global::WebServicesClient(SubscriptionBrokerEndpoint, false, this); }
+            get { return new WebServicesClient(SubscriptionBrokerEndpoint, false, this); }
         }
         
 
@@ -54,9 +54,9 @@ namespace XdsObjects
             get { return _NotificationRecipientEndpoint; }
             set { _NotificationRecipientEndpoint = value; }
         }
-        internal global::WebServicesClient NotificationRecipient
+        internal WebServicesClient NotificationRecipient
         {
-            get { return new global::WebServicesClient(NotificationRecipientEndpoint, false, this); }
+            get { return new WebServicesClient(NotificationRecipientEndpoint, false, this); }
         }
 
         private WebServiceEndpoint _CreatePullPointRecipientEndpoint = null;
@@ -69,9 +69,9 @@ namespace XdsObjects
             get { return _CreatePullPointRecipientEndpoint; }
             set { _CreatePullPointRecipientEndpoint = value; }
         }
-        internal global::WebServicesClient CreatePullPointRecipient
+        internal WebServicesClient CreatePullPointRecipient
         {
-            get { return new global::WebServicesClient(CreatePullPointRecipientEndpoint, false, this); }
+            get { return new WebServicesClient(CreatePullPointRecipientEndpoint, false, this); }
         }
 
         private WebServiceEndpoint _DestroyPullPointRecipientEndpoint = null;
@@ -84,9 +84,9 @@ namespace XdsObjects
             set { _DestroyPullPointRecipientEndpoint = value; }
         }
 
-        internal global::WebServicesClient DestroyPullPointRecipient
+        internal WebServicesClient DestroyPullPointRecipient
         {
-            get { return new global::WebServicesClient(DestroyPullPointRecipientEndpoint, false, this); }
+            get { return new WebServicesClient(DestroyPullPointRecipientEndpoint, false, this); }
         }
 
         /// <summary>
@@ -518,14 +518,14 @@ namespace XdsObjects
         }
 
 
-        internal global::WebServicesClient Registry
+        internal WebServicesClient Registry
         {
-            get { return new global::WebServicesClient(RegistryEndpoint, false, this); }
+            get { return new WebServicesClient(RegistryEndpoint, false, this); }
         }
 
-        internal global::WebServicesClient SubmissionRepository
+        internal WebServicesClient SubmissionRepository
         {
-            get { return new global::WebServicesClient(SubmissionRepositoryEndpoint, true, this); }
+            get { return new WebServicesClient(SubmissionRepositoryEndpoint, true, this); }
         }
 
 

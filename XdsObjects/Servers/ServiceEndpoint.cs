@@ -149,22 +149,6 @@ namespace XdsObjects
         }
 
         /// <summary>
-        /// Listen on an address (the name InternalImagingServer's owner uses)
-        /// </summary>
-        internal void Server_Listen(string Address, bool Mtom)
-        {
-            Listen(Address, Mtom);
-        }
-
-        /// <summary>
-        /// Stop listening on every address (the name InternalImagingServer's owner uses)
-        /// </summary>
-        internal void Server_UnListenAll()
-        {
-            UnListenAll();
-        }
-
-        /// <summary>
         /// The binding a server listens with.
         /// The binding helper makes it after XdsGlobal.HttpProvider; where the transport of that provider
         /// cannot receive requests and send replies (the library's own transport is a client transport),

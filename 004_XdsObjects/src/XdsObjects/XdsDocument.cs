@@ -150,6 +150,10 @@ namespace XdsObjects
                 }
             }
             UUID = a_Document.id;
+            if (!string.IsNullOrEmpty(a_Document.lid))
+                LogicalId = a_Document.lid;
+            if (!string.IsNullOrEmpty(a_Document.VersionInfo))
+                VersionInfo = a_Document.VersionInfo;
             HomeCommunityID = a_Document.home;
             if (a_Document.Name != null)
             {

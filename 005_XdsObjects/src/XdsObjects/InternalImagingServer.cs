@@ -6,7 +6,7 @@ using XdsObjects.XML_InnerObjects;
 
 namespace XdsObjects
 {
-    internal class InternalImagingServer : ServiceEndpoint<XdsObjects.BaseClasses.IImagingInterface>, XdsObjects.BaseClasses.IImagingInterface
+    internal class InternalImagingServer : WebServiceEndpoint<XdsObjects.BaseClasses.IImagingInterface>, XdsObjects.BaseClasses.IImagingInterface
     {
         XdsImagingServer xServer;
 

@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.ServiceModel.Channels;
 using System.ServiceModel;
 using System.ServiceModel.Description;
-using XdsObjects.Interfaces;
+// using XdsObjects.Interfaces;  (a namespace that stands nowhere; nothing of it is used)
 using XdsObjects.BaseClasses;
 using XdsObjects.XML_InnerObjects;
 using XdsObjects.Enums;
 
 namespace XdsObjects
 {
-    internal class InternalImagingServer : IHttpServerAddress<IImagingInterface>,IImagingInterface
+    internal class InternalImagingServer : ServiceEndpoint<IImagingInterface>,IImagingInterface
     {
         XdsImagingServer parent;
         XdsDomain _Domain;
@@ -25,7 +25,7 @@ namespace XdsObjects
             Domain = new XdsDomain();
             parent=Parent;
             Domain = new XdsDomain();
-            InternalChecks.Initialize();
+            // InternalChecks.Initialize(): LicenseGuard loads the licence at its first check (Invoke), and has no start of its own
         }
       
 
@@ -37,15 +37,15 @@ namespace XdsObjects
             XdsRequestInfo info = new XdsRequestInfo(request);
            try
            {
-               XdsImagingRetrieveRequest receivedRequest = new XdsImagingRetrieveRequest(ServerHelper.CreateFromMessage<XML_InnerObjects.RetrieveImagingDocumentSetRequest>(request, "urn:ihe:rad:xdsi-b:2009:RetrieveImagingDocumentSetRequest", Domain));
-               response = parent.Invoke(receivedRequest, info).Export();
+               XdsImagingRetrieveRequest receivedRequest = new XdsImagingRetrieveRequest(Deserialize<XML_InnerObjects.RetrieveImagingDocumentSetRequest>(request, "urn:ihe:rad:xdsi-b:2009:RetrieveImagingDocumentSetRequest", Domain));
+               response = parent.Invoke(receivedRequest, info).ToRetrieveDocumentSetResponse();
            }
            catch (Exception ex)
            {
                XdsRetrieveResponse errorResponse = new XdsRetrieveResponse(ex,Enums.XdsErrorCode.GeneralException);
-               response = errorResponse.Export();
+               response = errorResponse.ToRetrieveDocumentSetResponse();
            }
-            return ServerHelper.CreateMessage<XML_InnerObjects.RetrieveDocumentSetResponse>((WebServiceEndpoint)null, (ServiceEndpoint)null, response, "urn:ihe:rad:2011:CrossGatewayRetrieveImagingDocumentSetResponse", Domain);
+            return Serialize<XML_InnerObjects.RetrieveDocumentSetResponse>((WebServiceEndpoint)null, (ServiceEndpoint)null, response, "urn:ihe:rad:2011:CrossGatewayRetrieveImagingDocumentSetResponse", Domain);
 
         }
 
@@ -55,15 +55,15 @@ namespace XdsObjects
             XdsRequestInfo info = new XdsRequestInfo(request);
             try
             {
-                XdsImagingRetrieveRequest receivedRequest = new XdsImagingRetrieveRequest(ServerHelper.CreateFromMessage<XML_InnerObjects.RetrieveImagingDocumentSetRequest>(request, "urn:ihe:rad:xdsi-b:2009:RetrieveImagingDocumentSetRequest", Domain));
-                response = parent.Invoke(receivedRequest, info).Export();
+                XdsImagingRetrieveRequest receivedRequest = new XdsImagingRetrieveRequest(Deserialize<XML_InnerObjects.RetrieveImagingDocumentSetRequest>(request, "urn:ihe:rad:xdsi-b:2009:RetrieveImagingDocumentSetRequest", Domain));
+                response = parent.Invoke(receivedRequest, info).ToRetrieveDocumentSetResponse();
             }
             catch (Exception ex)
             {
                 XdsRetrieveResponse errorResponse = new XdsRetrieveResponse(ex,Enums.XdsErrorCode.GeneralException);
-                response = errorResponse.Export();
+                response = errorResponse.ToRetrieveDocumentSetResponse();
             }
-            return ServerHelper.CreateMessage<XML_InnerObjects.RetrieveDocumentSetResponse>((WebServiceEndpoint)null, (ServiceEndpoint)null, response, "urn:ihe:iti:2007:RetrieveDocumentSetResponse", Domain);
+            return Serialize<XML_InnerObjects.RetrieveDocumentSetResponse>((WebServiceEndpoint)null, (ServiceEndpoint)null, response, "urn:ihe:iti:2007:RetrieveDocumentSetResponse", Domain);
         }
         #endregion
     }
@@ -100,7 +100,7 @@ namespace XdsObjects
         {
             try
             {
-                InternalChecks.Check();
+                LicenseGuard.CheckImageSource();
                 if (_RetrieveImagingDocumentSetHandler!=null)
                     return _RetrieveImagingDocumentSetHandler(Request, RequestInfo);
                 throw new Exception("No handler for RetrieveImagingDocumentSet request");

@@ -156,7 +156,7 @@ namespace XdsObjects
             XdsSubscriptionResponse result;
             try
             {
-                global::g.e();
+                LicenseGuard.CheckQueryServer();
                 if (this.subscriptionRequestReceived == null)
                 {
                     throw new global::System.Exception("No handler for SubscriptionRequestReceived request");
@@ -175,7 +175,7 @@ namespace XdsObjects
             XdsUnsubscriptionResponse result;
             try
             {
-                global::g.e();
+                LicenseGuard.CheckQueryServer();
                 if (this.unsubscriptionRequestReceived == null)
                 {
                     throw new global::System.Exception("No handler for UnsubscriptionRequestReceived request");
@@ -191,7 +191,7 @@ namespace XdsObjects
 
         internal void HandleNotifyRequest(XdsNotifyRequest request, XdsRequestInfo requestInfo)
         {
-            global::g.e();
+            LicenseGuard.CheckQueryServer();
             if (this.notifyRequestReceived == null)
             {
                 throw new global::System.Exception("No handler for NotifyRequestReceived request");
@@ -204,7 +204,7 @@ namespace XdsObjects
             XdsCreatePullPointResponse result;
             try
             {
-                global::g.e();
+                LicenseGuard.CheckQueryServer();
                 if (this.createPullPointRequestReceived == null)
                 {
                     throw new global::System.Exception("No handler for CreatePullPointRequestReceived");
@@ -416,27 +416,27 @@ namespace XdsObjects
 
         public XdsSoapServer()
         {
-            base.a = new WebServiceServer(this, new XdsDomain());
+            Server = new WebServiceServer(this, new XdsDomain());
         }
 
         public void Listen(string Address)
         {
-            base.a.a(Address, false);
+            Server.Listen(Address, false);
         }
 
         public void Listen(string Address, Binding Binding)
         {
-            base.a.a(Address, Binding, null);
+            Server.Listen(Address, Binding, null);
         }
 
         public void Listen(string Address, Binding Binding, Action<ServiceHost> Setup = null)
         {
-            base.a.a(Address, Binding, Setup);
+            Server.Listen(Address, Binding, Setup);
         }
 
         public void UnListenAll()
         {
-            base.a.a();
+            Server.UnListenAll();
         }
 
         internal XdsQueryResponse HandleRegistryStoredQuery(XdsQueryRequest request, XdsRequestInfo requestInfo)
@@ -444,7 +444,7 @@ namespace XdsObjects
             XdsQueryResponse result;
             try
             {
-                global::g.e();
+                LicenseGuard.CheckQueryServer();
                 if (this.registryStoredQueryReceived == null)
                 {
                     throw new global::System.Exception("No handler for RegistryStoredQueryReceived request");
@@ -464,7 +464,7 @@ namespace XdsObjects
             XdsQueryResponse result;
             try
             {
-                global::g.e();
+                LicenseGuard.CheckQueryServer();
                 if (this.registryMultiPatientQueryReceived == null)
                 {
                     throw new global::System.Exception("No handler for RegistryMultiPatientQueryReceived request");
@@ -483,7 +483,7 @@ namespace XdsObjects
             XdsQueryResponse result;
             try
             {
-                global::g.j();
+                LicenseGuard.CheckGateway();
                 if (this.crossGatewayQueryReceived == null)
                 {
                     throw new global::System.Exception("No handler for CrossGatewayQueryReceived request");
@@ -502,7 +502,7 @@ namespace XdsObjects
             XdsRegistryResponse result;
             try
             {
-                global::g.l();
+                LicenseGuard.CheckRegistry();
                 if (this.registerReceived == null)
                 {
                     throw new global::System.Exception("No handler for RegisterReceived request");
@@ -521,7 +521,7 @@ namespace XdsObjects
             XdsRegistryResponse result;
             try
             {
-                global::g.l();
+                LicenseGuard.CheckRegistry();
                 if (this.registerOnDemandReceived == null)
                 {
                     throw new global::System.Exception("No handler for RegisterReceived request");
@@ -540,7 +540,7 @@ namespace XdsObjects
             XdsRegistryResponse result;
             try
             {
-                global::g.l();
+                LicenseGuard.CheckRegistry();
                 if (this.updateReceived == null)
                 {
                     throw new global::System.Exception("No handler for UpdateReceived request");
@@ -559,12 +559,12 @@ namespace XdsObjects
             XdsRegistryResponse result;
             try
             {
-                global::g.l();
+                LicenseGuard.CheckRegistry();
                 if (this.deleteReceived == null)
                 {
                     throw new global::System.Exception("No handler for DeleteReceived request");
                 }
-                result = this.deleteReceived(request.a(), requestInfo);
+                result = this.deleteReceived(request.ToDeleteRequest(), requestInfo);
             }
             catch (global::System.Exception ex)
             {

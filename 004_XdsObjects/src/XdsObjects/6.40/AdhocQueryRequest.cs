@@ -78,7 +78,10 @@ namespace XdsObjects.XML_InnerObjects {
                 case "$XDSSubmissionSetPatientId":
                 case "$XDSFolderPatientId":
                 case "$patientId":
-                    request.PatientId = GetStringValueFromSlot(slot);
+                    if (request.QueryType == QueryType.FindDocumentsForMultiplePatients || request.QueryType == QueryType.FindFoldersForMultiplePatients)
+                        request.MultiPatientQueryPatientId = new XdsMultiString(slot.ValueList);
+                    else
+                        request.PatientId = GetStringValueFromSlot(slot);
                     break;
                 case "$XDSDocumentEntryPracticeSettingCode":
                     request.DocumentEntryPracticeSettingCodes = GetCodeFromSlot(slot);

@@ -103,7 +103,7 @@ namespace XdsObjects
 
                 // Perform SOAP query
                 Response = 
-                    _soapServer.OnMultiPatientQuery(req,reqInfo)
+                    _soapServer.HandleRegistryMultiPatientQuery(req,reqInfo)
                         .ToAdhocQueryResponse();
             }
             catch (Exception ex)
@@ -130,7 +130,7 @@ namespace XdsObjects
 
                 // Perform SOAP query
                 Response =
-                    _soapServer.OnRegistryStoredQuery(req,reqInfo)
+                    _soapServer.HandleRegistryStoredQuery(req,reqInfo)
                         .ToAdhocQueryResponse();
             }
             catch (Exception ex)
@@ -159,7 +159,7 @@ namespace XdsObjects
 
                 // Perform SOAP RDS
                 Response =
-                    _soapServer.OnRegister(submissionSet, reqInfo)
+                    _soapServer.HandleRegister(submissionSet, reqInfo)
                         .ToRegistryResponse();
             }
             catch (Exception ex)
@@ -188,7 +188,7 @@ namespace XdsObjects
                     Packaging.FromMessage<SubmitObjectsRequest>(request, "urn:ihe:iti:2010:RegisterOnDemandDocumentEntry", this._xdsDomain), _soapServer.StructureIncomingSubmissionSet);
 
                 // Perform SOAP ROD
-                response = _soapServer.OnRegisterOnDemand(submissionSet, reqInfo).ToRegistryResponse();
+                response = _soapServer.HandleRegisterOnDemand(submissionSet, reqInfo).ToRegistryResponse();
             }
             catch (Exception ex)
             {
@@ -217,7 +217,7 @@ namespace XdsObjects
                     Packaging.FromMessage<SubmitObjectsRequest>(request, "urn:ihe:iti:2010:UpdateDocumentSet", _xdsDomain), _soapServer.StructureIncomingSubmissionSet);
 
                 // Perform Update Document Set transaction
-                response = _soapServer.OnUpdate(submissionSet, reqInfo).ToRegistryResponse();
+                response = _soapServer.HandleUpdate(submissionSet, reqInfo).ToRegistryResponse();
             }
             catch (Exception ex)
             {
@@ -244,7 +244,7 @@ namespace XdsObjects
                 RemoveObjectsRequest submissionSet = Packaging.FromMessage<RemoveObjectsRequest>(request, "urn:ihe:iti:2010:DeleteDocumentSet", _xdsDomain);
 
                 // Perform Delete Document Set transaction
-                response = _soapServer.OnDelete(submissionSet, reqInfo).ToRegistryResponse();
+                response = _soapServer.HandleRemoveObjects(submissionSet, reqInfo).ToRegistryResponse();
             }
             catch (Exception ex)
             {
@@ -271,7 +271,7 @@ namespace XdsObjects
 
                 // Perform SOAP query
                 Response =
-                    _soapServer.OnCrossGatewayQuery(req,reqInfo)
+                    _soapServer.HandleCrossGatewayQuery(req,reqInfo)
                         .ToAdhocQueryResponse();
             }
             catch (Exception ex)
@@ -348,7 +348,7 @@ namespace XdsObjects
                     .get();
 
                 // Perform query
-                _subscribeResponse =_soapServer.OnSubscribe(req, reqInfo).ConvertToSchemaObject();
+                _subscribeResponse =_soapServer.HandleSubscriptionRequest(req, reqInfo).ConvertToSchemaObject();
             }
             catch (Exception ex)
             {
@@ -374,7 +374,7 @@ namespace XdsObjects
 
                 // Perform query
                 response =
-                    _soapServer.OnUnsubscribe(req, reqInfo)
+                    _soapServer.HandleUnsubscriptionRequest(req, reqInfo)
                         .ConvertToSchemaObject();
             }
             catch
@@ -394,7 +394,7 @@ namespace XdsObjects
                 XdsRequestInfo reqInfo = new XdsRequestInfo(request);
                 XdsObjects.Dsub.XdsNotifyRequest nti = Packaging.FromMessage<Notify>(request, @"http://docs.oasis-open.org/wsn/bw-2/NotificationConsumer/Notify", _xdsDomain).ToXdsNotifyRequest();
                 // Perform query
-                _soapServer.OnNotify(nti, reqInfo);
+                _soapServer.HandleNotifyRequest(nti, reqInfo);
             }
             catch (Exception ex)
             {
@@ -415,7 +415,7 @@ namespace XdsObjects
                     Packaging.FromMessage<CreatePullPoint>(request, @"http://docs.oasis-open.org/wsn/bw2/PullPoint/CreatePullPointRequest", _xdsDomain)
                     .ToXdsCreatePullPointRequest();
                 // Perform query
-                response = _soapServer.OnCreatePullPoint(req, reqInfo).ToCreatePullPointResponse(); 
+                response = _soapServer.HandleCreatePullPointRequest(req, reqInfo).ToCreatePullPointResponse(); 
             }
             catch
             {

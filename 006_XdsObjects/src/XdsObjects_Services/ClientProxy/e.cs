@@ -30,7 +30,7 @@ namespace XdsObjects
 			LicenseGuard.CheckStoredQueryClient();
 			Message message = Packaging.ToMessage<Unsubscribe>(webServiceEndpoint, Endpoint, request, "http://docs.oasis-open.org/wsn/bw-2/SubscriptionManager/UnsubscribeRequest", domain);
 			Endpoint.Address = new EndpointAddress(request.SubscriptionId, new AddressHeader[0]);
-			Endpoint.Behaviors.Add(new ClientViaBehavior(webServiceEndpoint.Uri));
+			Endpoint.Behaviors.Add(new ClientVia(webServiceEndpoint.Uri));
 			Message reply = GetChannel().UnsubscriptionRequest(message);
 			return Packaging.FromMessage<UnsubscribeResponse>(reply, "http://docs.oasis-open.org/wsn/bw-2/SubscriptionManager/UnsubscribeRequest", domain);
 		}
@@ -45,7 +45,7 @@ namespace XdsObjects
 		internal CreatePullPointResponse CreatePullPoint(CreatePullPoint request)
 		{
 			LicenseGuard.CheckStoredQueryClient();
-			Message message = Packaging.ToMessage<CreatePullPoint>(webServiceEndpoint, Endpoint, request, "http://docs.oasis-open.org/wsn/bw-2/PullPoint/CreatePullPointRequest", domain);
+			Message message = Packaging.ToMessage<CreatePullPoint>(webServiceEndpoint, Endpoint, request, "http://docs.oasis-open.org/wsn/bw2/PullPoint/CreatePullPointRequest", domain);
 			Message reply = GetChannel().CreatePullPointRequest(message);
 			return Packaging.FromMessage<CreatePullPointResponse>(reply, "http://docs.oasis-open.org/wsn/bw-2/PullPoint/CreatePullPointResponse", domain);
 		}

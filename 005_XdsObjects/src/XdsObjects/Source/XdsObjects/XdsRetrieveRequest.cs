@@ -87,7 +87,7 @@ namespace XdsObjects
 
             var request = ToXML();
 
-            global::WebServicesClient req = new global::WebServicesClient(endpoint, true, Domain);
+            WebServicesClient req = new WebServicesClient(endpoint, true, Domain);
             return new XdsRetrieveResponse(req.RetrieveDocumentSet(request), Domain);
         }
 
@@ -98,7 +98,7 @@ namespace XdsObjects
 
             var request = ToXML();
 
-            global::WebServicesClient req = new global::WebServicesClient(endpoint, true, Domain);
+            WebServicesClient req = new WebServicesClient(endpoint, true, Domain);
             return new XdsRetrieveResponse(req.CrossGatewayRetrieve(request), Domain);
         }
 
