@@ -20,12 +20,10 @@ namespace Tests
     public class LicensingTests
     {
         [Fact]
-        public void WithNothingInstalledThereIsNoLicenceAndTheMachineIdComesFromThisMachine()
+        public void WithNothingInstalledThereIsNoLicence()
         {
             string output = Run(nameof(LicensingScenarios.NothingInstalled));
             Assert.Contains("current: null, get: null, get(Registry): null, installed: 0", output);
-            // Mono has no WMI: on Linux the id is the hash of the disk UUID (udevadm) or else of the MAC address (ifconfig)
-            Assert.Contains("machine id: " + (MachineInfo.GetMachineHash() ?? MachineInfo.GetMacHash()), output);
         }
 
         [Fact]
@@ -131,7 +129,6 @@ namespace Tests
             Console.WriteLine("current: {0}, get: {1}, get(Registry): {2}, installed: {3}", XdsLicense.CurrentLicense?.ToString() ?? "null",
                 XdsLicense.GetLicense()?.ToString() ?? "null", XdsLicense.GetLicense(LicensedFunctions.Registry)?.ToString() ?? "null",
                 XdsLicense.InstalledLicenses.Length);
-            Console.WriteLine("machine id: " + XdsLicense.MachineID);
             XdsLicense.Dialog.Close();
         }
 

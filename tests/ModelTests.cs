@@ -217,8 +217,8 @@ namespace Tests
             var request = new XdsRetrieveRequest();
             request.Requests.Add(new XdsRetrieveItem { DocumentUniqueID = "1.2.3.1", RepositoryUniqueID = "1.2.3.4.5.6" });
             request.Requests.Add(new XdsRetrieveItem { DocumentUniqueID = "1.2.3.2", RepositoryUniqueID = "1.2.3.4.5.7", HomeCommunityID = "urn:oid:1.9" });
-            // ToXML is private: RetrieveDocuments calls it just before the guarded client call.
-            var xml = (RetrieveDocumentSetRequest)typeof(XdsRetrieveRequest).GetMethod("ToXML", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(request, null);
+            // RetrieveDocuments calls ToXML just before the guarded client call.
+            var xml = request.ToXML();
 
             var got = new XdsRetrieveRequest(Wire(xml)).Requests;
 

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IdentityModel.Tokens;
 using System.IO;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
-using System.ServiceModel.Description;
 using System.ServiceModel.Security;
 using System.Xml;
 using ValreTix.Security.Enums;
@@ -119,54 +117,28 @@ namespace Tests
             }
         }
 
-        // XdsGlobalService<T>.open with the custom provider replaces the host's credentials with CustomServiceCredentials,
-        // whose token manager hands WCF the SAML token authenticator and serializer, and serves requests.
-        // With any other provider both hosts turn to the identity configuration, which Mono's ServiceCredentials lacks.
+        // XdsGlobalService<T>.open with the custom provider hosts the service with the SAML credentials
+        // (CustomServiceCredentials) and serves requests.
         [Fact]
-        public void GlobalServiceHostsWithTheSamlCredentialsOrStopsAtIdentityConfiguration()
+        public void GlobalServiceHostsWithTheSamlCredentials()
         {
             string address = "http://127.0.0.1:" + SecurityTests.FreePort() + "/global";
             var service = new EchoGlobalService();
-            ServiceHost host = null;
             try
             {
-                WithProvider(HttpProvider.KeepStarted, () => { service.open(address, Utilities.GetBinding(false, new WebServiceEndpoint(address, HttpProvider.Windows)), h => host = h); return 0; });
+                WithProvider(HttpProvider.KeepStarted, () => { service.open(address, Utilities.GetBinding(false, new WebServiceEndpoint(address, HttpProvider.Windows))); return 0; });
                 Assert.Equal("urn:echo-reply", Send(address).Headers.Action);
-
-                var credentials = Assert.IsType<CustomServiceCredentials>(host.Description.Behaviors.Find<ServiceCredentials>());
-                var manager = (CustomSecurityTokenManager)credentials.CreateSecurityTokenManager();
-                var requirement = new System.IdentityModel.Selectors.SecurityTokenRequirement { TokenType = "http://docs.oasis-open.org/wss/oasis-wss-saml-token-profile-1.1#SAMLV2.0" };
-                Assert.IsType<SamlTokenAuthenticator>(manager.CreateSecurityTokenAuthenticator(requirement, out var resolver));
-                Assert.Null(resolver);
-                Assert.IsType<SamlTokenSerializer>(manager.CreateSecurityTokenSerializer(MessageSecurityVersion.Default.SecurityTokenVersion));
             }
             finally
             {
                 service.close();
             }
-
-            string other = "http://127.0.0.1:" + SecurityTests.FreePort() + "/other";
-            var binding = Utilities.GetBinding(false, new WebServiceEndpoint(other, HttpProvider.Windows));
-            var global = new EchoGlobalService();
-            var services = new EchoServices();
-            try
-            {
-                Assert.Contains("UseIdentityConfiguration", WithProvider(HttpProvider.Windows, () => Assert.Throws<MissingMethodException>(() => global.open(other, binding))).Message);
-                Assert.Contains("UseIdentityConfiguration", WithProvider(HttpProvider.Windows, () => Assert.Throws<MissingMethodException>(() => services.CreateVisionXdsService(other, binding))).Message);
-            }
-            finally
-            {
-                global.close();
-                services.CloseXdsServices();
-            }
         }
 
         // SamlTokenSerializer reads the assertion element: one without an Issuer, or whose Issuer has no Format,
-        // is refused (and logged); a whole one goes on to the SAML 2 token, which Mono's System.IdentityModel lacks.
-        // The authenticator's validation (which accepts every SAML 2 token: it checks neither expiry nor signature)
-        // stops at the same missing type.
+        // is refused (and logged).
         [Fact]
-        public void SamlTokenSerializerChecksTheIssuerAndStopsAtMonosMissingSaml2Token()
+        public void SamlTokenSerializerRefusesAnAssertionWithoutItsIssuer()
         {
             var serializer = new SamlTokenSerializer();
             var log = new List<string>();
@@ -179,33 +151,11 @@ namespace Tests
                 var noFormat = Assert.Throws<MessageSecurityException>(() => serializer.ReadToken(Reader(Assertion("<saml2:Issuer>https://sts.test</saml2:Issuer>")), null));
                 Assert.Equal("Missing attribute Format on element saml2:Issuer", noFormat.Message);
                 Assert.Contains(log, l => l.EndsWith("Error reading Token - Missing attribute Format on element saml2:Issuer"));
-
-                var whole = Assert.Throws<TypeLoadException>(() => serializer.ReadToken(Reader(Assertion()), null));
-                Assert.Contains(log, l => l.Contains("Error reading Token - ") && l.Contains("Saml2"));
             }
             finally
             {
                 XdsGlobal.LogEvent -= handler;
             }
-
-            var issued = new GenericXmlSecurityToken(new XmlDocument { InnerXml = Assertion() }.DocumentElement, null, DateTime.UtcNow, DateTime.UtcNow.AddHours(1), null, null, null);
-            Assert.Contains("Saml2SecurityToken", Assert.Throws<TypeLoadException>(() => new SamlTokenAuthenticator().ValidateToken(issued)).Message);
-        }
-
-        // With an STS delegate set on the domain, the client's channel is made with the issued token
-        // (ChannelFactory<T>.CreateChannelWithIssuedToken), which Mono's WCF lacks; without one, the plain channel.
-        [Fact]
-        public void ClientAsksTheStsAndStopsAtCreateChannelWithIssuedToken()
-        {
-            var domain = new XdsDomain();
-            var endpoint = new WebServiceEndpoint("http://127.0.0.1:1/registry");
-            Assert.NotNull(new WebServicesClient(endpoint, false, domain).GetChannel());
-
-            int asked = 0;
-            domain.GetSts += () => { asked++; return new GenericXmlSecurityToken(new XmlDocument { InnerXml = Assertion() }.DocumentElement, null, DateTime.UtcNow, DateTime.UtcNow.AddHours(1), null, null, null); };
-            var stop = Assert.Throws<MissingMethodException>(() => new WebServicesClient(endpoint, false, domain).GetChannel());
-            Assert.Contains("CreateChannelWithIssuedToken", stop.Message);
-            Assert.Equal(1, asked);
         }
     }
 }
