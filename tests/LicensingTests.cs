@@ -200,7 +200,7 @@ namespace Tests
             try
             {
                 Console.WriteLine("strong name: {0}, signature file: {1}, tokens: {2}, installed: {3}", StrongNameLicence.GetLicences().Count,
-                    SignatureFileLicence.GetLicences().Count, TokenLicense.FindAll().Count, XdsLicense.InstalledLicenses.Length);
+                    XdsObjectsLic.GetLics().Count, TokenLicense.FindAll().Count, XdsLicense.InstalledLicenses.Length);
                 Console.WriteLine("record refused from registry: {0}, from file: {1}", refused.Any(text => text.Contains(Registry.CurrentUser.Name + "\\") && text.Contains(MadeUpToken)),
                     refused.Any(text => text.Contains("from license file =" + file)));
             }

@@ -35,13 +35,8 @@ namespace Tests
             return reader;
         }
 
-        // The server side of the tests: hosts of the code's two service bases, each serving IEcho;
-        // EchoServices keeps the WS-Security header of the request it received.
-        internal class EchoGlobalService : XdsGlobalService<IEcho>, IEcho
-        {
-            public Message Echo(Message request) => Message.CreateMessage(request.Version, "urn:echo-reply");
-        }
-
+        // The server side of the tests: a host of the code's service base serving IEcho, which keeps the
+        // WS-Security header of the request it received.
         internal class EchoServices : XdsServices<IEcho>, IEcho
         {
             internal string Security;
@@ -114,24 +109,6 @@ namespace Tests
             {
                 XdsGlobal.LogEvent -= handler;
                 service.CloseXdsServices();
-            }
-        }
-
-        // XdsGlobalService<T>.open with the custom provider hosts the service with the SAML credentials
-        // (CustomServiceCredentials) and serves requests.
-        [Fact]
-        public void GlobalServiceHostsWithTheSamlCredentials()
-        {
-            string address = "http://127.0.0.1:" + SecurityTests.FreePort() + "/global";
-            var service = new EchoGlobalService();
-            try
-            {
-                WithProvider(HttpProvider.KeepStarted, () => { service.open(address, Utilities.GetBinding(false, new WebServiceEndpoint(address, HttpProvider.Windows))); return 0; });
-                Assert.Equal("urn:echo-reply", Send(address).Headers.Action);
-            }
-            finally
-            {
-                service.close();
             }
         }
 

@@ -141,7 +141,7 @@ namespace Tests
 
         public new Message CreatePullPointRequest(Message request) =>
             Reply<CreatePullPoint, CreatePullPointResponse>(request, "http://docs.oasis-open.org/wsn/bw2/PullPoint/CreatePullPointRequest", "http://docs.oasis-open.org/wsn/bw-2/PullPoint/CreatePullPointResponse",
-                (r, i) => Raise(CreatePullPointRequestReceived, "CreatePullPointRequestReceived", r.ToXdsCreatePullPointRequest(), i, ex => new XdsCreatePullPointResponse(ex, XdsErrorCode.XDSRegistryError)).ToCreatePullPointResponse(), ex => null);
+                (r, i) => Raise(CreatePullPointRequestReceived, "CreatePullPointRequestReceived", r.CreateRequest(), i, ex => new XdsCreatePullPointResponse(ex, XdsErrorCode.XDSRegistryError)).ToCreatePullPointResponse(), ex => null);
     }
 
     /// <summary>

@@ -3,9 +3,9 @@ using System.Xml.Serialization;
 
 namespace XdsObjects
 {
-    class BinaryData
+    class BodyPart
     {
-        internal Byte[] bytes;
-        internal string contentType;
+        internal Byte[] Bytes;
+        internal string Type;
     }
 }

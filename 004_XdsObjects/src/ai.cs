@@ -149,8 +149,8 @@ namespace XdsObjects
 
             Hl7PatReg_SND.controlActProcess.subject[0].registrationEvent.custodian.assignedEntity.Item = custodianOrganization;
 
-            WebServicesClient mySoapClient = new WebServicesClient(xDomain.PixManager, false, xDomain);
-            mySoapClient.PatientIdentityFeed (Hl7PatReg_SND);
+            XmlPatReg mySoapClient = new XmlPatReg(xDomain.PixManager, false, xDomain);
+            mySoapClient.PRPA_IN201301UV02 (Hl7PatReg_SND);
 
         }
 

@@ -142,7 +142,8 @@ internal class StrongNameLicence : MachineIdManager
 		}
 	}
 }
-internal class SignatureFileLicence : MachineIdManager
+#if XDS_MERGE_DUP // SignatureFileLicence is XdsObjectsLic, built from 006_XdsObjects/src/tools/xdsobjectlib/XdsObjLib_8_31_0/XdsObjLic.cs
+internal class SignatureFileLicence : h
 {
 	private static StackFrame[] cachedFrames;
 
@@ -151,17 +152,7 @@ internal class SignatureFileLicence : MachineIdManager
 
 	private static byte[] ReadLicenceData()
 	{
-		RSACryptoServiceProvider verifier;
-		try
-		{
-			verifier = SignatureFileLicence.CreateVerifier();
-		}
-		catch (Exception ex)
-		{
-			// a verification key that cannot be loaded verifies no licence file
-			LogInfo("Signature licence verification key unusable: " + ex.Message);
-			return null;
-		}
+		RSACryptoServiceProvider verifier = SignatureFileLicence.CreateVerifier();
 		StackTrace trace = new StackTrace();
 		if (SignatureFileLicence.cachedFrames == null)
 		{
@@ -193,23 +184,23 @@ internal class SignatureFileLicence : MachineIdManager
 		byte[] data = SignatureFileLicence.ReadLicenceData();
 		if (data == null)
 		{
-			Fail(599, "Inconsistent Signature licensing");
+			global::h.a(599, "Inconsistent Signature licensing");
 		}
 		int days = BitConverter.ToInt32(data, 16);
 		if (days >= 65535)
 		{
-			this.ExpiryDate = DateTime.MaxValue;
+			this.m = DateTime.MaxValue;
 		}
 		else
 		{
-			this.ExpiryDate = new DateTime(2007, 10, 1).AddDays((double)days);
+			this.m = new DateTime(2007, 10, 1).AddDays((double)days);
 		}
-		this.FunctionBits = (ushort)BitConverter.ToInt32(data, 12);
+		this.k = (ushort)BitConverter.ToInt32(data, 12);
 	}
 
-	internal static List<MachineIdManager> GetLicences()
+	internal static List<h> GetLicences()
 	{
-		List<MachineIdManager> licences = new List<MachineIdManager>();
+		List<h> licences = new List<h>();
 		byte[] data = SignatureFileLicence.ReadLicenceData();
 		if (data != null)
 		{
@@ -218,16 +209,16 @@ internal class SignatureFileLicence : MachineIdManager
 		return licences;
 	}
 
-	internal override void GetLicenseDetails(out string licensee, out ushort serial, out ushort index, out string note, out LicensedFunctions functions, out LicenseTypes licenseType, out DateTime expiry, out DateTime issued, out n source, out byte[] signature)
+	internal override void a(out string licensee, out ushort serial, out ushort index, out string note, out LicensedFunctions functions, out LicenseTypes licenseType, out DateTime expiry, out DateTime issued, out n source, out byte[] signature)
 	{
 		licensee = "";
 		serial = 0;
 		index = 0;
 		note = "";
-		functions = this.Functions;
-		licenseType = LicenseType;
-		expiry = this.ExpiryDate;
-		issued = this.StartDate;
+		functions = this.g();
+		licenseType = cy();
+		expiry = this.m;
+		issued = this.l;
 		source = global::n.c;
 		signature = null;
 	}
@@ -241,7 +232,7 @@ internal class SignatureFileLicence : MachineIdManager
 				return null;
 			}
 			byte[] signedData = new SHA1Managed().ComputeHash(File.ReadAllBytes(assemblyPath));
-			TextReader reader = new StreamReader(assemblyPath + ".lic", MachineIdManager.AnsiEncoding);
+			TextReader reader = new StreamReader(assemblyPath + ".lic", global::h.s);
 			StringBuilder header = new StringBuilder();
 			string line;
 			do
@@ -258,7 +249,7 @@ internal class SignatureFileLicence : MachineIdManager
 				content[index] = byte.Parse(line.Substring(index * 2, 2), NumberStyles.AllowHexSpecifier);
 				index++;
 			}
-			byte[] headerBytes = MachineIdManager.AnsiEncoding.GetBytes(header.ToString());
+			byte[] headerBytes = global::h.s.GetBytes(header.ToString());
 			int hashLength = signedData.Length;
 			Array.Resize<byte>(ref signedData, hashLength + headerBytes.Length + content.Length);
 			Array.Copy(headerBytes, 0, signedData, hashLength, headerBytes.Length);
@@ -297,8 +288,9 @@ internal class SignatureFileLicence : MachineIdManager
 
 	private static RSACryptoServiceProvider CreateVerifier()
 	{
-		RSACryptoServiceProvider rSACryptoServiceProvider = MachineLicense.CreateRsa();
+		RSACryptoServiceProvider rSACryptoServiceProvider = global::h.e();
 		rSACryptoServiceProvider.ImportCspBlob(SignatureFileLicence.VerifierPublicKey);
 		return rSACryptoServiceProvider;
 	}
 }
+#endif

@@ -762,7 +762,7 @@ namespace XdsObjects
                 }
                 catch (Exception e)
                 {
-                    global::Logger.Log(LogLevel.Errors, "Error during audit logging: " + e.Message);
+                    Logger.Write(LogLevel.Errors, "Error during audit logging: " + e.Message);
                 }
             }
             return totalCountOfLogsSent;

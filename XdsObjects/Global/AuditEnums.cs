@@ -47,35 +47,3 @@ namespace XdsObjects.XML_InnerObjects.Enums
         [XmlEnum("15")] Permanent_Erasure_Or_Physical_Destruction = 15
     }
 }
-
-namespace XdsObjects.Enums
-{
-    /// <summary>
-    /// The audit events (DICOM / IHE ATNA event kinds) an audit record is made for
-    /// </summary>
-    [Flags]
-    public enum AuditLoggingOptions
-    {
-        ApplicationStart = 1 << 0,
-        ApplicationStop = 1 << 1,
-        AuditLogUsed = 1 << 2,
-        BeginStoring = 1 << 3,
-        Export_Requestor = 1 << 4,
-        Export_Responder = 1 << 5,
-        Import_Requestor = 1 << 6,
-        Import_Responder = 1 << 7,
-        InstanceAvailable = 1 << 8,
-        InstancesTransferred = 1 << 9,
-        NodeAuthentication = 1 << 10,
-        PatientRecord_Requestor = 1 << 11,
-        PatientRecord_Responder = 1 << 12,
-        Query_Requestor = 1 << 13,
-        Query_Responder = 1 << 14,
-        Retrieve_Requestor = 1 << 15,
-        Retrieve_Responder = 1 << 16,
-        SecurityAlert = 1 << 17,
-        StudyDeleted = 1 << 18,
-        UserLogin = 1 << 19,
-        UserLogout = 1 << 20
-    }
-}

@@ -96,46 +96,6 @@ namespace XdsObjects
     }
 
     /// <summary>
-    /// The classification nodes / object type of the three XDS registry object kinds (urn:uuid: strings)
-    /// </summary>
-    internal static class VocabVersion
-    {
-        internal static readonly string FolderClassification = UuidHelper.ToUrn(Uuid.FolderClassificationNode);
-        internal static readonly string SubmissionSetClassification = UuidHelper.ToUrn(Uuid.SubmissionSetClassificationNode);
-        internal static readonly string DocumentEntryClassification = UuidHelper.ToUrn(Uuid.StableDocumentEntry);
-    }
-
-    /// <summary>
-    /// The XDS ids under the names of the IHE tables, and the new-id helper
-    /// </summary>
-    internal static class GuidConstants
-    {
-        internal static class IHE
-        {
-            internal const Uuid IheFolder = Uuid.FolderClassificationNode;
-            internal const Uuid XdsSubmissionSet = Uuid.SubmissionSetClassificationNode;
-            internal const Uuid DocumentEntry = Uuid.StableDocumentEntry;
-            internal const Uuid OnDemandDocumentEntry = Uuid.OnDemandDocumentEntry;
-        }
-
-        /// <summary>
-        /// The urn:uuid: string of an XDS id
-        /// </summary>
-        internal static string GetXdsUuid(Uuid id)
-        {
-            return UuidHelper.ToUrn(id);
-        }
-
-        /// <summary>
-        /// A new id of the form urn:uuid:...
-        /// </summary>
-        internal static string GenerateGuid()
-        {
-            return XdsUuids.NewUuid();
-        }
-    }
-
-    /// <summary>
     /// What a RegistryPackage stands for: a submission set or a folder
     /// </summary>
     internal enum ProvideObjectType

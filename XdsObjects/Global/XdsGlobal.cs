@@ -191,32 +191,11 @@ namespace XdsObjects
         }
 
         /// <summary>
-        /// Starts writing the toolkit's log files (XdsObjects.&lt;time&gt;.&lt;n&gt;.log) in a folder
-        /// </summary>
-        /// <param name="directory">the folder; "" for the default (the user's documents, or the current folder on Linux)</param>
-        /// <param name="level">the levels written</param>
-        /// <param name="rolloverMinutes">start a new file every so many minutes; 0 for never</param>
-        public static void LogToFile(string directory, LogLevel level, int rolloverMinutes)
-        {
-            global::Log.Start(directory ?? "", level, rolloverMinutes);
-            global::Logger.Start(directory ?? "", level, rolloverMinutes);
-        }
-
-        /// <summary>
-        /// Stops writing log files
-        /// </summary>
-        public static void StopLogging()
-        {
-            global::Log.Close(false);
-            global::Logger.Close(false);
-        }
-
-        /// <summary>
         /// Logs a line (or a byte array, as ASCII) at Information level
         /// </summary>
         internal static void Log(object item)
         {
-            global::Log.Write(LogLevel.Information, item);
+            Logger.Write(LogLevel.Information, item);
         }
 
         /// <summary>
@@ -224,7 +203,7 @@ namespace XdsObjects
         /// </summary>
         internal static void Log(LogLevel level, object item)
         {
-            global::Log.Write(level, item);
+            Logger.Write(level, item);
         }
 
         /// <summary>

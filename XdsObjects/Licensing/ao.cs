@@ -5,8 +5,8 @@ using Microsoft.Win32;
 using XdsObjects.Enums;
 
 /// <summary>
-/// MachineIdManager under the short name by which the token and strong-name licences (TokenLicense, am)
-/// use it: the same machine-id, registry and licence-file services, and the licence fields, under their short names.
+/// MachineIdManager under the short name by which the token licence (TokenLicense)
+/// uses it: the same machine-id, registry and licence-file services, and the licence fields, under their short names.
 /// </summary>
 internal abstract class ao : MachineIdManager
 {

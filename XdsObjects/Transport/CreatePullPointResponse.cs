@@ -5,7 +5,7 @@ namespace XdsObjects.XML_InnerObjects
 {
     /// <summary>
     /// WS-BaseNotification CreatePullPointResponse: the endpoint reference of the pull point created.
-    /// The request is the CreatePullPointBody class (wsnt:CreatePullPoint).
+    /// The request is the CreatePullPoint class (wsnt:CreatePullPoint).
     /// </summary>
     [XmlSerializerFormat]
     [XmlRoot(Namespace = "http://docs.oasis-open.org/wsn/b-2")]

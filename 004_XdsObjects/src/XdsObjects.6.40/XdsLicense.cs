@@ -93,7 +93,7 @@ namespace XdsObjects
                     break;
 
                 case n.c:
-                    stored = new SignatureFileLicence();
+                    stored = new XdsObjectsLic();
                     break;
             }
             type = stored.LicenseType;
@@ -194,7 +194,7 @@ namespace XdsObjects
             currentLicense = license;
             if (license != null)
             {
-                global::Logger.Log(LogLevel.Information, "Current License is now: " + ((currentLicense == null) ? "NULL" : currentLicense.ToString()));
+                Logger.Write(LogLevel.Information, "Current License is now: " + ((currentLicense == null) ? "NULL" : currentLicense.ToString()));
             }
         }
 
@@ -204,7 +204,7 @@ namespace XdsObjects
             {
                 List<MachineIdManager> list = StrongNameLicence.GetLicences();
                 list.AddRange(TokenLicense.FindAll());
-                list.AddRange(SignatureFileLicence.GetLicences());
+                list.AddRange(XdsObjectsLic.GetLics());
                 List<XdsLicense> list2 = new List<XdsLicense>();
                 foreach (MachineIdManager current in list)
                 {

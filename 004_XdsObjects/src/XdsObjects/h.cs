@@ -38,7 +38,7 @@ namespace XdsObjects
             throw new Exception(message);
 		}
 
-		protected static void Log(string message) { global::Logger.Log(LogLevel.Information, (object)message); }
+		protected static void Log(string message) { z.a(LogLevel.Information, (object)message); }
 
         static MachineLicense()
         {
@@ -190,10 +190,10 @@ namespace XdsObjects
                if (MachineIds != null)
                {
                    if (MachineIds.Count != foundMachineIds.Count)
-                       LicenseGuard.ReportLicenseInconsistency();
+                       p.q();
                    for (int index = 0; index < foundMachineIds.Count; index++)
                        if (foundMachineIds[index] != MachineIds[index])
-                           LicenseGuard.ReportLicenseInconsistency();
+                           p.q();
                    return foundMachineIds;
                }
 

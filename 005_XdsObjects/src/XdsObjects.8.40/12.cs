@@ -49,12 +49,12 @@ internal class RawFileObjectSerializer : XmlObjectSerializer
 
 [XmlRoot(Namespace = "http://docs.oasis-open.org/wsn/b-2")]
 [XmlSerializerFormat]
-internal class CreatePullPointBody
+public class CreatePullPoint
 {
     [XmlNamespaceDeclarations]
     public XmlSerializerNamespaces Namespaces;
 
-    public CreatePullPointBody()
+    public CreatePullPoint()
     {
         this.Namespaces = new XmlSerializerNamespaces();
         this.Namespaces.Add("wsnt", "http://docs.oasis-open.org/wsn/b-2");

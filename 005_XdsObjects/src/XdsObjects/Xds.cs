@@ -8,7 +8,6 @@ using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.Linq;
-using System.Numerics;
 using System.Windows.Forms;
 using System.Web.Services;
 using System.ServiceModel.Security;
@@ -18,6 +17,7 @@ using System.IdentityModel.Tokens;
 namespace XdsObjects
 {
     #region Classes
+#if XDS_MERGE_DUP // LicenseRecord is LicenseBase (004_XdsObjects/src/XdsObjects/g.cs); LicenseKey, KeyEncoder, MachineId, StringPair are LicenseKeys, KeyCodec, MachineInfo, NameValuePair (006_XdsObjects/src/XdsObjects/bo.cs)
     internal abstract class LicenseRecord
     {
         public const int NameMax = 8;
@@ -42,10 +42,10 @@ namespace XdsObjects
     }
     internal class LicenseKey
     {
-        internal static BigInteger Key;
+        internal static ak Key;
         static LicenseKey()
         {
-            Key = new BigInteger(new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });
+            Key = new ak(new byte[] { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 });
         }
     }
     internal class KeyEncoder
@@ -58,7 +58,7 @@ namespace XdsObjects
               'M', 'V', 'N', 'J', 'P', '7', 'F', '9',
               'G', 'H', '4', 'B', 'U', 'C', '8', 'E',
               'K', '3', 'R', 'L', '2', 'T', 'W', '1' };
-            lookup = ArrayFactory.CreateByteArray(256);
+            lookup = aj.a(256);
             for (int i = 0; i < 7; i++)
             {
                 int idx0 = (int)((i * 13) % 32);
@@ -72,14 +72,14 @@ namespace XdsObjects
                 lookup[alphabet[i]] = (byte)i;
             }
         }
-        public static string Encode(BigInteger n)
+        public static string Encode(ak n)
         {
-            BigInteger d = new BigInteger(n.ToByteArray());
+            ak d = new ak(n.g());
             string result = "";
             int i;
             for (i = 0; i < 20; i++)
             {
-                byte[] bytes = d.ToByteArray();
+                byte[] bytes = d.g();
                 if (bytes.Length != 0)
                 {
                     result += alphabet[bytes[0] & 0x1f].ToString();
@@ -88,19 +88,19 @@ namespace XdsObjects
                 {
                     result += alphabet[0].ToString();
                 }
-                d = d >> 5;
+                d = ak.a(d, 5);
                 if ((i != 19) && (i % 4 == 3)) result += "-";
             }
             return result;
         }
-        public static BigInteger Decode(string s)
+        public static ak Decode(string s)
         {
-            BigInteger result = new BigInteger();
+            ak result = new ak();
             string s2 = System.Text.RegularExpressions.Regex.Replace(s.ToUpper(), "-", "");
             int i;
             for (i = 19; i >= 0; i--)
             {
-                result = (result << (5)) | new BigInteger(lookup[s2[i]]);
+                result = ak.j(ak.b(result, (5)), ak.a(lookup[s2[i]]));
             }
             return result;
         }
@@ -137,24 +137,24 @@ namespace XdsObjects
         internal static string[] LicensePaths()
         {
             List<String> l = new List<String>();
-            if (XdsGlobal.Platform == OperatingPlatform.Linux)
+            if (XdsGlobal.p == p.b)
             {
                 try
                 {
-                    if (XdsGlobal.IsAdmin)
+                    if (XdsGlobal.q)
                     {
                         string s;
                         string[] sa = Directory.GetDirectories(HomeDirectory);
                         foreach (string i in sa)
                         {
-                            s = Path.Combine(Path.Combine(i, LocalShare), Path.Combine(AppDataFolders.RelativeDataFolder, "License.txt"));
+                            s = Path.Combine(Path.Combine(i, LocalShare), Path.Combine(ai.b(), "License.txt"));
                             if (!File.Exists(s)) continue;
                             l.Add(s);
                         }
                     }
                     else
                     {
-                        l.Add(Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), AppDataFolders.RelativeDataFolder), "License.txt"));
+                        l.Add(Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), ai.b()), "License.txt"));
                     }
                 }
                 // Might not have access rights to the specified directories, all other errors ignored.
@@ -297,6 +297,7 @@ namespace XdsObjects
             }
         }
     }
+#endif
 
     internal class CustomServiceCredentials : ServiceCredentials
     {

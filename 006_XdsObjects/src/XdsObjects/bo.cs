@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 
 namespace XdsObjects
 {
-#if XDS_MERGE_DUP // LicenseRecord is built from 005 XdsObjects/Xds.cs
+#if XDS_MERGE_DUP // LicenseRecord is LicenseBase, built from 004_XdsObjects/src/XdsObjects/g.cs
 	internal abstract class LicenseRecord
 	{
 		protected LicenseRecord()

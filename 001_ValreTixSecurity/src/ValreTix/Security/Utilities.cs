@@ -26,7 +26,7 @@ static class CertificateText
     public static String DescribeCertificateChain(Certificate certs)
     {
         StringBuilder sb = new StringBuilder();
-        foreach (X509CertificateStructure c in certs.GetCertificateList())
+        foreach (X509CertificateStructure c in certs.GetCerts())
         {
             sb.Append(DescribeCertificate(c));
         }

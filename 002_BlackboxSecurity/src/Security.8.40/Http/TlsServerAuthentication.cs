@@ -10,19 +10,19 @@ class AuthenticatingTlsServer : Org.BouncyCastle.Crypto.Tls.DefaultTlsServer, Or
         this.Tls = tls;
     }
 
-    public Org.BouncyCastle.Crypto.Tls.TlsAuthentication GetAuthentication()
+    public override Org.BouncyCastle.Crypto.Tls.TlsAuthentication GetAuthentication()
     {
         return this;
     }
 
-    protected override Org.BouncyCastle.Crypto.Tls.ProtocolVersion MaximumVersion
+    public override Org.BouncyCastle.Crypto.Tls.CipherSuite SelectCipherSuite(Org.BouncyCastle.Crypto.Tls.CipherSuite[] CipherSuites)
     {
-        get { return Org.BouncyCastle.Crypto.Tls.ProtocolVersion.TLSv12; }
+        return CipherSuites[0];
     }
 
-    protected override Org.BouncyCastle.Crypto.Tls.TlsSignerCredentials GetRsaSignerCredentials()
+    public override Org.BouncyCastle.Crypto.Tls.CompressionMethod SelectCompressionMethod(Org.BouncyCastle.Crypto.Tls.CompressionMethod[] CompressionMethods)
     {
-        return (Org.BouncyCastle.Crypto.Tls.TlsSignerCredentials)GetClientCredentials(null);
+        return Org.BouncyCastle.Crypto.Tls.CompressionMethod.NULL;
     }
 
     public void NotifyServerCertificate(Org.BouncyCastle.Crypto.Tls.Certificate serverCertificate)
@@ -31,6 +31,6 @@ class AuthenticatingTlsServer : Org.BouncyCastle.Crypto.Tls.DefaultTlsServer, Or
 
     public Org.BouncyCastle.Crypto.Tls.TlsCredentials GetClientCredentials(Org.BouncyCastle.Crypto.Tls.CertificateRequest certificateRequest)
     {
-        return new Org.BouncyCastle.Crypto.Tls.DefaultTlsSignerCredentials(mContext, Tls.ClientCertificate, Tls.ClientPrivateKey, Org.BouncyCastle.Crypto.Tls.TlsUtilities.IsTlsV12(mContext) ? new Org.BouncyCastle.Crypto.Tls.SignatureAndHashAlgorithm(Org.BouncyCastle.Crypto.Tls.HashAlgorithm.sha256, Org.BouncyCastle.Crypto.Tls.SignatureAlgorithm.rsa) : null);
+        return new Org.BouncyCastle.Crypto.Tls.DefaultTlsSignerCredentials(context, Tls.ClientCertificate, Tls.ClientPrivateKey);
     }
 }

@@ -61,7 +61,7 @@ internal class Logger {
             if (!active)
                 return;
 
-            if (rolloverTicks != 0 && startTicks / rolloverTicks != Utilities.GetTimeInMinutes() / rolloverTicks) {
+            if (rolloverTicks != 0 && startTicks / rolloverTicks != DateTimeHelp.SystemTicksSinceDayStart() / rolloverTicks) {
                 Writer.WriteLine("Log continues .......");
                 Start(logFolder, startLevel, rolloverTicks);
                 Writer.WriteLine("Continuation Log .......");

@@ -413,7 +413,7 @@ namespace XdsObjects
                 // Extract request
                 XdsCreatePullPointRequest req =
                     Packaging.FromMessage<CreatePullPoint>(request, @"http://docs.oasis-open.org/wsn/bw2/PullPoint/CreatePullPointRequest", _xdsDomain)
-                    .ToXdsCreatePullPointRequest();
+                    .CreateRequest();
                 // Perform query
                 response = _soapServer.HandleCreatePullPointRequest(req, reqInfo).ToCreatePullPointResponse(); 
             }

@@ -4,9 +4,9 @@ namespace XdsObjects.Dsub
 {
     public class XdsCreatePullPointRequest
     {
-        internal XML_InnerObjects.CreatePullPoint CreateMessage(XdsDomain domain)
+        internal CreatePullPoint CreateMessage(XdsDomain domain)
         {
-            return new XML_InnerObjects.CreatePullPoint();
+            return new CreatePullPoint();
         }
 
     }

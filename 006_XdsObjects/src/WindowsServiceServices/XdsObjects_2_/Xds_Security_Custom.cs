@@ -14,7 +14,7 @@ using Saml2NameIdentifier = System.IdentityModel.Tokens.Saml2NameIdentifier;
 
 namespace XdsObjects
 {
-#if XDS_MERGE_DUP // CustomServiceCredentials, CustomSecurityTokenManager are built from 005 XdsObjects/Xds.cs
+#if XDS_MERGE_DUP // CustomServiceCredentials, CustomSecurityTokenManager are built from 005 XdsObjects/Xds.cs; Saml11SecurityTokenAuthenticator, CustomSerializer are SamlTokenAuthenticator, SamlTokenSerializer (005 com/telletor/xds/XdsObjects)
     internal class CustomServiceCredentials : System.ServiceModel.Description.ServiceCredentials
     {
         #region overrides
@@ -46,7 +46,6 @@ namespace XdsObjects
             return new CustomSerializer();
         }
     }
-#endif
 
     internal class Saml11SecurityTokenAuthenticator : SecurityTokenAuthenticator
     {
@@ -117,6 +116,7 @@ namespace XdsObjects
             return token;
         }
     }
+#endif
 
     #region constraint attributes, service host
     /// <summary>

@@ -8,7 +8,7 @@ using System.Text;
 using XdsObjects.Enums;
 using XdsObjects.XML_InnerObjects;
 using XdsObjects.XML_InnerObjects.Enums;
-using static XdsObjects.XdsAudit;
+using XdsObjects.XdsAudit;
 
 namespace XdsObjects
 {
@@ -284,7 +284,7 @@ namespace XdsObjects
                 parts[index].Apply(this);
             if (!Domain.ValidateAuditRecord(message))
                 return 0;
-            return Domain.LogAudit(message);
+            return Domain.SendAuditRecord(message);
         }
 
         /// <summary>

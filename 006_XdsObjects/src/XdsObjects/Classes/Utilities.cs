@@ -43,7 +43,7 @@ namespace XdsObjects
                 case null: return AvailabilityStatusCode.None;
                 case ("urn:oasis:names:tc:ebxml-regrep:StatusType:Deprecated"): return AvailabilityStatusCode.Deprecated;
                 case ("urn:oasis:names:tc:ebxml-regrep:StatusType:Submitted"): return AvailabilityStatusCode.Submitted;
-                default: global::Logger.Log(LogLevel.Warnings, "========= Unknown DocumentStatusCode: " + statusString + "========="); return AvailabilityStatusCode.None;
+                default: Logger.Write(LogLevel.Warnings, "========= Unknown DocumentStatusCode: " + statusString + "========="); return AvailabilityStatusCode.None;
             }
         }
 
@@ -149,7 +149,7 @@ namespace XdsObjects
         internal static Message BuildRawMessage<T>(WebServiceEndpoint wse, ServiceEndpoint ep, T message, string action, XdsDomain domain)
         {
             if (ep != null)
-                global::Logger.Log(LogLevel.ContentSummary, "Outgoing " + action + " to: " + ep.Address.ToString());
+                Logger.Write(LogLevel.ContentSummary, "Outgoing " + action + " to: " + ep.Address.ToString());
 
             var writer = new XmlSerializerObjectSerializer<T>();
             Message output = Message.CreateMessage(MessageVersion.Soap12WSAddressing10, action, message, writer);
@@ -168,8 +168,8 @@ namespace XdsObjects
             }
 
             var buf = output.CreateBufferedCopy(int.MaxValue);
-            global::Logger.Log(LogLevel.FullXmlOut, "=== Outgoing Message for " + action + "===");
-            global::Logger.Log(LogLevel.FullXmlOut, buf.CreateMessage());
+            Logger.Write(LogLevel.FullXmlOut, "=== Outgoing Message for " + action + "===");
+            Logger.Write(LogLevel.FullXmlOut, buf.CreateMessage());
 
             if (XdsGlobal.Timeout != null && ep != null)
                 ep.Binding.SendTimeout = XdsGlobal.Timeout.Value;
@@ -184,9 +184,9 @@ namespace XdsObjects
         {
             var reader = new XmlSerializerObjectSerializer<T>();
             WriteEndpointMessageProperties(action);
-            global::Logger.Log(LogLevel.FullXmlIn, "=== Incoming Message: " + action + "===");
+            Logger.Write(LogLevel.FullXmlIn, "=== Incoming Message: " + action + "===");
             var buf = message.CreateBufferedCopy(int.MaxValue);
-            global::Logger.Log(LogLevel.FullXmlIn, buf.CreateMessage());
+            Logger.Write(LogLevel.FullXmlIn, buf.CreateMessage());
             return buf.CreateMessage().GetBody<T>(reader);
         }
 
@@ -262,7 +262,7 @@ namespace XdsObjects
                 return;
 
             var remote = oc.IncomingMessageProperties[RemoteEndpointMessageProperty.Name] as RemoteEndpointMessageProperty;
-            global::Logger.Log(LogLevel.ContentSummary, "=== Incoming Message: " + action + " from " + remote.Address + "===");
+            Logger.Write(LogLevel.ContentSummary, "=== Incoming Message: " + action + " from " + remote.Address + "===");
         }
 
         /// <summary>

@@ -43,28 +43,28 @@ internal class LoggingTlsClient : DefaultTlsClient
     #region Methods
     public override TlsAuthentication GetAuthentication()
     {
-        return new ClientAuthentication(clientSide, mContext);
+        return new ClientAuthentication(clientSide, context);
     }
     internal TlsClientContext ClientContext
     {
-        get { return mContext; }
+        get { return context; }
     }
-    public override int[] GetCipherSuites()
+    public override CipherSuite[] GetCipherSuites()
     {
         Log.Write("Offered Cipher Suites:");
 
-        int[] suites = new int[clientSide.TlsCipherSuite.Count];
+        CipherSuite[] suites = new CipherSuite[clientSide.TlsCipherSuite.Count];
         int i = 0;
         while (i < clientSide.TlsCipherSuite.Count)
         {
-            suites[i] = (int)clientSide.TlsCipherSuite[i];
+            suites[i] = (CipherSuite)clientSide.TlsCipherSuite[i];
             Log.Write(suites[i].ToString());
             i++;
         }
         return suites;
     }
 
-    public override void NotifySelectedCipherSuite(int selectedCipherSuite)
+    public override void NotifySelectedCipherSuite(CipherSuite selectedCipherSuite)
     {
         Log.Write("Selected Cipher Suite=" + selectedCipherSuite.ToString());
         base.NotifySelectedCipherSuite(selectedCipherSuite);

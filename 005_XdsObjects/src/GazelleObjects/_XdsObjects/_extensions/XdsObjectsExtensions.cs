@@ -13,6 +13,7 @@ using System.Linq;
 using System.Text;
 using XdsObjects.Internal;
 using XdsObjects.XML_InnerObjects;
+using XdsObjects.XsdCode;
 using XdsObjects.EventArguments;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
@@ -153,7 +154,7 @@ internal static class XdsObjectsExtensions
             XdsGlobal.Log(LogLevel.ContentSummary, "Outgoing " + actionElement + " to: " + serviceEndpoint.Address);
         }
 
-        var serializer = new XmlSerializerObjectSerializer<T>();
+        var serializer = new MySerializer<T>();
 
         var message =
             Message.CreateMessage(MessageVersion.Soap12WSAddressing10,
@@ -188,7 +189,7 @@ internal static class XdsObjectsExtensions
 
     internal static T ReadMessage<T>(this Message message, string messageGuid, XdsDomain domain)
     {
-        var serializer = new XmlSerializerObjectSerializer<T>();
+        var serializer = new MySerializer<T>();
         LogInComingMessage(messageGuid);
         XdsGlobal.Log(LogLevel.FullXmlIn, $"=== Incoming Message: {messageGuid}===");
 
@@ -314,7 +315,7 @@ internal static class XdsObjectsExtensions
                 if (association.sourceObject != doc.UUID) continue;
 
                 doc.DocumentRelationship = new XdsRelationship();
-                doc.DocumentRelationship.DocumentRelation = EnumDescriptionExtensions.FromDescription<AssociationType>(association.associationType);
+                doc.DocumentRelationship.DocumentRelation = XdsIdMap.IntendedToActual<AssociationType>(association.associationType);
                 doc.DocumentRelationship.ParentUuid = association.targetObject;
                 doc.DocumentRelationship.UUID = GuidConstants.GenerateGuid();
 
@@ -449,9 +450,9 @@ internal static class XdsObjectsExtensions
         }
     }
 
-    internal static List<BodyPart> ParseMime(byte[] rawData)
+    internal static List<MimeData> ParseMime(byte[] rawData)
     {
-        List<BodyPart> retVal = new List<BodyPart>();
+        List<MimeData> retVal = new List<MimeData>();
         var stream = new StreamReader(new MemoryStream(rawData));
         string nextLine = stream.ReadLine();
         string boundary = "--" + nextLine.Substring(nextLine.IndexOf("boundary=") + 9);
@@ -460,7 +461,7 @@ internal static class XdsObjectsExtensions
         {
             string nextHeading = "";
             bool hasContent = false;
-            BodyPart data = new BodyPart();
+            MimeData data = new MimeData();
 
             // Read the part headers, up to the empty line
             do
@@ -499,11 +500,11 @@ internal static class XdsObjectsExtensions
             }
             if (nextHeading == "BASE64")
             {
-                data.Bytes = Convert.FromBase64String(builder.ToString());
+                data.Data = Convert.FromBase64String(builder.ToString());
             }
             else
             {
-                data.Bytes = Encoding.ASCII.GetBytes(builder.ToString());
+                data.Data = Encoding.ASCII.GetBytes(builder.ToString());
             }
             retVal.Add(data);
         }

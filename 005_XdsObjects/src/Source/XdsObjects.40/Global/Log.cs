@@ -59,7 +59,7 @@ internal class Log
                         if (Writer == null || !isOpen)
                                 return;
                         if (rolloverInterval != 0 &&
-                            startPeriod / rolloverInterval != XdsObjects.Utilities.GetTimeInMinutes() / rolloverInterval)
+                            startPeriod / rolloverInterval != TimeCounter.Current() / rolloverInterval)
                         {
                                 Writer.WriteLine("Log continues .......");
                                 Start(logDirectory, logLevel, rolloverInterval);
@@ -76,7 +76,7 @@ internal class Log
           int interval)
         {
                 rolloverInterval = interval;
-                startPeriod = XdsObjects.Utilities.GetTimeInMinutes();
+                startPeriod = TimeCounter.Current();
                 logDirectory = directory;
                 logLevel = level;
                 lock (typeof(Log))
@@ -198,9 +198,9 @@ internal class Log
                         }
                         else if (platform == OperatingPlatform.Linux)
                         {
-                                foreach (var file in XdsObjects.MachineId.HardwareTools)
+                                foreach (var file in SystemFiles.HardwareInfoFiles)
                                 {
-                                        var content = XdsObjects.MachineId.RunCommand(file, "");
+                                        var content = SystemFiles.ReadText(file, "");
                                         if (names.Any(name => content.Contains(name)))
                                                 return true;
                                 }
@@ -232,7 +232,7 @@ internal class Log
           object message)
         {
                 var toFile = Writer != null && isOpen && (logLevel & level) > 0;
-                var toEvent = XdsObjects.XdsGlobal.IsLogEventEnabled(level);
+                var toEvent = XdsObjects.XdsGlobal.IsLogEventWanted(level);
                 if (!(toFile || toEvent))
                         return;
                 if (message.GetType().IsArray)

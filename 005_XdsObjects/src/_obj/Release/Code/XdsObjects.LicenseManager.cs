@@ -25,7 +25,7 @@ internal class XdsObjects_LicenseManager
           if (q == null)
               throw new Exception("No XdsObjects License found");
 
-          q.a(out k, out o, out l, out i, out _);
+          q.GetLicenseData(out k, out o, out l, out i, out _);
           TimeSpan f = i - DateTime.Now;
           n = (int)f.TotalDays;
 

@@ -50,7 +50,17 @@ internal class XdsObjectsLic : License
     private static byte[] GenLic()
     {
         var skipSecureCheck = new List<string>();
-        var verifier = CheckVerification();
+        RSACryptoServiceProvider verifier;
+        try
+        {
+            verifier = CheckVerification();
+        }
+        catch (Exception ex)
+        {
+            // a verification key that cannot be loaded verifies no licence file
+            XdsGlobal.Log("Error in CheckOK - verification key - " + ex.Message);
+            return null;
+        }
         string[] files;
         try
         {

@@ -15,7 +15,7 @@ class ClientAuthentication : Org.BouncyCastle.Crypto.Tls.TlsAuthentication
     public void NotifyServerCertificate(Org.BouncyCastle.Crypto.Tls.Certificate serverCertificate)
     {
         Log.Write("Certificate Chain received:");
-        Log.Write(CertificateFormatter.FormatCertificateChain(serverCertificate));
+        Log.Write(CertificateFormatter.DescribeCertificateChain(serverCertificate));
 
         Org.BouncyCastle.Utilities.Collections.ISet trusted = Tls.TrustedAnchors;
 
@@ -31,7 +31,7 @@ class ClientAuthentication : Org.BouncyCastle.Crypto.Tls.TlsAuthentication
         new Org.BouncyCastle.X509.Store.X509CollectionStoreParameters(storecerts));
 
         System.Collections.IList certs = new System.Collections.ArrayList();
-        foreach (Org.BouncyCastle.Asn1.X509.X509CertificateStructure cert in serverCertificate.GetCertificateList())
+        foreach (Org.BouncyCastle.Asn1.X509.X509CertificateStructure cert in serverCertificate.GetCerts())
         {
             certs.Add(new Org.BouncyCastle.X509.X509Certificate(cert));
         }
@@ -46,7 +46,7 @@ class ClientAuthentication : Org.BouncyCastle.Crypto.Tls.TlsAuthentication
         param.IsRevocationEnabled = Tls.CheckCRL;
         validator.Validate(path, param);
 
-        System.Collections.IList names = new Org.BouncyCastle.X509.X509Certificate(serverCertificate.GetCertificateList()[0]).SubjectDN.GetValueList(Org.BouncyCastle.Asn1.X509.X509Name.CN);
+        System.Collections.IList names = new Org.BouncyCastle.X509.X509Certificate(serverCertificate.GetCerts()[0]).SubjectDN.GetValues(Org.BouncyCastle.Asn1.X509.X509Name.CN);
 
         if (names.Count == 0)
         {
@@ -63,7 +63,7 @@ class ClientAuthentication : Org.BouncyCastle.Crypto.Tls.TlsAuthentication
 
         Org.BouncyCastle.Crypto.Tls.Certificate clientCert = Tls.ClientCertificate;
         Log.Write("Credentials Sent:");
-        Log.Write(CertificateFormatter.FormatCertificateChain(clientCert));
-        return new Org.BouncyCastle.Crypto.Tls.DefaultTlsSignerCredentials(clientContext, clientCert, Tls.ClientPrivateKey, Org.BouncyCastle.Crypto.Tls.TlsUtilities.IsTlsV12(clientContext) ? new Org.BouncyCastle.Crypto.Tls.SignatureAndHashAlgorithm(Org.BouncyCastle.Crypto.Tls.HashAlgorithm.sha256, Org.BouncyCastle.Crypto.Tls.SignatureAlgorithm.rsa) : null);
+        Log.Write(CertificateFormatter.DescribeCertificateChain(clientCert));
+        return new Org.BouncyCastle.Crypto.Tls.DefaultTlsSignerCredentials(clientContext, clientCert, Tls.ClientPrivateKey);
     }
 }

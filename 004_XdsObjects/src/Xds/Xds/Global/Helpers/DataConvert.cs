@@ -43,16 +43,16 @@ namespace XdsObjects
         }
 
         #region MIME Multipart Decode
-        internal static List<BodyPart> MultipartDecode(byte[] message)
+        internal static List<MultiPartFormMessage> MultipartDecode(byte[] message)
         {
-            List<BodyPart> mfmr = new List<BodyPart>();
+            List<MultiPartFormMessage> mfmr = new List<MultiPartFormMessage>();
             StreamReader sr;
             string boundary;
             string str;
             bool body;
             string encoding;
             
-            BodyPart mfm;
+            MultiPartFormMessage mfm;
             StringBuilder headers;
             string lines;
 
@@ -64,13 +64,13 @@ namespace XdsObjects
             {
                 encoding = "";
                 body = false;
-                mfm = new BodyPart();
+                mfm = new MultiPartFormMessage();
                 do
                 {
                     str = sr.ReadLine();
                     if (str.StartsWith("Content-Type:"))
                     {
-                        mfm.Type = str.Substring(14);
+                        mfm.ContentType = str.Substring(14);
                     }
                     if (str.StartsWith("Content-Transfer-Encoding:"))
                     {
@@ -90,11 +90,11 @@ namespace XdsObjects
                 if (!body) continue;
                 if (encoding == "BASE64")
                 {
-                    mfm.Bytes = Convert.FromBase64String(headers.ToString());
+                    mfm.BodyData = Convert.FromBase64String(headers.ToString());
                 }
                 else
                 {
-                    mfm.Bytes = System.Text.Encoding.ASCII.GetBytes(headers.ToString());
+                    mfm.BodyData = System.Text.Encoding.ASCII.GetBytes(headers.ToString());
                 }
                 mfmr.Add(mfm);
             }

@@ -12,7 +12,10 @@ using ValreTix.Security.EventArguments;
 using XdsObjects.EventArguments;
 using System.Runtime.Serialization;
 using XdsObjects.Enums;
+using XdsObjects.XDSb;
+using MedicalDocuments.Validation;
 using DicomObjects;
+using ValreTix.Security.Certificates;
 using XdsObjects.XML_InnerObjects;
 using XdsObjects.Internal;
 namespace XdsObjects
@@ -123,11 +126,11 @@ namespace XdsObjects
             {
                 if (endpoint != null)
                 {
-                    global::Logger.Log(LogLevel.ContentSummary, "Outgoing " + action + " to: " + endpoint.Address.ToString());
+                    Trace.Write(LogLevel.ContentSummary, "Outgoing " + action + " to: " + endpoint.Address.ToString());
                 }
 
                 // create message using DataContractSerializer
-                message = Message.CreateMessage(MessageVersion.Soap12WSAddressing10, action, objectToSend, new XmlSerializerObjectSerializer<T>());
+                message = Message.CreateMessage(MessageVersion.Soap12WSAddressing10, action, objectToSend, new MtomDataContractSerializer<T>());
 
                 if (webServiceEndpoint != null)
                 {
@@ -142,8 +145,8 @@ namespace XdsObjects
             // Show the full soap envelop
             MessageBuffer buffer;
             buffer = message.CreateBufferedCopy(int.MaxValue);
-            global::Logger.Log(LogLevel.FullXmlOut, "=== Outgoing Message for " + action + "===");
-            global::Logger.Log(LogLevel.FullXmlOut, buffer.CreateMessage());
+            Trace.Write(LogLevel.FullXmlOut, "=== Outgoing Message for " + action + "===");
+            Trace.Write(LogLevel.FullXmlOut, buffer.CreateMessage());
 
             if (XdsGlobal.Timeout.HasValue && endpoint != null)
                 endpoint.Binding.SendTimeout = XdsGlobal.Timeout.Value;
@@ -157,13 +160,13 @@ namespace XdsObjects
         internal static T CreateObject<T>(Message message, string action, XdsDomain parent)
         {
             // create message using DataContractSerializer
-            XmlObjectSerializer serializar = new XmlSerializerObjectSerializer<T>();
+            XmlObjectSerializer serializar = new MtomDataContractSerializer<T>();
 
             // Show the full soap envelop
             TraceMessage(action);
-            global::Logger.Log(LogLevel.FullXmlIn, "=== Incoming Message: " + action + "===");
+            Trace.Write(LogLevel.FullXmlIn, "=== Incoming Message: " + action + "===");
             MessageBuffer buffer = message.CreateBufferedCopy(int.MaxValue);
-            global::Logger.Log(LogLevel.FullXmlIn, buffer.CreateMessage());
+            Trace.Write(LogLevel.FullXmlIn, buffer.CreateMessage());
 
             T ret = buffer.CreateMessage().GetBody<T>(serializar);
 
@@ -228,7 +231,7 @@ namespace XdsObjects
             RemoteEndpointMessageProperty endpointProp =
                 messageProp[RemoteEndpointMessageProperty.Name] as RemoteEndpointMessageProperty;
             string endpoint = endpointProp.Address;
-            global::Logger.Log(LogLevel.ContentSummary,"=== Incoming Message: " + action + " from " + endpointProp.Address + "===");
+            Trace.Write(LogLevel.ContentSummary,"=== Incoming Message: " + action + " from " + endpointProp.Address + "===");
          
             return;
         }

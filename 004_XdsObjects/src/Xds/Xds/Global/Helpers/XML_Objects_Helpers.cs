@@ -68,9 +68,9 @@ namespace XdsObjects
                          ass.associationType == "urn:ihe:iti:2007:AssociationType:XFRM_RPLC") && ass.sourceObject == xdsDoc.UUID)
                     {
                         xdsDoc.DocumentRelationship = new XdsRelationship();
-                        xdsDoc.DocumentRelationship.DocumentRelation = EnumDescriptionExtensions.FromDescription<AssociationType>(ass.associationType);
+                        xdsDoc.DocumentRelationship.DocumentRelation = Wrappers.GetEnum<AssociationType>(ass.associationType);
                         xdsDoc.DocumentRelationship.ParentUuid = ass.targetObject;
-                        xdsDoc.DocumentRelationship.UUID = XdsUuids.NewUuid();
+                        xdsDoc.DocumentRelationship.UUID = GenerateGuid();
                         if (ass.Classifications.Count == 1)
                             xdsDoc.DocumentRelationship.Reason = new XdsCode(ass.Classifications[0]);
                     }

@@ -97,16 +97,16 @@ namespace XdsObjects.Private.Admin
 		/// <summary>
 		/// Reads the license data.
 		/// </summary>
-		internal abstract void GetLicenseDetails(out string productID, out ushort majorVersion, out ushort minorVersion,
+		internal abstract void GetLicenseData(out string productID, out ushort majorVersion, out ushort minorVersion,
 			out string networkID, out LicensedFunctions functions, out LicenseTypes type, out DateTime issueTime,
-			out DateTime expirationTime, out n validator, out byte[] encryptedString);
+			out DateTime expirationTime, out RsaDecryptor validator, out byte[] encryptedString);
 
 		/// <summary>
 		/// Licensed functions.
 		/// </summary>
 		internal LicensedFunctions Functions
 		{
-			get { return (LicensedFunctions)(FunctionBits & FunctionMask); }
+			get { return (LicensedFunctions)(Flags & FunctionsMask); }
 		}
 
 		/// <summary>
@@ -114,7 +114,7 @@ namespace XdsObjects.Private.Admin
 		/// </summary>
 		internal LicenseTypes LicenseType
 		{
-			get { return (LicenseTypes)((FunctionBits & LicenseTypeMask) >> 14); }
+			get { return (LicenseTypes)((Flags & TypeMask) >> 14); }
 		}
 
 		/// <summary>
@@ -156,7 +156,7 @@ namespace XdsObjects.Private.Admin
 					if (string.IsNullOrEmpty(macAddress))
 						continue;
 
-					Log.LogMachineId("MACAddress", macAddress);
+					Log.Write("MACAddress", macAddress);
 
 					macIds.Add(Licenser.GetHashedID(macAddress, digits_count));
 				}
@@ -197,8 +197,8 @@ namespace XdsObjects.Private.Admin
 							string serialAndSignature = uniqueID + drive["Signature"].ToString();
 							if (!string.IsNullOrEmpty(serialAndSignature))
 							{
-								Log.LogMachineId("Using Serial+Signature as serial: ", serialAndSignature);
-								Log.LogMachineId("HD Serial used", serialAndSignature);
+								Log.Write("Using Serial+Signature as serial: ", serialAndSignature);
+								Log.Write("HD Serial used", serialAndSignature);
 								serialIds.Add(Licenser.GetHashedID(serialAndSignature, digits_count));
 							}
 							uniqueID = drive["Signature"].ToString();
@@ -206,7 +206,7 @@ namespace XdsObjects.Private.Admin
 
 						if (!string.IsNullOrEmpty(uniqueID))
 						{
-							Log.LogMachineId("HD Serial used", uniqueID);
+							Log.Write("HD Serial used", uniqueID);
 							serialIds.Add(Licenser.GetHashedID(uniqueID, digits_count));
 						}
 					}
@@ -242,20 +242,20 @@ namespace XdsObjects.Private.Admin
 
 				List<string> returnIDs = new List<string>();
 
-				if (XdsGlobal.Platform == OperatingPlatform.Linux)
+				if (XdsGlobal.DataFormat == PdsDataFormat.Empty)
 				{
-					string presetID = MachineId.DiskId();
+					string presetID = PresetMachineID.DiskID();
 					if (presetID != null)
 					{
-						Log.LogMachineId("machineID based on HD info ", presetID);
+						Log.Write("machineID based on HD info ", presetID);
 						returnIDs.Add(presetID);
 					}
 					if (returnIDs.Count == 0)
 					{
-						presetID = MachineId.MacAddressId();
+						presetID = PresetMachineID.NetworkID();
 						if (presetID != null)
 						{
-							Log.LogMachineId("machineID based on MAC address ", presetID);
+							Log.Write("machineID based on MAC address ", presetID);
 							returnIDs.Add(presetID);
 						}
 					}
@@ -267,7 +267,7 @@ namespace XdsObjects.Private.Admin
 						List<string> hardwareIDs = getMachineHDSerialNumber(digits_count);
 						if (hardwareIDs != null)
 						{
-							Log.LogMachineId("machineID based on HD info ", String.Join(" , ", hardwareIDs.ToArray()));
+							Log.Write("machineID based on HD info ", String.Join(" , ", hardwareIDs.ToArray()));
 							returnIDs.AddRange(hardwareIDs);
 						}
 						if (returnIDs.Count == 0)
@@ -275,7 +275,7 @@ namespace XdsObjects.Private.Admin
 							hardwareIDs = getMachineMACAddresses(digits_count);
 							if (hardwareIDs != null)
 							{
-								Log.LogMachineId("machineID based on MAC address ", String.Join(" , ", hardwareIDs.ToArray()));
+								Log.Write("machineID based on MAC address ", String.Join(" , ", hardwareIDs.ToArray()));
 								returnIDs.AddRange(hardwareIDs);
 							}
 						}
@@ -308,11 +308,11 @@ namespace XdsObjects.Private.Admin
 				else
 				{
 					if (cachovane_prehlad.Count != returnIDs.Count)
-						LicenseGuard.ReportLicenseInconsistency();
+						LicenseCheck.MachineIDChanged();
 					for (int i = 0; i < returnIDs.Count; i++)
 					{
 						if (returnIDs[i] != cachovane_prehlad[i])
-							LicenseGuard.ReportLicenseInconsistency();
+							LicenseCheck.MachineIDChanged();
 					}
 				}
 				return returnIDs;
@@ -369,9 +369,9 @@ namespace XdsObjects.Private.Admin
 					if (!returnIDs.Contains(fileCreationID))
 					{
 						returnIDs.Add(fileCreationID);
-						Log.LogMachineId("File creation time", new FileInfo(licensePath).CreationTimeUtc.ToString());
-						Log.LogMachineId("File creation time - warped", registryMachineIDValue);
-						Log.LogMachineId("machineID based on file creation time ", fileCreationID);
+						Log.Write("File creation time", new FileInfo(licensePath).CreationTimeUtc.ToString());
+						Log.Write("File creation time - warped", registryMachineIDValue);
+						Log.Write("machineID based on file creation time ", fileCreationID);
 					}
 				}
 
@@ -379,8 +379,8 @@ namespace XdsObjects.Private.Admin
 				if (!returnIDs.Contains(productBasedID))
 				{
 					returnIDs.Add(productBasedID);
-					Log.LogMachineId("ProductID - warped", warpedProductID);
-					Log.LogMachineId("machineID based on X ", productBasedID);
+					Log.Write("ProductID - warped", warpedProductID);
+					Log.Write("machineID based on X ", productBasedID);
 				}
 			}
 		}
@@ -402,9 +402,9 @@ namespace XdsObjects.Private.Admin
 		{
 			get
 			{
-				if (XdsGlobal.Platform == OperatingPlatform.Linux)
-					return new string[]{Path.Combine(AppDataFolders.ProductDataFolder, LICENSE_FILENAME)};
-				return new string[]{Path.Combine(AppDataFolders.ProductDataFolder, LICENSE_FILENAME), Path.Combine
+				if (XdsGlobal.DataFormat == PdsDataFormat.Empty)
+					return new string[]{Path.Combine(InstallPaths.LicenseFolder(), LICENSE_FILENAME)};
+				return new string[]{Path.Combine(InstallPaths.LicenseFolder(), LICENSE_FILENAME), Path.Combine
 					(DataFolder, LICENSE_FILENAME)};
 			}
 		}
@@ -487,31 +487,31 @@ namespace XdsObjects.Private.Admin
 				LIRoot = where.OpenSubKey(LICENSE_ROOT_FOLDER);
 				if (LIRoot == null)
 				{
-					Log.LogMachineId(where.ToString() + "\\Software", " IS NULL");
+					Log.Write(where.ToString() + "\\Software", " IS NULL");
 					return null;
 				}
-				Log.LogMachineId(LIRoot.ToString(), " Found");
+				Log.Write(LIRoot.ToString(), " Found");
 				foundPathKey = LIRoot.OpenSubKey(SYSTEM_SUBFOLDER);
 				if (foundPathKey == null)
 				{
-					Log.LogMachineId(LIRoot.ToString() + SYSTEM_SUBFOLDER, " IS NULL");
+					Log.Write(LIRoot.ToString() + SYSTEM_SUBFOLDER, " IS NULL");
 					return null;
 				}
-				Log.LogMachineId(foundPathKey.ToString(), "Found");
+				Log.Write(foundPathKey.ToString(), "Found");
 				key = foundPathKey.OpenSubKey(LICENSE_REGISTRY_FOLDER);
 				if (key == null)
 				{
-					Log.LogMachineId(foundPathKey.ToString() + LICENSE_REGISTRY_FOLDER, " IS NULL");
+					Log.Write(foundPathKey.ToString() + LICENSE_REGISTRY_FOLDER, " IS NULL");
 					return null;
 				}
-				Log.LogMachineId(key.ToString(), "Found");
-				Log.LogMachineId("Found Control", APPLICATION_REGISTRY_FOLDER);
+				Log.Write(key.ToString(), "Found");
+				Log.Write("Found Control", APPLICATION_REGISTRY_FOLDER);
 				key = key.OpenSubKey(APPLICATION_REGISTRY_FOLDER);
 			}
 			catch (Exception exception)
 			{
-				Log.LogMachineId("Exception while reading Registry - ", exception.Message);
-				Log.LogMachineId("StackTrace", exception.StackTrace);
+				Log.Write("Exception while reading Registry - ", exception.Message);
+				Log.Write("StackTrace", exception.StackTrace);
 				return null;
 			}
 

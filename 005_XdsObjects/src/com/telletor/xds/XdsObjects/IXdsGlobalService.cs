@@ -1,5 +1,5 @@
 using ValreTix.Security.Enums;
-using System.IdentityModel.Tokens;
+using Microsoft.IdentityModel.Tokens;
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;
@@ -20,7 +20,7 @@ namespace XdsObjects
 
         public void open(string endpoint, bool security, HttpProvider httpProvider)
         {
-            Binding binding = Utilities.GetBinding(security, new WebServiceEndpoint(endpoint, httpProvider));
+            Binding binding = BindingFactory.GetBinding(security, new WebServiceEndpoint(endpoint, httpProvider));
             this.open(endpoint, binding, null);
         }
 
@@ -53,22 +53,16 @@ namespace XdsObjects
             if (XdsGlobal.HttpProvider == HttpProvider.KeepStarted)
             {
                 host.Description.Behaviors.Remove<ServiceCredentials>();
-                host.Description.Behaviors.Add(new CustomServiceCredentials());
+                host.Description.Behaviors.Add(new SamlServiceCredentials());
             }
             else
             {
-                ConfigureServiceHost(host);
+                FederatedServiceCredentials.ConfigureServiceHost(host);
             }
             if (action != null) {
                 action(host);
             }
             host.Open();
-        }
-
-        // apart from open: Mono's ServiceCredentials lacks UseIdentityConfiguration, and a method naming it fails as a whole
-        private static void ConfigureServiceHost(ServiceHost host)
-        {
-            host.Credentials.UseIdentityConfiguration = true;
         }
 
         internal void close()

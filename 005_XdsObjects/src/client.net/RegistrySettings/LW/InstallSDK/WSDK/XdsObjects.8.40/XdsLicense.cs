@@ -32,7 +32,7 @@ internal class am : ao
 			{
 				if (Message != "" && !messageShown)
 				{
-					TokenLicense.CheckOnline(this.Message);
+					an.b(this.Message);
 					messageShown = true;
 				}
 			}
@@ -103,7 +103,7 @@ internal class am : ao
 	{
 		var key = GetTrustedKeys()[A_0];
 		i = key.Expiry;
-		((XdsObjects.LicenseBase)this).FunctionBits = key.ProductCode;
+		((@as)this).g = key.ProductCode;
 		j = 65535;
 		k = (ushort)A_0;
 		ThreadPool.QueueUserWorkItem(new WaitCallback(key.ShowMessage));
@@ -118,7 +118,7 @@ internal class am : ao
 		out LicenseTypes A_5,
 		out DateTime A_6,
 		out DateTime A_7,
-		out n A_8,
+		out ar A_8,
 		out byte[] A_9)
 	{
 		A_0 = "";
@@ -129,7 +129,7 @@ internal class am : ao
 		A_5 = g();
 		A_6 = i;
 		A_7 = h;
-		A_8 = n.b;
+		A_8 = ar.b;
 		A_9 = null;
 	}
 }
