@@ -315,14 +315,6 @@ namespace XdsObjects
                 }
 
                 /// <summary>
-                /// Event outcome of a registry response
-                /// </summary>
-                internal static EventOutcomeIndicator GetOutcome(XML_InnerObjects.RegistryResponse Response)
-                {
-                    return AuditMessageBuilder.AuditHelper.OutcomeFromResponse(Response);
-                }
-
-                /// <summary>
                 /// Event outcome of a registry response status
                 /// </summary>
                 internal static EventOutcomeIndicator GetOutcome(RegistryResponseStatus Status)

@@ -36,11 +36,6 @@ namespace XdsObjects
         {
             return scheme;
         }
-
-        public static implicit operator string(WsTarget target)
-        {
-            return target == null ? null : target.scheme;
-        }
     }
 
     /// <summary>

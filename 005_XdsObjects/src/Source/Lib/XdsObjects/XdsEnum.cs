@@ -129,8 +129,7 @@ namespace XdsObjects.Enums
         PixConsumer = 512,
         Gateway = 1024,
         XDR = 2048,
-        Console = 4096,
-        XdsObjects = Viewer | Console
+        Console = 4096
     }
 
     [Flags()]
