@@ -75,9 +75,17 @@ namespace ValreTix.Security
 		public Stream OpenStream(string Address, int Port)
 		{
 			Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-			socket.Connect(Address, Port);
-			Stream stream = new NetworkStream(socket);
-			return this.TlsStream(Address, stream);
+			try
+			{
+				socket.Connect(Address, Port);
+				Stream stream = new NetworkStream(socket, true);
+				return this.TlsStream(Address, stream);
+			}
+			catch
+			{
+				socket.Close();
+				throw;
+			}
 		}
 		/// <summary>
 		/// Overrides
