@@ -54,7 +54,7 @@ namespace ValreTix.Security
 		{
 			Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 			socket.Connect(Address, Port);
-			Stream stream = new NetworkStream(socket);
+			Stream stream = new NetworkStream(socket, true);
 			return this.TlsStream(Address, stream);
 		}
 		/// <summary>

@@ -52,7 +52,7 @@ namespace ValreTix.Security
         {
             System.Net.Sockets.Socket s = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
             s.Connect(Address, Port);
-            Stream innerStream = new System.Net.Sockets.NetworkStream(s);
+            Stream innerStream = new System.Net.Sockets.NetworkStream(s, true);
             Stream stream = TlsStream(Address, innerStream);
             return stream;
         }
