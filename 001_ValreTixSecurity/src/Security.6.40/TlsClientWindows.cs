@@ -90,7 +90,7 @@ namespace ValreTix.Security
 			remoteSslStream.AuthenticateAsClient(
 				Address,
 				certificateCollection,
-				System.Security.Authentication.SslProtocols.Tls,
+				System.Security.Authentication.SslProtocols.Tls12,
 				CheckCRL);
 			return remoteSslStream;
 		}
@@ -105,8 +105,16 @@ namespace ValreTix.Security
 		{
 			Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 			socket.Connect(Address, Port);
-			Stream stream = new NetworkStream(socket);
-			return this.TlsStream(Address, stream);
+			Stream stream = new NetworkStream(socket, true);
+			try
+			{
+				return this.TlsStream(Address, stream);
+			}
+			catch
+			{
+				stream.Dispose();
+				throw;
+			}
 		}
 		/// <summary>
 		/// Overrides

@@ -98,12 +98,20 @@ namespace ValreTix.Security
         {
             // Outer stream
             var OuterSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            OuterSocket.Connect(Address, Port);
-            var OuterStream = new NetworkStream(OuterSocket);
+            try
+            {
+                OuterSocket.Connect(Address, Port);
+                var OuterStream = new NetworkStream(OuterSocket, true);
 
-            // Protocol
-            var Stream = TlsStream(Address, OuterStream);
-            return Stream;
+                // Protocol
+                var Stream = TlsStream(Address, OuterStream);
+                return Stream;
+            }
+            catch
+            {
+                OuterSocket.Close();
+                throw;
+            }
         }
 
         public virtual void ModifyCredentials(ModifyCredentialArgs args)
