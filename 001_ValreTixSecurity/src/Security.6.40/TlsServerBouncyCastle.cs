@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading;
 using System.Net;
@@ -55,17 +56,31 @@ namespace ValreTix.Security
 				Socket s = listener.AcceptSocket();
 				// Connection established
 
-				// Open connection
-				Stream stream = Connect(new NetworkStream(s));
-
-				if (OnConnect != null)
+				Thread client = new Thread(() =>
 				{
-					OnConnectArgs args = new OnConnectArgs();
-					args.Socket = s;
-					args.Stream = stream;
+					// Open connection
+					Stream stream;
+					try
+					{
+						stream = Connect(new NetworkStream(s));
+					}
+					catch (Exception)
+					{
+						s.Close();
+						return;
+					}
+
+					if (OnConnect != null)
+					{
+						OnConnectArgs args = new OnConnectArgs();
+						args.Socket = s;
+						args.Stream = stream;
 					
-					OnConnect(args);
-				}
+						OnConnect(args);
+					}
+				});
+				client.IsBackground = true;
+				client.Start();
 			}
 		}
 	}
