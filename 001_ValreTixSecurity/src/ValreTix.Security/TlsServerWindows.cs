@@ -28,8 +28,8 @@ namespace ValreTix.Security
             s.AuthenticateAsServer(
                 Certificate,
                 ClientAuthentication,
-                SslProtocols.Tls,
-                false);// The certificate, client certificate requested, ssl/tls protocol, run the certificate revocation list
+                SslProtocols.Tls12,
+                CheckCRL);// The certificate, client certificate requested, ssl/tls protocol, run the certificate revocation list
             return s;
         }
 
@@ -48,7 +48,21 @@ namespace ValreTix.Security
             while (true)
             {
                 Socket s = l.AcceptSocket();
-                Stream st = Connect(new NetworkStream(s));
+                Stream st;
+                try
+                {
+                    st = Connect(new NetworkStream(s));
+                }
+                catch (AuthenticationException)
+                {
+                    s.Close();
+                    continue;
+                }
+                catch (IOException)
+                {
+                    s.Close();
+                    continue;
+                }
                 e = new OnConnectArgs();
                 e.Socket = s;
                 e.Stream = st;
