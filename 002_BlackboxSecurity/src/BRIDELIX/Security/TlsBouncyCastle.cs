@@ -120,7 +120,7 @@ namespace ValreTix.Security
 
             certificate = (X509Certificate)new PemReader(new StreamReader(new MemoryStream(ClientCertificateAsArray)), passwordfinder).ReadObject();
 
-            var privateKeyReader = new PemReader(new StreamReader(new MemoryStream(ClientPrivateKeyAsArray)));
+            var privateKeyReader = new PemReader(new StreamReader(new MemoryStream(ClientPrivateKeyAsArray)), passwordfinder);
             ClientPrivateKey = ((AsymmetricCipherKeyPair)privateKeyReader.ReadObject()).Private;
 
             var array = new X509CertificateStructure[1];
