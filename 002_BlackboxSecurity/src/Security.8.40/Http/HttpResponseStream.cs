@@ -60,7 +60,11 @@ class HttpResponseStream : Stream
                     // http response doesn't specify a length, so read the headers to find out how long.
                     Dictionary<string, string> headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
                     if (_stream.ReadLine().StartsWith("HTTP/1.1 100"))
+                    {
+                        // skip the rest of the interim response up to its blank line
+                        while (!string.IsNullOrEmpty(_stream.ReadLine())) { }
                         break;
+                    }
                     while (true)
                     {
                         string line = _stream.ReadLine();
@@ -130,6 +134,11 @@ class HttpResponseStream : Stream
                     }
                     int readbytes = Math.Min(count, _contentLength);
                     readbytes = _stream.Read(buffer, offset, readbytes);
+                    if (readbytes <= 0)
+                    {
+                        _bodyState = ReadState.Closed;
+                        break;
+                    }
                     offset += readbytes;
                     count -= readbytes;
                     _contentLength -= readbytes;
