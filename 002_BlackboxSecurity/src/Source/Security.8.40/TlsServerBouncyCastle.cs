@@ -56,13 +56,22 @@ namespace ValreTix.Security
             Listener.Start();
             while (true) {
                 Socket ClientTransport = Listener.AcceptSocket();
-                Stream ClientStream = Connect(new NetworkStream(ClientTransport));
-                ConnectionArgs = new OnConnectArgs();
-                ConnectionArgs.Socket = ClientTransport;
-                ConnectionArgs.Stream = ClientStream;
-                if(onConnect  != null) {
-                    onConnect (ConnectionArgs);
-                }
+                ThreadPool.QueueUserWorkItem(delegate {
+                    Stream ClientStream;
+                    try {
+                        ClientStream = Connect(new NetworkStream(ClientTransport));
+                    } catch (Exception) {
+                        ClientTransport.Close();
+                        return;
+                    }
+                    OnConnectArgs ClientArgs = new OnConnectArgs();
+                    ClientArgs.Socket = ClientTransport;
+                    ClientArgs.Stream = ClientStream;
+                    OnConnectDelegate handler = onConnect;
+                    if(handler != null) {
+                        handler(ClientArgs);
+                    }
+                });
             }
         }
     }
