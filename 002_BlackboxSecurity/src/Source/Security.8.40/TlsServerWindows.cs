@@ -56,7 +56,7 @@ namespace ValreTix.Security
 
         public Stream Connect(Stream OuterStream) {
             SslStream SecureOverlay = new SslStream(OuterStream, false, CertificateValidationCallback);
-            SecureOverlay.AuthenticateAsServer(Certificate, ClientAuthentication, SslProtocols.Tls12, false);
+            SecureOverlay.AuthenticateAsServer(Certificate, ClientAuthentication, SslProtocols.Tls12, CheckCRL);
             return SecureOverlay;
         }
 
@@ -87,13 +87,25 @@ namespace ValreTix.Security
             Listener.Start();
             while (true) {
                 Socket ClientTransport = Listener.AcceptSocket();
-                Stream ClientStream = Connect(new NetworkStream(ClientTransport));
-                ConnectionArgs = new OnConnectArgs();
-                ConnectionArgs.Socket = ClientTransport;
-                ConnectionArgs.Stream = ClientStream;
-                if(onConnect != null) {
-                    onConnect(ConnectionArgs);
-                }
+                ThreadPool.QueueUserWorkItem(delegate(object State) {
+                    Stream ClientStream;
+                    try {
+                        ClientStream = Connect(new NetworkStream(ClientTransport));
+                    } catch (IOException) {
+                        ClientTransport.Close();
+                        return;
+                    } catch (AuthenticationException) {
+                        ClientTransport.Close();
+                        return;
+                    }
+                    OnConnectArgs ClientArgs = new OnConnectArgs();
+                    ClientArgs.Socket = ClientTransport;
+                    ClientArgs.Stream = ClientStream;
+                    OnConnectDelegate Handler = onConnect;
+                    if(Handler != null) {
+                        Handler(ClientArgs);
+                    }
+                });
             }
         }
 
