@@ -56,11 +56,14 @@ class HttpBodyStream : Stream
             {
 				case BodyState.Start:
 					{
-						Dictionary<string, string> headers = new Dictionary<string, string>();
+						Dictionary<string, string> headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 						string statusLine = input.ReadLine();
 
 						if (statusLine.StartsWith("HTTP/1.1 100"))
 						{
+							while (input.ReadLine() != "")
+							{
+							}
 							break;
 						}
 
