@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using ValreTix.Security;
 using ValreTix.Security.EventArguments;
 using Xunit;
@@ -44,6 +45,18 @@ namespace Tests
             return Encoding.ASCII.GetString(buffer, 0, n);
         }
 
+        // a client that drops its connection and one that never sends its handshake: the server still answers the next
+        static string PastABadAndAStalledClient(int port, Func<string> roundTrip)
+        {
+            new TcpClient("127.0.0.1", port).Close();
+            using (new TcpClient("127.0.0.1", port))
+            {
+                var answer = Task.Run(roundTrip);
+                Assert.True(answer.Wait(10000), "no answer while another client stalls its handshake");
+                return answer.Result;
+            }
+        }
+
         static TlsClientBouncyCastle TrustingClient(string root)
         {
             var client = new TlsClientBouncyCastle { RemoteHostName = "localhost", CheckHostName = true };
@@ -65,8 +78,11 @@ namespace Tests
         public void BouncyCastleClientTalksToSslStreamServer()
         {
             int port = StartWindowsServer();
-            using (var s = TrustingClient("ca.der").OpenStream("127.0.0.1", port))
-                Assert.Equal("hello bc", RoundTrip(s, "hello bc"));
+            Assert.Equal("hello bc", PastABadAndAStalledClient(port, () =>
+            {
+                using (var s = TrustingClient("ca.der").OpenStream("127.0.0.1", port))
+                    return RoundTrip(s, "hello bc");
+            }));
         }
 
         [Fact]
@@ -80,8 +96,11 @@ namespace Tests
             Thread.Sleep(200);
 
             var client = new TlsClientWindows { ValidateServerCertificate = (a, cert, chain, errors) => cert.Subject == "CN=localhost" };
-            using (var s = client.OpenStream("localhost", port))
-                Assert.Equal("hello windows", RoundTrip(s, "hello windows"));
+            Assert.Equal("hello windows", PastABadAndAStalledClient(port, () =>
+            {
+                using (var s = client.OpenStream("localhost", port))
+                    return RoundTrip(s, "hello windows");
+            }));
         }
 
         [Fact]

@@ -77,15 +77,35 @@ namespace ValreTix.Security
             Listener.Start();
             while (true)
             {
-                var Socket = Listener.AcceptSocket();
-                var Stream = Connect(new NetworkStream(Socket));
-                OnConnectArgs e = new OnConnectArgs()
+                System.Net.Sockets.Socket Socket;
+                try
                 {
-                    Socket = Socket,
-                    Stream = Stream
-                };
-                if (_OnConnect != null)
-                    _OnConnect.Invoke(e);
+                    Socket = Listener.AcceptSocket();
+                }
+                catch (SocketException)
+                {
+                    continue;
+                }
+                ThreadPool.QueueUserWorkItem(delegate
+                {
+                    System.IO.Stream Stream;
+                    try
+                    {
+                        Stream = Connect(new NetworkStream(Socket));
+                    }
+                    catch (Exception)
+                    {
+                        Socket.Close();
+                        return;
+                    }
+                    OnConnectArgs e = new OnConnectArgs()
+                    {
+                        Socket = Socket,
+                        Stream = Stream
+                    };
+                    if (_OnConnect != null)
+                        _OnConnect.Invoke(e);
+                });
             }
         }
     }
