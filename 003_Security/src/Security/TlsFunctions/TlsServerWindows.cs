@@ -115,7 +115,7 @@ namespace ValreTix.Security
         public Stream Connect(Stream OuterStream)
         {
             SslStream sslStream = new SslStream(OuterStream, false, this.CertificateValidationCallback);
-            sslStream.AuthenticateAsServer(this.Certificate, this.ClientAuthentication, SslProtocols.Tls12, false);
+            sslStream.AuthenticateAsServer(this.Certificate, this.ClientAuthentication, SslProtocols.Tls12, this.CheckCRL);
             return sslStream;
         }
 
@@ -134,28 +134,32 @@ namespace ValreTix.Security
             while (true)
             {
                 Socket socket = listener.AcceptSocket();
-                Stream stream;
-                try
+                ThreadPool.QueueUserWorkItem(delegate
                 {
-                    stream = this.Connect(new NetworkStream(socket));
-                }
-                catch (AuthenticationException)
-                {
-                    socket.Close();
-                    continue;
-                }
-                catch (IOException)
-                {
-                    socket.Close();
-                    continue;
-                }
-                OnConnectArgs onConnectArgs = new OnConnectArgs();
-                onConnectArgs.Socket = socket;
-                onConnectArgs.Stream = stream;
-                if (this.onConnect != null)
-                {
-                    this.onConnect(onConnectArgs);
-                }
+                    Stream stream;
+                    try
+                    {
+                        stream = this.Connect(new NetworkStream(socket));
+                    }
+                    catch (AuthenticationException)
+                    {
+                        socket.Close();
+                        return;
+                    }
+                    catch (IOException)
+                    {
+                        socket.Close();
+                        return;
+                    }
+                    OnConnectArgs onConnectArgs = new OnConnectArgs();
+                    onConnectArgs.Socket = socket;
+                    onConnectArgs.Stream = stream;
+                    OnConnectDelegate handler = this.onConnect;
+                    if (handler != null)
+                    {
+                        handler(onConnectArgs);
+                    }
+                });
             }
         }
 
