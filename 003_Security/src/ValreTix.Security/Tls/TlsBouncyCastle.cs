@@ -74,7 +74,8 @@ namespace ValreTix.Security
             X509Certificate clientCertificate = (X509Certificate)pemReader.ReadObject();
 
             Org.BouncyCastle.OpenSsl.PemReader privateKeyReader = new Org.BouncyCastle.OpenSsl.PemReader(new StreamReader(new MemoryStream(ClientPrivateKeyAsArray)), passwordFinder);
-            ClientPrivateKey = ((AsymmetricCipherKeyPair)privateKeyReader.ReadObject()).Private;
+            object privateKeyObject = privateKeyReader.ReadObject();
+            ClientPrivateKey = privateKeyObject is AsymmetricCipherKeyPair privateKeyPair ? privateKeyPair.Private : (AsymmetricKeyParameter)privateKeyObject;
 
             X509CertificateStructure[] chain = new X509CertificateStructure[1];
             chain[0] = clientCertificate.CertificateStructure;
