@@ -66,10 +66,10 @@ class ClientTlsAuthentication : TlsAuthentication
 
         if (values.Count > 0)
         {
-            if ((values [0].ToString() != _Tls.RemoteHostName) && (_Tls.CheckHostName))
+            if (!string.Equals(values [0].ToString(), _Tls.RemoteHostName, StringComparison.OrdinalIgnoreCase) && (_Tls.CheckHostName))
                 throw new TlsFatalAlert(AlertDescription.unrecognized_name);
         }
-        else
+        else if (_Tls.CheckHostName)
             throw new TlsFatalAlert(AlertDescription.unrecognized_name);
     }
 
