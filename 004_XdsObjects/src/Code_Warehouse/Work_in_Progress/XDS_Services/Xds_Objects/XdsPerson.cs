@@ -128,9 +128,12 @@ namespace XdsObjects
                         ID_Root = S[1];
                         if (S2.Length == 4)
                             ID_Domain = S2[3];
-                        S3 = S[2].Split('^');
-                        if (S3.Length > 1)
-                            ID_Type = S3[1];
+                        if (S.Length > 2)
+                        {
+                            S3 = S[2].Split('^');
+                            if (S3.Length > 1)
+                                ID_Type = S3[1];
+                        }
                     }
                 }
             }
