@@ -59,7 +59,7 @@ namespace XdsObjects
             MemoryStream ms = new MemoryStream(message);
             sr = new StreamReader(ms);
             str = sr.ReadLine();
-            boundary = "--" + str.Substring(str.IndexOf("boundary=") + 9);
+            boundary = "--" + str.Substring(str.IndexOf("boundary=") + 9).Split(';')[0].Trim().Trim('"');
             while (!sr.EndOfStream)
             {
                 encoding = "";
@@ -80,7 +80,7 @@ namespace XdsObjects
                 // End of Headers. Next line should start Body
                 headers = new StringBuilder();
                 lines = sr.ReadLine();
-                while (lines != boundary)
+                while (lines != boundary && lines != boundary + "--")
                 {
                     body = true;
                     headers.AppendLine(lines);
@@ -88,13 +88,13 @@ namespace XdsObjects
                     lines = sr.ReadLine();
                 }
                 if (!body) continue;
-                if (encoding == "BASE64")
+                if (string.Equals(encoding.Trim(), "BASE64", StringComparison.OrdinalIgnoreCase))
                 {
                     mfm.BodyData = Convert.FromBase64String(headers.ToString());
                 }
                 else
                 {
-                    mfm.BodyData = System.Text.Encoding.ASCII.GetBytes(headers.ToString());
+                    mfm.BodyData = System.Text.Encoding.UTF8.GetBytes(headers.ToString());
                 }
                 mfmr.Add(mfm);
             }
