@@ -67,8 +67,11 @@ namespace XdsObjects
                 // build output XML response
                 outputMessage = xdsResponse.ToUnsubscribeResponse();
             }
-            catch
+            catch (Exception e)
             {
+                XdsGlobal.Log("Exception occured at UnsubscriptionRequest handler - " + e.Message);
+                XdsGlobal.Log(e.StackTrace);
+                outputMessage = null;
             }
             return SoapMessageConverter.Convert<UnsubscribeResponse>(null, null, outputMessage, "http://docs.oasis-open.org/wsn/bw-2/SubscriptionManager/UnsubscribeResponse", this.value);
         }
@@ -110,8 +113,11 @@ namespace XdsObjects
                 // output message
                 outputMessage = xdsResponse.ToCreatePullPointResponse();                
             }
-            catch 
+            catch (Exception e)
             {
+                XdsGlobal.Log("Exception occured at CreatePullPointRequest handler - " + e.Message);
+                XdsGlobal.Log(e.StackTrace);
+                outputMessage = null;
             }
             return SoapMessageConverter.Convert<CreatePullPointResponse>(null, null, outputMessage, "http://docs.oasis-open.org/wsn/bw-2/PullPoint/CreatePullPointResponse", this.value);
         }
@@ -164,7 +170,7 @@ namespace XdsObjects
             try
             {
                 // get the request as XDS RetrieveDocumentSetRequest
-                RetrieveDocumentSetRequest xdsMessage = SoapMessageConverter.Convert<RetrieveDocumentSetRequest>(request, ">urn:ihe:iti:2007:RetrieveDocumentSet", this.value);
+                RetrieveDocumentSetRequest xdsMessage = SoapMessageConverter.Convert<RetrieveDocumentSetRequest>(request, "urn:ihe:iti:2007:RetrieveDocumentSet", this.value);
                 // create XdsRetrieveRequest
                 XdsRetrieveRequest xdsRequest = xdsMessage.ToXdsRetrieveRequest();
                 // make the request
