@@ -82,6 +82,8 @@ internal class Logger {
         lock (typeof(Logger))
         {
             fileLevel = level;
+            rolloverTicks = rolloverInterval;
+            startTicks = (int)DateTimeHelp.SystemTicksSinceDayStart();
 
             if (folder == "")
                 folder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
@@ -169,8 +171,12 @@ internal class Logger {
         DateTime now = DateTime.Now;
         string time = now.ToString("HH:mm:ss");
 
-        if (toFile)
-            target.WriteLine(time + line);
+        if (toFile) {
+            lock (typeof(Logger)) {
+                if (Writer != null && active)
+                    Writer.WriteLine(time + line);
+            }
+        }
 
         if (toEvent)
             XdsGlobal.RaiseLogEvent(level, time + line);
