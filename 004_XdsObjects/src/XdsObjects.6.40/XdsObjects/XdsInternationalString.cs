@@ -87,7 +87,7 @@ namespace XdsObjects
             {
                 var entries = Regex.Split(value, "\r\n|\r|\n");
                 for (int i = 0; i < entries.Length - 1; i += 2)
-                    LocalizedStrings.Add(entries[i], entries[i + 1]);
+                    LocalizedStrings[entries[i]] = entries[i + 1];
             }
         }
 
