@@ -197,8 +197,7 @@ namespace Tests
             Assert.Equal("2.2", Assert.Single(StoredQuery(domain, multi, true).ReturnedDocuments).UniqueID);
             var receivedMulti = (XdsQueryRequest)servers.Received["multi"];
             Assert.Equal(QueryType.FindDocumentsForMultiplePatients, receivedMulti.QueryType);
-            // both ids, in the slot's list form, as the query reader keeps them
-            Assert.Equal($"('{Patient}','P2^^^&1.2.3.4&ISO')", Assert.Single(receivedMulti.MultiPatientQueryPatientId.Strings));
+            Assert.Equal(new[] { Patient, "P2^^^&1.2.3.4&ISO" }, receivedMulti.MultiPatientQueryPatientId.Strings);
 
             // XdsQueryRequest.ManagePatientIdAndExecuteQuery after the check
             var gateway = new WebServicesClient(domain.RegistryEndpoint, false, domain);

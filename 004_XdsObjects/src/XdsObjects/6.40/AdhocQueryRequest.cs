@@ -49,7 +49,8 @@ namespace XdsObjects.XML_InnerObjects {
                 //the value come into " '
                 Regex reg = new Regex("(?=[^(',)\"])(?<1>[^',\"]*)");
                 foreach (object val in reg.Matches(value)) {
-                    values.Add(val.ToString());
+                    if (!string.IsNullOrWhiteSpace(val.ToString()))
+                        values.Add(val.ToString());
                 }
             }
             return values;
@@ -79,7 +80,7 @@ namespace XdsObjects.XML_InnerObjects {
                 case "$XDSFolderPatientId":
                 case "$patientId":
                     if (request.QueryType == QueryType.FindDocumentsForMultiplePatients || request.QueryType == QueryType.FindFoldersForMultiplePatients)
-                        request.MultiPatientQueryPatientId = new XdsMultiString(slot.ValueList);
+                        request.MultiPatientQueryPatientId = new XdsMultiString(GetValuesFromSlot(slot));
                     else
                         request.PatientId = GetStringValueFromSlot(slot);
                     break;
