@@ -806,10 +806,8 @@ namespace XdsObjects
         /// <example>Use this after you've modified the data property of the document.</example>
         public void SetSizeAndHash()
         {
-            if (Size == 0)
-                Size = Data.Length;
-            if ((Hash == null) | (Hash == ""))
-                Hash = calcHash();
+            Size = Data.Length;
+            Hash = calcHash();
         }
 
         private string calcHash()
@@ -861,8 +859,13 @@ namespace XdsObjects
         {
             if (Stream.CanSeek)
             {
-                Data = new byte[Stream.Length];
-                Stream.Read(Data, 0, (int)Stream.Length);
+                byte[] buffer = new byte[Stream.Length - Stream.Position];
+                int total = 0, count;
+                while (total < buffer.Length && (count = Stream.Read(buffer, total, buffer.Length - total)) > 0)
+                    total += count;
+                if (total < buffer.Length)
+                    Array.Resize(ref buffer, total);
+                Data = buffer;
             }
             else
             {
