@@ -394,7 +394,7 @@ public class StudyRequest
 [XmlRoot(Namespace = "urn:ihe:rad:xdsi-b:2009")]
 public class SeriesRequest
 {
-    [XmlAttribute("seriesInstanceUID", Namespace = "urn:ihe:rad:xdsi-b:2009")]
+    [XmlAttribute("seriesInstanceUID")]
     public string SeriesInstanceUID { get; set; }
 
 
