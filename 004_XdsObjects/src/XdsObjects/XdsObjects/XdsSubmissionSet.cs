@@ -310,6 +310,7 @@ namespace XdsObjects
       this.Structured = true;
       this.IntendedRecipients = new XdsMultiString("");
       this.ExtraSlots = new List<XdsSlot>();
+      this.Associations = new List<XdsAssociation>();
     }
 
     internal static XdsSubmissionSet FromRegisterRequest(SubmitObjectsRequest request, bool structured)
@@ -425,7 +426,7 @@ namespace XdsObjects
 
     private static string ReplaceSymbolicName(string name, Dictionary<string, string> names)
     {
-      if (name.StartsWith(UuidPrefix))
+      if (string.IsNullOrEmpty(name) || name.StartsWith(UuidPrefix))
         return name;
       if (names.ContainsKey(name))
         return names[name];
