@@ -19,7 +19,7 @@ namespace XdsObjects
         static XdsQueryRequest()
             {
             AddTransaction(QueryType.FindDocuments, "urn:uuid:14d4debf-8f97-4251-9a74-a90016b0af0d");
-            AddTransaction(QueryType.FindDocumentsByReferenceId, "urn:uuid: 12941a89-e02e-4be5-967cce4bfc8fe492");
+            AddTransaction(QueryType.FindDocumentsByReferenceId, "urn:uuid:12941a89-e02e-4be5-967c-ce4bfc8fe492");
             AddTransaction(QueryType.FindSubmissionSets, "urn:uuid:f26abbcb-ac74-4422-8a30-edb644bbc1a9");
             AddTransaction(QueryType.FindFolders, "urn:uuid:958f3006-baad-4929-a4de-ff1114824431");
             AddTransaction(QueryType.GetAll, "urn:uuid:10b545ea-725c-446d-9b95-8aeb444eddf3");
