@@ -98,6 +98,7 @@ namespace XdsObjects
 				Rsp.DocumentUniqueID = I.UniqueID;
 				Rsp.MimeType = I.MimeType;
 				Rsp.RepositoryUniqueID = I.RepositoryUniqueId;
+				Rsp.HomeCommunityID = I.HomeCommunityID;
 
 				Result.DocumentResponseList.Add(Rsp);
 			}
