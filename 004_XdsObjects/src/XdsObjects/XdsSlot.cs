@@ -66,6 +66,8 @@ namespace XdsObjects
                 {
                     A.AppendLine(I);
                 }
+                if (Values.Count > 0)
+                    A.Length -= Environment.NewLine.Length;
                 return A.ToString();
             }
             set
