@@ -136,9 +136,10 @@ namespace XdsObjects
         /// <param name="RemoteResponse"></param>
         public void Combine(XdsQueryResponse RemoteResponse)
         {
-            if (RemoteResponse.Status == XdsObjects.Enums.RegistryResponseStatus.Success)
+            if (RemoteResponse.Status == XdsObjects.Enums.RegistryResponseStatus.Success || RemoteResponse.Status == XdsObjects.Enums.RegistryResponseStatus.PartialSuccess)
             {
                 this.ReturnedSubmissionSets.AddRange(RemoteResponse.ReturnedSubmissionSets);
+                this.ReturnedAssociations.AddRange(RemoteResponse.ReturnedAssociations);
                 this.ReturnedDocuments.AddRange(RemoteResponse.ReturnedDocuments);
                 this.ReturnedFolders.AddRange(RemoteResponse.ReturnedFolders);
                 this.ReturnedObjectRefs.AddRange(RemoteResponse.ReturnedObjectRefs);
