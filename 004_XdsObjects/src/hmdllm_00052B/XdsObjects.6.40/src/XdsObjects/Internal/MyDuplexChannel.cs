@@ -357,6 +357,7 @@ namespace XdsObjects.Internal
                             int chunkLength = int.Parse(_stream.ReadLine(), NumberStyles.AllowHexSpecifier);
                             if (chunkLength <= 0)
                             {
+                                _stream.ReadLine();
                                 _state = ReadState._finished;
                                 break;
                             }
@@ -380,6 +381,8 @@ namespace XdsObjects.Internal
                             }
                             int c = Math.Min(count, _length);
                             c = _stream.Read(buffer, offset, c);
+                            if (c <= 0)
+                                throw new EndOfStreamException();
                             offset += c;
                             count -= c;
                             _length -= c;
