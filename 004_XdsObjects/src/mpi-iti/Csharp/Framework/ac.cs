@@ -19,7 +19,7 @@ internal class SyslogMessage
         if ((protocol & AuditProtocol.OldSyntax) != 0)
             text = string.Format("<{0}>{1} {2} {3}", priority, DateTime.Now.ToString("MMM dd HH:mm:ss"), hostName, message);
         else
-            text = string.Format("<{0}>1 {1} {2} {3} {4} {5} - {6}", priority, DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ"), "MyIP", "Appname", Thread.CurrentThread.ManagedThreadId, "IHE+RFC-3881", message);
+            text = string.Format("<{0}>1 {1} {2} {3} {4} {5} - {6}", priority, DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ"), hostName, "Appname", Thread.CurrentThread.ManagedThreadId, "IHE+RFC-3881", message);
 
         bytes = System.Text.Encoding.UTF8.GetBytes(text);
 
