@@ -187,6 +187,10 @@ namespace Tests
             Assert.Equal("http://docs.oasis-open.org/wsn/t-1/TopicExpression/Simple", (string)notificationMessage.Element(Wsnt + "Topic").Attribute("Dialect"));
             Assert.Equal("http://127.0.0.1:1/broker", (string)notificationMessage.Element(Wsnt + "ProducerReference").Element(Wsa + "Address"));
             Assert.Single(notificationMessage.Element(Wsnt + "Message").Element(Lcm + "SubmitObjectsRequest").Element(Rim + "RegistryObjectList").Elements(Rim + "RegistryPackage"));
+            // a patient-independent full-document notification carries its document entries too
+            var independent = new XdsNotifyRequest { SubscriptionId = "s-2", Topic = QueryType.Patient_Independent_SubscriptionFullDocument };
+            independent.Message.DocumentsToNotify.AddRange(Submission(new byte[] { 1 }).Documents);
+            Assert.Single(Body(independent.ToNotify(domain), NotifyAction).Element(Wsnt + "NotificationMessage").Element(Wsnt + "Message").Element(Lcm + "SubmitObjectsRequest").Element(Rim + "RegistryObjectList").Elements(Rim + "ExtrinsicObject"));
 
             Assert.Equal(Wsnt + "CreatePullPoint", Body(new XdsCreatePullPointRequest().CreateMessage(domain), CreatePullPointAction).Name);
             XElement pullPoint = Body(new XdsCreatePullPointResponse { Address = "http://127.0.0.1:1/p-1" }.ToCreatePullPointResponse(), CreatePullPointAction);

@@ -44,6 +44,7 @@ namespace XdsObjects.Dsub
             switch (this.Topic)
             {
                 case QueryType.SubsriptionFullDocument:
+                case QueryType.Patient_Independent_SubscriptionFullDocument:
                     if (this.Message.DocumentsToNotify == null)
                     {
                         throw new Exception("At least one XdsDocument must be provided for Full Document Entry Notification");
@@ -69,6 +70,7 @@ namespace XdsObjects.Dsub
                     break;
 
                 case QueryType.SubscriptionMinimalDocument:
+                case QueryType.Patient_Independent_SubscriptionMinimalDocument:
                     if (this.Message.DocumentsToNotify == null)
                     {
                         throw new Exception("At least 1 XdsDocument must be provided for Minimal Document Entry Notification");

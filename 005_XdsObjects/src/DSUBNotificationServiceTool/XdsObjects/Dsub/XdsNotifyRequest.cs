@@ -53,6 +53,7 @@ namespace XdsObjects.Dsub
             switch (Topic)
             {
                 case QueryType.SubsriptionFullDocument:
+                case QueryType.Patient_Independent_SubscriptionFullDocument:
                     if (Message.DocumentsToNotify == null || Message.DocumentsToNotify.Count == 0)
                         throw new Exception("At least one XdsDocument must be provided for Full Document Entry Notification");
                     var submitObjectsRequest1 = new SubmitObjectsRequest();
@@ -65,6 +66,7 @@ namespace XdsObjects.Dsub
                     notify.NotificationMessage.Message.RetrieveDocumentSetRequest = null;
                     break;
                 case QueryType.SubscriptionMinimalDocument:
+                case QueryType.Patient_Independent_SubscriptionMinimalDocument:
                     if (Message.DocumentsToNotify == null || Message.DocumentsToNotify.Count == 0)
                         throw new Exception("At least 1 XdsDocument must be provided for Minimal Document Entry Notification");
                     var submitObjectsReq11 = new SubmitObjectsRequest();
@@ -111,9 +113,6 @@ namespace XdsObjects.Dsub
                     submitObjReq1.RegistryObjectList.ObjectRefs.Clear();
                     notify.NotificationMessage.Message.SubmitObjectsRequest = submitObjReq1;
                     notify.NotificationMessage.Message.RetrieveDocumentSetRequest = null;
-                    break;
-                case QueryType.Patient_Independent_SubscriptionFullDocument:
-                case QueryType.Patient_Independent_SubscriptionMinimalDocument:
                     break;
                 default:
                         
