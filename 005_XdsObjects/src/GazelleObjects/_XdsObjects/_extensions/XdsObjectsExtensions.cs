@@ -482,7 +482,7 @@ internal static class XdsObjectsExtensions
             while (true)
             {
                 string contentLine = stream.ReadLine();
-                if (contentLine == boundary)
+                if (contentLine == boundary || contentLine == boundary + "--")
                 {
                     break;
                 }
@@ -498,7 +498,7 @@ internal static class XdsObjectsExtensions
             {
                 continue;
             }
-            if (nextHeading == "BASE64")
+            if (nextHeading.ToUpperInvariant() == "BASE64")
             {
                 data.Data = Convert.FromBase64String(builder.ToString());
             }
@@ -535,7 +535,7 @@ internal static class XdsObjectsExtensions
 
     internal static XdsMultiString ParseMultiString(String multiStringValue)
     {
-        return new XdsMultiString(multiStringValue.Trim(new char[] { '(', ')', ' ' }).Split(',').Select(s => RemoveSingleQuotes(s)));
+        return new XdsMultiString(multiStringValue.Trim(new char[] { '(', ')', ' ' }).Split(',').Select(s => RemoveSingleQuotes(s.Trim())));
     }
 
     internal static string RemoveSingleQuotes(string s)
