@@ -14,9 +14,9 @@ namespace XdsObjects
 
     public WebServiceEndpoint(string Address, HttpProvider HttpProvider) : base(Address)
     {
-      if (XdsGlobal.HttpProvider == HttpProvider.BouncyCastle)
+      if (HttpProvider == HttpProvider.BouncyCastle)
         Security = new ValreTix.Security.TlsClientBouncyCastle();
-      else if (XdsGlobal.HttpProvider == HttpProvider.MicrosoftHTTP)
+      else if (HttpProvider == HttpProvider.MicrosoftHTTP)
         Security = new ValreTix.Security.TlsClientWindows() { HttpProvider = HttpProvider };
       else
         Security = new ValreTix.Security.TlsClientNone() { HttpProvider = HttpProvider };
