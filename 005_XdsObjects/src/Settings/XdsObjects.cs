@@ -226,7 +226,8 @@ namespace XdsObjects
             {
                 message.Source = new AuditMessage.ActiveParticipant
                 {
-                    UserID = DestinationURI.AbsolutePath,
+                    UserID = Source,
+                    UserIsRequestor = true,
                     AlternativeUserID = AuditMessage.Utils.GetLocalIP(),
                     NetworkAccessPointType = NetworkAccessPointTypeCode.IPAddress,
                     NetworkAccessPointID = Source
@@ -445,7 +446,7 @@ namespace XdsObjects
                 message.Destination = new AuditMessage.ActiveParticipant
                 {
                     UserID = DestinationURI.Uri.AbsoluteUri,
-                    UserIsRequestor = true,
+                    UserIsRequestor = false,
                     NetworkAccessPointType = NetworkAccessPointTypeCode.IPAddress,
                     NetworkAccessPointID = DestinationURI.Uri.AbsoluteUri
                 };
@@ -533,7 +534,7 @@ namespace XdsObjects
                 UserID = machineName,
                 UserIsRequestor = true,
                 NetworkAccessPointType = NetworkAccessPointTypeCode.MachineNameIncludingDNSName,
-                NetworkAccessPointID = Source
+                NetworkAccessPointID = machineName
             };
             message.StudyUIDs = StudyUIDList.ToList();
             message.PatientID = PatientID;
