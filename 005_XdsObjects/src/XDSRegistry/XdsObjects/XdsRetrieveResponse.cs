@@ -88,6 +88,7 @@ namespace XdsObjects
                 innerDocument.DocumentUniqueID = document.UniqueID;
                 innerDocument.MimeType = document.MimeType;
                 innerDocument.RepositoryUniqueID = document.RepositoryUniqueId;
+                innerDocument.HomeCommunityID = document.HomeCommunityID;
                 retrieveResponse.DocumentResponseList.Add(innerDocument);
             }
             XML_InnerObjects.RegistryResponse innerResponse = new XML_InnerObjects.RegistryResponse();
