@@ -146,7 +146,7 @@ namespace XdsObjects
 
                 if (c.Attributes["representation"] != null && c.Attributes["representation"].Value == "B64")
                   File.WriteAllBytes(tempFilename, Convert.FromBase64String(b64d));
-                else if (c.ChildNodes.Count > 0)
+                else if (c.ChildNodes.OfType<XmlElement>().Any())
                 {
                   foreach (XmlNode n in c.ChildNodes)
                   {
