@@ -537,6 +537,7 @@ namespace XdsObjects
             TreatErrorsAsExceptions = XdsGlobal.TreatErrorsAsExceptions;
             ValidateOnSending = true;
             AuditSchema = AuditSchemaType.RFC_3881;
+            setAuditCodes();
         }
 
         /// <summary>

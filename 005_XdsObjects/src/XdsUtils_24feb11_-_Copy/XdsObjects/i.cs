@@ -163,7 +163,6 @@ partial class AuditMessageBuilder
     public AuditMessageBuilder(XdsDomain domain)
     {
         this.domain = domain;
-        if (domain.AuditTemplates == null || domain.AuditTemplates.Count == 0) domain.setAuditCodes();
         auditMessage = new AuditMessage();
     }
 
