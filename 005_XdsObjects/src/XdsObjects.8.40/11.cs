@@ -181,7 +181,7 @@ internal class SyslogMessage
             {
                 num,
                 DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture),
-                "MyIP",
+                hostName,
                 "Appname",
                 Thread.CurrentThread.ManagedThreadId,
                 "IHE+RFC-3881",
