@@ -10,7 +10,7 @@ namespace XdsObjects.XML_InnerObjects
   [XmlRoot(Namespace = "urn:ihe:rad:xdsi-b:2009")]
   public class SeriesRequest
   {
-    [XmlAttribute("seriesInstanceUID", Namespace = "urn:ihe:rad:xdsi-b:2009")]
+    [XmlAttribute("seriesInstanceUID")]
     public string SeriesInstanceUID
     {
       get { return _SeriesInstanceUID; }
