@@ -220,6 +220,7 @@ namespace XdsObjects
             this.UniqueID = XdsGlobal.NewOID();
             this.SourcePatientDetails = new XdsPatient();
             this.ExtraSlots = new List<XdsSlot>();
+            this.Classifications = new List<Classification>();
             ReferenceIdList = new XdsMultiString();
             this.IsOnDemand = false;
         }
