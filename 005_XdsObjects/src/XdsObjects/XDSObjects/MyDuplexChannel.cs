@@ -370,6 +370,8 @@ namespace XdsObjects.Internal
                             {
                                 int send = Math.Min(count, mByteCount);
                                 send = mReader.Read(buffer, offset, send);
+                                if (send <= 0)
+                                    throw new EndOfStreamException();
                                 offset += send;
                                 count -= send;
                                 mByteCount -= send;
