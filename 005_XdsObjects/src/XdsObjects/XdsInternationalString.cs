@@ -155,7 +155,7 @@ namespace XdsObjects
             int i = 0;
             while (i < lines.Length - 1)
             {
-               _Values.Add(lines[i], lines[i + 1]);
+               _Values[lines[i]] = lines[i + 1];
                i += 2;
             }
          }

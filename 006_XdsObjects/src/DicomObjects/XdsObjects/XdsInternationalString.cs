@@ -222,7 +222,7 @@ namespace XdsObjects
 				string[] values = System.Text.RegularExpressions.Regex.Split (value, "\\r?\\n|\\r");
 				for (int i=0; i < values.Length - 1; i+=2)
 				{
-					m_Strings.Add (values[i], values[i+1]);
+					m_Strings[values[i]] = values[i+1];
 				}
 			}
 		}
