@@ -74,7 +74,7 @@ namespace XdsObjects
             ReturnedObjectRefs_Field = value;
          }
       }
-      private readonly List<XdsSlot> ExtraSlots_Field;
+      private readonly List<XdsSlot> ExtraSlots_Field = new List<XdsSlot>();
       public List<XdsSlot> ExtraSlots
       {
          get
@@ -125,6 +125,7 @@ namespace XdsObjects
             ReturnedDocuments.AddRange(RemoteResponse.ReturnedDocuments);
             ReturnedFolders.AddRange(RemoteResponse.ReturnedFolders);
             ReturnedObjectRefs.AddRange(RemoteResponse.ReturnedObjectRefs);
+            ReturnedAssociations.AddRange(RemoteResponse.ReturnedAssociations);
          }
          if (Status == XdsObjects.Enums.RegistryResponseStatus.Unknown)
          {
