@@ -69,7 +69,7 @@ namespace XdsObjects
                 StringBuilder sb = new StringBuilder();
                 foreach (string value in Values)
                     sb.AppendLine(value);
-                return sb.ToString();
+                return sb.Length > 0 ? sb.ToString(0, sb.Length - Environment.NewLine.Length) : string.Empty;
             }
             set
             {
