@@ -274,6 +274,7 @@ partial class AuditMessageBuilder
         DestinationUri = destination;
         PatientID = patientID;
         EventOutcome = eventOutcome;
+        auditMessage.EventIdentification.EventOutcomeIndicator = eventOutcome;
         LogKind = AuditEventKind.Export;
         return Process();
     }
@@ -289,6 +290,7 @@ partial class AuditMessageBuilder
         DestinationUri = destination;
         PatientID = patientID;
         EventOutcome = eventOutcome;
+        auditMessage.EventIdentification.EventOutcomeIndicator = eventOutcome;
         LogKind = AuditEventKind.Import;
         return Process();
     }
@@ -304,6 +306,7 @@ partial class AuditMessageBuilder
         DestinationUri = destination;
         PatientID = patientID;
         EventOutcome = eventOutcome;
+        auditMessage.EventIdentification.EventOutcomeIndicator = eventOutcome;
         LogKind = automatedDataCollection ? AuditEventKind.RetrieveSent : AuditEventKind.RetrieveReceived;
         return Process();
     }
@@ -906,14 +909,14 @@ partial class AuditMessageBuilder
 
                 if (builder.domain.AuditSchema == XdsDomain.AuditSchemaType.DICOM && !string.IsNullOrEmpty(study.StudyUID))
                 {
-                    identification.SOPClass = new SOPClass() { NumberOfInstances = study.NumberOfInstances, UID = study.StudyUID };
+                    identification.SOPClass = new SOPClass() { NumberOfInstances = study.NumberOfInstances, UID = study.SOPClassUIDs.FirstOrDefault() };
 
                     foreach (string sopClassUid in study.SOPClassUIDs)
                         identification.SOPClass.Instance.Add(new Instance() { UID = sopClassUid });
 
                     identification.ParticipantObjectContainsStudy = new ParticipantObjectContainsStudy();
                     identification.ParticipantObjectContainsStudy.StudyIDs = new List<Instance>();
-                    identification.ParticipantObjectContainsStudy.StudyIDs = identification.SOPClass.Instance;
+                    identification.ParticipantObjectContainsStudy.StudyIDs.Add(new Instance() { UID = study.StudyUID });
                 }
 
                 identification.ParticipantObjectDetail = new List<TypeValuePair>();
