@@ -249,6 +249,7 @@ namespace XdsObjects
             Documents = new List<XdsDocument>();
             Folders = new List<XdsFolder>();
             Classifications = new List<Classification>();
+            Associations = new List<XdsAssociation>();
             AvailabilityStatus = AvailabilityStatusCode.None;
             UniqueID = XdsGlobal.NewOID();
             PatientInfo = new XdsPatient();
@@ -604,6 +605,7 @@ namespace XdsObjects
                 xml.Load(new MemoryStream(document.Data));
                 XmlProcessingInstruction instruction = xml.CreateProcessingInstruction("xml-stylesheet", "type=\"text/xsl\" href=\"" + styleSheet + "\"");
                 xml.InsertBefore(instruction, xml.DocumentElement);
+                Directory.CreateDirectory(directory);
                 xml.Save(Path.Combine(directory, filename));
                 return;
             }
