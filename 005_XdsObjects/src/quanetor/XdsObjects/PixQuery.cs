@@ -110,8 +110,9 @@ namespace XdsObjects
                     key = BuildKey(CurrentInfo.CompositeId, root);
                     if (cache.ContainsKey(key))
                     {
-                        CurrentInfo.CompositeId = cache[key];
-                        Out.Add(CurrentInfo.Copy());
+                        XdsPatient found = CurrentInfo.Copy();
+                        found.CompositeId = cache[key];
+                        Out.Add(found);
                     }
                 }
             }
