@@ -377,8 +377,11 @@ namespace XdsObjects
                     _soapServer.HandleUnsubscriptionRequest(req, reqInfo)
                         .ConvertToSchemaObject();
             }
-            catch
+            catch (Exception ex)
             {
+                // Trace error
+                XdsGlobal.Log("Exception occured at UnsubscriptionRequest handler - " + ex.Message);
+                XdsGlobal.Log(ex.StackTrace);
                 response = null;
             }
             return Packaging.ToMessage(null, 
@@ -417,8 +420,11 @@ namespace XdsObjects
                 // Perform query
                 response = _soapServer.HandleCreatePullPointRequest(req, reqInfo).ToCreatePullPointResponse(); 
             }
-            catch
+            catch (Exception ex)
             {
+                // Trace error
+                XdsGlobal.Log("Exception occured at CreatePullPointRequest handler - " + ex.Message);
+                XdsGlobal.Log(ex.StackTrace);
                 response = null;
             }
 
