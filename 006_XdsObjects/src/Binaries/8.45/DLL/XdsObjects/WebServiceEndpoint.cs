@@ -43,10 +43,10 @@ namespace XdsObjects
         /// <param name="HttpProvider">External HttpProvider</param>
         public WebServiceEndpoint(string Address, ValreTix.Security.Enums.HttpProvider HttpProvider) : base(Address)
         {
-            if (XdsGlobal.HttpProvider == ValreTix.Security.Enums.HttpProvider.WindowsWinHTTP)
+            if (HttpProvider == ValreTix.Security.Enums.HttpProvider.WindowsWinHTTP)
                    Security = new TlsClientWindows { HttpProvider = HttpProvider };
 
-            else if (XdsGlobal.HttpProvider == ValreTix.Security.Enums.HttpProvider.BouncyCastle)
+            else if (HttpProvider == ValreTix.Security.Enums.HttpProvider.BouncyCastle)
                 Security = new TlsClientBouncyCastle();
 
             else
