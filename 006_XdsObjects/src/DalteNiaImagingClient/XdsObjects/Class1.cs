@@ -200,7 +200,7 @@ namespace XdsObjects.XML_InnerObjects
         
         private string _SeriesInstanceUID;
         
-        [XmlAttribute("seriesInstanceUID", Namespace="urn:ihe:rad:xdsi-b:2009")]
+        [XmlAttribute("seriesInstanceUID")]
         public string SeriesInstanceUID
         {
             get
