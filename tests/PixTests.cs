@@ -126,6 +126,11 @@ namespace Tests
             Assert.Equal("B7^^^&2.7.2&ISO", PixQuery.GetID(domain, "2.7.2", "A1^^^&1.7.1&ISO"));
             Assert.Equal("A1^^^&1.7.1&ISO", PixQuery.GetID(domain, "1.7.1", "B7^^^&2.7.2&ISO"));
             Assert.Equal("Q3^^^&3.7.3&ISO", PixQuery.GetID(domain, "3.7.3", "Q3^^^&3.7.3&ISO"));
+
+            // the patient asked about keeps its own id
+            var patient = new XdsPatient { CompositeId = "A1^^^&1.7.1&ISO" };
+            Assert.Equal("B7^^^&2.7.2&ISO", patient.WithRoot("2.7.2", domain));
+            Assert.Equal("A1^^^&1.7.1&ISO", patient.CompositeId);
         }
 
         [Fact]

@@ -278,12 +278,13 @@ namespace XdsObjects
                         continue;
                     }
 
-                    CurrentInfo.CompositeId = _Cache[key];
-                    Result.Add(CurrentInfo.Cast());
+                    XdsPatient P = CurrentInfo.Cast();
+                    P.CompositeId = _Cache[key];
+                    Result.Add(P);
                 }
             }
 
-            if (Result.Count > 0)
+            if (Result.Count > 0 && Result.Count == WantedRoot.Count())
             {
                 return Result;
             }
