@@ -93,10 +93,17 @@ namespace XdsObjects
             if (obj == null)
                 return false;
             XdsAuthor i_xdsAuthor = (XdsAuthor)obj;
-            return (Name == i_xdsAuthor.Name) && (Institution == i_xdsAuthor.Institution)
-                && (Role == i_xdsAuthor.Role) && (Speciality == i_xdsAuthor.Speciality)
-                && (Telecommunication == i_xdsAuthor.Telecommunication);
+            return (Name == i_xdsAuthor.Name) && SameValues(Institution, i_xdsAuthor.Institution)
+                && SameValues(Role, i_xdsAuthor.Role) && SameValues(Speciality, i_xdsAuthor.Speciality)
+                && SameValues(Telecommunication, i_xdsAuthor.Telecommunication);
             
+        }
+
+        private static bool SameValues(XdsMultiString a, XdsMultiString b)
+        {
+            if (ReferenceEquals(a, null) || ReferenceEquals(b, null))
+                return ReferenceEquals(a, b);
+            return a.AllValues == b.AllValues;
         }
 
         public override int GetHashCode()

@@ -67,7 +67,13 @@ namespace XdsObjects {
             if (obj == null)
                 return false;
             XdsAuthor author = (XdsAuthor)obj;
-            return author.Name == Name && ReferenceEquals(author.Institution, Institution) && ReferenceEquals(author.Role, Role) && ReferenceEquals(author.Speciality, Speciality) && ReferenceEquals(author.Telecommunication, Telecommunication);
+            return author.Name == Name && SameValues(author.Institution, Institution) && SameValues(author.Role, Role) && SameValues(author.Speciality, Speciality) && SameValues(author.Telecommunication, Telecommunication);
+        }
+
+        private static bool SameValues(XdsMultiString a, XdsMultiString b) {
+            if (ReferenceEquals(a, null) || ReferenceEquals(b, null))
+                return ReferenceEquals(a, b);
+            return a.AllValues == b.AllValues;
         }
 
         public override int GetHashCode() {
