@@ -857,7 +857,14 @@ namespace XdsObjects
                         }
                         if (notEmptyFolderUniqueId)
                         {
-                            this.StructureParameter(requestObject, queryField, "$XDSFolderUniqueId", FolderUniqueId[0], structure.NeverEmpty);
+                            if (QueryType == QueryType.GetFolderAndContents)
+                            {
+                                this.StructureParameter(requestObject, queryField, "$XDSFolderUniqueId", FolderUniqueId[0], structure.NeverEmpty);
+                            }
+                            else
+                            {
+                                this.StructureParameter(requestObject, queryField, "$XDSFolderUniqueId", FolderUniqueId, structure.NeverEmpty);
+                            }
                         }
                         break;
 
