@@ -403,6 +403,7 @@ namespace XdsObjects
             UniqueID = XdsGlobal.NewOID();
             SourcePatientDetails = new XdsPatient();
             ExtraSlots = new List<XdsSlot>();
+            Classifications = new List<Classification>();
             ReferenceIdList = new XdsMultiString();
             IsOnDemand = false;
         }
@@ -579,8 +580,10 @@ namespace XdsObjects
         {
             if (Stream.CanSeek)
             {
-                Data = new byte[Stream.Length];
-                Stream.Read(Data, 0, (int)Stream.Length);
+                Data = new byte[Stream.Length - Stream.Position];
+                int offset = 0, read;
+                while (offset < Data.Length && (read = Stream.Read(Data, offset, Data.Length - offset)) > 0)
+                    offset += read;
                 return;
             }
             Data = Stream.ToRaw();
