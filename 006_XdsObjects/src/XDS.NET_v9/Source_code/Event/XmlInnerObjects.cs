@@ -84,7 +84,7 @@ namespace XdsObjects.XML_InnerObjects
                 Regex codeRegex = new Regex(@"(?=[^(',)""])(?<1>[^',""]*)");
                 foreach (Match codeItem in codeRegex.Matches(codeCollection))
                 {
-                    if (!String.IsNullOrEmpty(codeItem.ToString()))
+                    if (!String.IsNullOrWhiteSpace(codeItem.ToString()))
                         result.Add(codeItem.ToString());
                 }
             }
@@ -271,7 +271,7 @@ namespace XdsObjects.XML_InnerObjects
                 case "$XDSFolderPatientId":
                 case "$patientId":
                     if (request.QueryType == QueryType.FindDocumentsForMultiplePatients || request.QueryType == QueryType.FindFoldersForMultiplePatients)
-                        request.MultiPatientQueryPatientId = new XdsMultiString(slot.ValueList);
+                        request.MultiPatientQueryPatientId = new XdsMultiString(this.ConvertStringCollectionToList(slot));
                     else
                         request.PatientId = this.ConvertPatientId(slot);
                     break;
