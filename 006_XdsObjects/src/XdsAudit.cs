@@ -494,7 +494,7 @@ namespace XdsObjects
             DestinationParticipant.SetUserID(DestinationURI.Uri.AbsoluteUri);
             if (!consumer)
                 DestinationParticipant.SetAlternativeUserID(XdsAuditLogger.AuditHelper.LocalIP());
-            DestinationParticipant.SetUserIsRequestor(consumer);
+            DestinationParticipant.SetUserIsRequestor(false);
             DestinationParticipant.SetNetworkAccessPointTypeCode(NetworkAccessPointTypeCode.IPAddress);
             DestinationParticipant.SetNetworkAccessPointID(DestinationURI.Uri.AbsoluteUri);
             Logger.ParticipantReceive(DestinationParticipant);
@@ -575,7 +575,7 @@ namespace XdsObjects
             DestinationParticipant.SetUserID(DestinationName);
             DestinationParticipant.SetUserIsRequestor(true);
             DestinationParticipant.SetNetworkAccessPointTypeCode(NetworkAccessPointTypeCode.MachineNameIncludingDNSName);
-            DestinationParticipant.SetNetworkAccessPointID(Source);
+            DestinationParticipant.SetNetworkAccessPointID(DestinationName);
             Logger.ParticipantReceive(DestinationParticipant);
 
             Logger.AddParticipatingObject(StudyUIDList.ToList());
