@@ -101,8 +101,11 @@ namespace XdsObjects
 				t_unsubscribeRequest.SubscriptionId = request.Headers.To;
 				t_return = soapSever.UnsubscriptionRequest(t_unsubscribeRequest, info).ToUnsubscribeResponse();
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				XdsGlobal.Log("Exception occured at UnsubscriptionRequest handler - " + ex.Message);
+				XdsGlobal.Log(ex.StackTrace);
+				t_return = null;
 			}
 			return XdsBaseClient.CreateBodyContents<XML_InnerObjects.UnsubscribeResponse>(
 				null, null,
@@ -147,8 +150,11 @@ namespace XdsObjects
 
 				t_return = soapSever.CreatePullPointRequest(t_createPullPointRequest, info).ToCreatePullPointResponse();
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				XdsGlobal.Log("Exception occured at CreatePullPointRequest handler - " + ex.Message);
+				XdsGlobal.Log(ex.StackTrace);
+				t_return = null;
 			}
 			return XdsBaseClient.CreateBodyContents<XdsObjects.XML_InnerObjects.CreatePullPointResponse>(
 				null, null,
@@ -209,7 +215,7 @@ namespace XdsObjects
 			{
 				var oRetrieve = XdsBaseClient.GetBodyContents<XdsObjects.XML_InnerObjects.RetrieveDocumentSetRequest>(
 					request,
-					">urn:ihe:iti:2007:RetrieveDocumentSet",
+					"urn:ihe:iti:2007:RetrieveDocumentSet",
 					domain);
 
 				var t_retrieveRequest = oRetrieve.ToXdsRetrieveRequest();
