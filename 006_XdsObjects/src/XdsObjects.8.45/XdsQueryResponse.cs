@@ -9,7 +9,7 @@ namespace XdsObjects
 {
   public class XdsQueryResponse : XdsRegistryResponse
   {
-    private List<XdsSlot> extraSlots;
+    private List<XdsSlot> extraSlots = new List<XdsSlot>();
     private List<XdsDocument> returnedDocuments;
     private List<XdsFolder> returnedFolders;
     private List<XdsAssociation> returnedAssociations;
@@ -159,11 +159,12 @@ namespace XdsObjects
 
     public void Combine(XdsQueryResponse RemoteResponse)
     {
-      if (RemoteResponse.Status == RegistryResponseStatus.Success)
+      if (RemoteResponse.Status == RegistryResponseStatus.Success || RemoteResponse.Status == RegistryResponseStatus.PartialSuccess)
       {
         ReturnedSubmissionSets.AddRange(RemoteResponse.ReturnedSubmissionSets);
         ReturnedDocuments.AddRange(RemoteResponse.ReturnedDocuments);
         ReturnedFolders.AddRange(RemoteResponse.ReturnedFolders);
+        ReturnedAssociations.AddRange(RemoteResponse.ReturnedAssociations);
         ReturnedObjectRefs.AddRange(RemoteResponse.ReturnedObjectRefs);
       }
       if (Status == RegistryResponseStatus.Unknown)
