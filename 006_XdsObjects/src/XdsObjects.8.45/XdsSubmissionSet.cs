@@ -207,6 +207,7 @@ namespace XdsObjects
 			SubmissionTime = DateTime.Now;
 			Structured = true;
 			ExtraSlots = new List<XdsSlot>();
+			Associations = new List<XdsAssociation>();
 		}
 
 		internal static XdsSubmissionSet a(SubmitObjectsRequest request, bool isStructured)
@@ -755,6 +756,7 @@ namespace XdsObjects
 				doc.Load(new MemoryStream(document.Data));
 				XmlProcessingInstruction pi = doc.CreateProcessingInstruction("xml-stylesheet", "type=\"text/xsl\" href=\"" + styleSheet + "\"");
 				doc.InsertBefore(pi, doc.DocumentElement);
+				Directory.CreateDirectory(directory);
 				doc.Save(Path.Combine(directory, strFinalName));
 				return;
 			}
