@@ -527,7 +527,7 @@ namespace XdsObjects
                 if (requestor)
                     participant.AlternativeUserID = AuditUtils.ProcessSPN;
                 participant.UserIsRequestor = requestor;
-                participant.RoleIDCodes.Add(new CodedValueString("Destination Media", "DCM", "110154", maker.Domain.AuditSchema));//Required for all destinations
+                participant.RoleIDCodes.Add(new CodedValueString("DCM", "Destination Media", "110154", maker.Domain.AuditSchema));//Required for all destinations
                 participant.NetworkAccessPointID = maker.auditLogger.Host;
                 participant.NetworkAccessPointTypeCode = (maker.auditLogger.HostNameType == UriHostNameType.Dns) ? NetworkAccessPointTypeCode.MachineNameIncludingDNSName : NetworkAccessPointTypeCode.IPAddress;
                 maker.message.ActiveParticipants.Add(participant);
