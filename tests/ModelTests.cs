@@ -295,6 +295,30 @@ namespace Tests
             }
         }
 
+        // A multipart document goes into the XDM folder as a folder of its parts.
+        [Fact]
+        public void XdmWritesEachPartOfAMultipartDocument()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "xdm-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                var set = SubmissionSet(out _, out _);
+                byte[] pdf = Encoding.ASCII.GetBytes("%PDF-1.4 part");
+                set.Documents.Add(Document("multipart/related", "Content-Type: multipart/related; boundary=\"part-b\"; type=\"text/plain\"\r\n\r\n" +
+                    "--part-b\r\nContent-Type: text/plain\r\n\r\nfirst part\r\n" +
+                    "--part-b\r\nContent-Type: application/pdf\r\nContent-Transfer-Encoding: base64\r\n\r\n" + Convert.ToBase64String(pdf) + "\r\n--part-b--\r\n", "34133-9"));
+                set.WriteXDM(dir, "METADATA.XSL", "CDA.XSL");
+
+                string parts = Assert.Single(Directory.GetDirectories(dir));
+                Assert.Equal("first part", File.ReadAllText(Assert.Single(Directory.GetFiles(parts, "*.TXT"))).Trim());
+                Assert.Equal(pdf, File.ReadAllBytes(Assert.Single(Directory.GetFiles(parts, "*.PDF"))));
+            }
+            finally
+            {
+                if (Directory.Exists(dir)) Directory.Delete(dir, true);
+            }
+        }
+
         // Error paths the submission conversions check.
         [Fact]
         public void SubmissionErrorsAreRaised()

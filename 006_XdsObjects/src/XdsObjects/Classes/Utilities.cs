@@ -471,7 +471,7 @@ namespace XdsObjects
             var output = new List<BodyPart>();
             var SR = new StreamReader(new MemoryStream(message));
             string s1 = SR.ReadLine();
-            string b = "--" + s1.Substring(s1.IndexOf("boundary=") + 9);
+            string b = "--" + s1.Substring(s1.IndexOf("boundary=") + 9).Split(';')[0].Trim().Trim('"');
             string current;
             string encoding;
             bool hasData;
@@ -502,7 +502,7 @@ namespace XdsObjects
                 {
                     current = SR.ReadLine();
 
-                    if (current == b)
+                    if (current == b || current == b + "--")
                         break;
 
                     hasData = true;
@@ -513,10 +513,10 @@ namespace XdsObjects
                 if (!hasData)
                     continue;
 
-                if (encoding == "BASE64")
+                if (string.Equals(encoding.Trim(), "BASE64", StringComparison.OrdinalIgnoreCase))
                     part.Bytes = Convert.FromBase64String(data.ToString());
                 else
-                    part.Bytes = Encoding.ASCII.GetBytes(data.ToString());
+                    part.Bytes = Encoding.UTF8.GetBytes(data.ToString());
 
                 output.Add(part);
             }
