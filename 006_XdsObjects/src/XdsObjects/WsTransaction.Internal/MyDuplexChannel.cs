@@ -413,6 +413,8 @@ namespace XdsObjects.Internal
 
                                 int x = Math.Min(count, ContentLength);
                                 x = Network.Read(buffer, offset, x);
+                                if (x <= 0)
+                                    throw new EndOfStreamException("Connection closed before the full HTTP body was received");
 
                                 offset += x;
                                 count -= x;
@@ -445,6 +447,7 @@ namespace XdsObjects.Internal
                                     }
                                     else
                                     {
+                                        Network.ReadLine();  // blank line after the last chunk
                                         this.mode = Mode.Done;
                                     }
                                 }
