@@ -75,7 +75,7 @@ namespace XdsObjects
           //Add the line
           Builder.AppendLine(Value);
         }
-        return Builder.ToString();
+        return Values.Count > 0 ? Builder.ToString(0, Builder.Length - Environment.NewLine.Length) : Builder.ToString();
       }
       set
       {
