@@ -128,7 +128,7 @@ namespace XdsObjects
             {
               xn = nl[0];
 
-              Mtyp = Utilities.ExtensionToMime(xn.Attributes["mediaType"].Value);
+              Mtyp = xn.Attributes["mediaType"] != null ? Utilities.ExtensionToMime(xn.Attributes["mediaType"].Value) : "";
               txt = xn.InnerText.Replace("\r\n", "").Replace(" ", "").Trim();
 
               location = Path.GetTempFileName() + Mtyp;
@@ -137,7 +137,7 @@ namespace XdsObjects
               {
                 File.WriteAllBytes(location, Convert.FromBase64String(txt));
               }
-              else if (xn.ChildNodes.Count > 0)
+              else if (xn.ChildNodes.OfType<XmlElement>().Any(e => e.Name.Equals("reference")))
               {
                 foreach (XmlNode paragraph in xn.ChildNodes)
                 {
@@ -252,8 +252,11 @@ namespace XdsObjects
     /// </summary>
     public void Clear()
     {
+      List<Control> old = hh.Panel1.Controls.Cast<Control>().Concat(hh.Panel2.Controls.Cast<Control>()).ToList();
       hh.Panel1.Controls.Clear();
       hh.Panel2.Controls.Clear();
+      foreach (Control c in old)
+        c.Dispose();
     }
 
     /// <summary>
