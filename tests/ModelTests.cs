@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Issue 4: the metadata model <-> ebXML, as a document source writes it and a registry/repository reads it.
+    // The metadata model <-> ebXML, as a document source writes it and a registry/repository reads it.
     public class ModelTests
     {
         const string Patient = "PAT-1^^^&1.2.3.4&ISO";

@@ -1,4 +1,3 @@
-using System.IdentityModel.Tokens;
 using System;
 using System.IdentityModel.Selectors;
 using System.IdentityModel.Tokens;
