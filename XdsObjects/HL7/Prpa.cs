@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 
 // HL7 v3 patient administration (PRPA) messages of IHE PIX V3:
 //   PRPA_IN201301UV02  Patient Registry Record Added (ITI-44 patient identity feed)
-//   PRPA_IN201309UV02  Patient Registry Get Identifiers Query (ITI-45; root class in 005 Xml/PRPA_IN201309UV02.cs)
+//   PRPA_IN201309UV02  Patient Registry Get Identifiers Query (ITI-45; root class in XML_InnerObjects/PRPA_IN201309UV02.cs)
 //   PRPA_IN201310UV02  Patient Registry Get Identifiers Query Response
 // Element order follows the HL7 schemas (XmlSerializer writes members in declaration order).
 namespace XdsObjects.XML_InnerObjects
