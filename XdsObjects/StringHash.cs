@@ -12,7 +12,7 @@ namespace XdsObjects
             num = 2166136261u;
             for (int i = 0; i < s.Length; i++)
             {
-                num = ((uint)s[i] ^ num) * 16777619u;
+                num = (s[i] ^ num) * 16777619u;
             }
             return num;
         }

@@ -5,7 +5,7 @@ namespace XdsObjects
 {
 	internal class WebServiceClientBase<TChannel> : ClientBase<TChannel> where TChannel : class
 	{
-		internal WebServiceClientBase(WebServiceEndpoint endpoint, bool secure, XdsDomain domain) : base(domain.GetBindingDelegate(secure, endpoint), (EndpointAddress)endpoint)
+		internal WebServiceClientBase(WebServiceEndpoint endpoint, bool secure, XdsDomain domain) : base(domain.GetBindingDelegate(secure, endpoint), endpoint)
 		{
 			ModifyCredentialArgs modifyCredentialArg = new ModifyCredentialArgs()
 			{

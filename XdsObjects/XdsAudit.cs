@@ -477,7 +477,7 @@ namespace XdsObjects
             message.QueryID = Query.QueryID;
 
             if (Response == null) throw new Exception("Response cannot be null");
-            message.QueryResponse = AuditMessage.Utils.SerializeResponse((XML_InnerObjects.RegistryResponse)Response.ToAdhocQueryResponse());
+            message.QueryResponse = AuditMessage.Utils.SerializeResponse(Response.ToAdhocQueryResponse());
 
             return message.SendRegistryStoredQuery(DestinationURI.Uri,
                                                    AuditMessage.Utils.GetOutcome(Response.GetStatus()),

@@ -511,7 +511,7 @@ namespace XdsObjects
 
         internal static string AssigningAuthority(XdsDomain Domain, XdsPatient Patient)
         {
-            if (Domain == null || Domain.PixManager == (EndpointAddress)null)
+            if (Domain == null || Domain.PixManager == null)
                 return Patient.CompositeId;
 
             return Patient.WithRoot(Domain.XdsDomainRoot, Domain);
@@ -560,7 +560,7 @@ namespace XdsObjects
 
             if (!string.IsNullOrEmpty(Retrieve.Requests[0].HomeCommunityID))
             {
-                if (RetrieveGateway == (EndpointAddress)null || string.IsNullOrEmpty(RetrieveGateway.Uri.OriginalString))
+                if (RetrieveGateway == null || string.IsNullOrEmpty(RetrieveGateway.Uri.OriginalString))
                     throw new Exception("If HomeCommunityID is not null, then RetrieveGateway must be set");
 
                 toUse = RetrieveGateway;

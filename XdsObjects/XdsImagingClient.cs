@@ -165,7 +165,7 @@ namespace XdsObjects {
 
 			wr.Accept = "*/*";
 			if (security is ValreTix.Security.TlsClientWindows)
-				wr.ClientCertificates.Add((X509Certificate)(security as ValreTix.Security.TlsClientWindows).Certificate);
+				wr.ClientCertificates.Add((security as ValreTix.Security.TlsClientWindows).Certificate);
 
 			WebResponse res = wr.GetResponse();
 			contentType = res.ContentType;
@@ -228,7 +228,7 @@ namespace XdsObjects {
 						association.Open(Host, Port, LocalAET, RemoteAET);
 					} else {
 						System.IO.Stream ds = Security.OpenStream(Host, Port);
-						association.Open((System.Net.Sockets.Socket)null, ds, LocalAET, RemoteAET);
+						association.Open(null, ds, LocalAET, RemoteAET);
 					}
 
 					foreach (DicomStudy study in request.Studies) {

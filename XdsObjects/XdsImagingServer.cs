@@ -45,7 +45,7 @@ namespace XdsObjects
                XdsRetrieveResponse errorResponse = new XdsRetrieveResponse(ex,Enums.XdsErrorCode.GeneralException);
                response = errorResponse.ToRetrieveDocumentSetResponse();
            }
-            return Serialize<XML_InnerObjects.RetrieveDocumentSetResponse>((WebServiceEndpoint)null, (ServiceEndpoint)null, response, "urn:ihe:rad:2011:CrossGatewayRetrieveImagingDocumentSetResponse", Domain);
+            return Serialize<XML_InnerObjects.RetrieveDocumentSetResponse>(null, null, response, "urn:ihe:rad:2011:CrossGatewayRetrieveImagingDocumentSetResponse", Domain);
 
         }
 
@@ -63,7 +63,7 @@ namespace XdsObjects
                 XdsRetrieveResponse errorResponse = new XdsRetrieveResponse(ex,Enums.XdsErrorCode.GeneralException);
                 response = errorResponse.ToRetrieveDocumentSetResponse();
             }
-            return Serialize<XML_InnerObjects.RetrieveDocumentSetResponse>((WebServiceEndpoint)null, (ServiceEndpoint)null, response, "urn:ihe:iti:2007:RetrieveDocumentSetResponse", Domain);
+            return Serialize<XML_InnerObjects.RetrieveDocumentSetResponse>(null, null, response, "urn:ihe:iti:2007:RetrieveDocumentSetResponse", Domain);
         }
         #endregion
     }

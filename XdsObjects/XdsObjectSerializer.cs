@@ -13,7 +13,7 @@ namespace XdsObjects
         #region APIs
         public static void Serialize<T>(T Data, Stream Stream) where T : class
         {
-            new XmlSerializerObjectSerializer<T>().WriteObject(Stream, (object)Data);
+            new XmlSerializerObjectSerializer<T>().WriteObject(Stream, Data);
         }
 
         public static T Deserialize<T>(Stream Stream) where T : class

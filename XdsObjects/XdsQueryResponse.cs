@@ -53,7 +53,7 @@ namespace XdsObjects
     }
 
     internal XdsQueryResponse(AdhocQueryResponse A_0, bool A_1, XdsDomain A_2)
-      : base((RegistryResponse)A_0, A_2)
+      : base(A_0, A_2)
     {
       returnedDocuments = new List<XdsDocument>();
       returnedFolders = new List<XdsFolder>();
@@ -119,20 +119,20 @@ namespace XdsObjects
     {
       AdhocQueryResponse adhocQueryResponse = new AdhocQueryResponse();
       adhocQueryResponse.Status = "urn:oasis:names:tc:ebxml-regrep:ResponseStatusType:" + Status.ToString();
-      this.FillErrorList((RegistryResponse)adhocQueryResponse);
+      this.FillErrorList(adhocQueryResponse);
       foreach (XdsDocument returnedDocument in ReturnedDocuments)
       {
-        DocumentEntry documentEntry = returnedDocument.documentEntryFor(string.IsNullOrEmpty(returnedDocument.PatientID) ? (XdsPatient)null : returnedDocument.PatientInfo, true, (XdsDomain)null);
+        DocumentEntry documentEntry = returnedDocument.documentEntryFor(string.IsNullOrEmpty(returnedDocument.PatientID) ? null : returnedDocument.PatientInfo, true, null);
         adhocQueryResponse.RegistryObjList.ExtrinsicObjects.Add(documentEntry);
       }
       foreach (XdsFolder returnedFolder in ReturnedFolders)
       {
-        RegistryPackage registryPackage = returnedFolder.ToRegistryPackageObject(returnedFolder.PatientInfo, (XdsDomain)null);
+        RegistryPackage registryPackage = returnedFolder.ToRegistryPackageObject(returnedFolder.PatientInfo, null);
         adhocQueryResponse.RegistryObjList.RegistryPackages.Add(registryPackage);
       }
       foreach (XdsSubmissionSet returnedSubmissionSet in ReturnedSubmissionSets)
       {
-        RegistryPackage registryPackage = returnedSubmissionSet.ToRegistryPackage(returnedSubmissionSet.PatientID, (XdsDomain)null, true);
+        RegistryPackage registryPackage = returnedSubmissionSet.ToRegistryPackage(returnedSubmissionSet.PatientID, null, true);
         adhocQueryResponse.RegistryObjList.RegistryPackages.Add(registryPackage);
       }
       foreach (XdsAssociation returnedAssociation in ReturnedAssociations)

@@ -338,7 +338,7 @@ namespace XdsObjects
       List<XdsDocument> dataDocumentList = new List<XdsDocument>();
       List<XdsFolder> folderList = new List<XdsFolder>();
       List<XdsAssociation> associationList = new List<XdsAssociation>();
-      Utilities.LoadXdsDocuments(request.RegistryObjectList, structured, submissionSetList, dataDocumentList, documentList, folderList, associationList, (List<XdsObjectRef>) null);
+      Utilities.LoadXdsDocuments(request.RegistryObjectList, structured, submissionSetList, dataDocumentList, documentList, folderList, associationList, null);
       if (provideRequest != null)
       {
         foreach (XdsDocument xdsDocument in dataDocumentList)
@@ -368,7 +368,7 @@ namespace XdsObjects
       {
         XmlSerializer xmlSerializer = new XmlSerializer(typeof (SubmitObjectsRequest));
         SubmitObjectsRequest request = xmlSerializer.Deserialize(textReader) as SubmitObjectsRequest;
-        return XdsSubmissionSet.FromProvideAndRegisterRequest(request, (ProvideAndRegisterDocumentSetRequest) null, false, true);
+        return XdsSubmissionSet.FromProvideAndRegisterRequest(request, null, false, true);
       }
     }
 
@@ -379,7 +379,7 @@ namespace XdsObjects
       if ((slot = registryObject.Slots.GetAndRemove("submissionTime")) != null)
         this.SubmissionTime = XdsGlobal.StringToDateTime(slot.ValueList[0]);
       if ((slot = registryObject.Slots.GetAndRemove("intendedRecipient")) != null)
-        this.IntendedRecipients = new XdsMultiString((IEnumerable<string>) slot.ValueList);
+        this.IntendedRecipients = new XdsMultiString(slot.ValueList);
       this.AvailabilityStatus = Utilities.BuildAvailabilityStatusCodeEnum(registryObject.status);
       foreach (ExternalIdentifier externalIdentifier in registryObject.ExternalIdentifiers)
       {
@@ -446,13 +446,13 @@ namespace XdsObjects
         foreach (XdsDocument xdsDocument in folder.Documents)
           XdsSubmissionSet.WriteDocument(xdsDocument, xdsDocument.MimeType, Directory, "", CDAStyleSheet, ref documentCount);
       }
-      SubmitObjectsRequest objectsRequest = this.ToSubmitObjectsRequest(this.PatientInfo.CompositeId, (ProvideAndRegisterDocumentSetRequest) null, true, (XdsDomain) null);
+      SubmitObjectsRequest objectsRequest = this.ToSubmitObjectsRequest(this.PatientInfo.CompositeId, null, true, null);
       XmlSerializer xmlSerializer = new XmlSerializer(typeof (SubmitObjectsRequest));
       XmlWriterSettings settings = new XmlWriterSettings();
       settings.Indent = true;
       XmlWriter writer = XmlWriter.Create(Path.Combine(Directory, "METADATA.XML"), settings);
       writer.WriteProcessingInstruction("xml-stylesheet", "type='text/xsl' href='" + MetaDataStyleSheet + "'");
-      xmlSerializer.Serialize(writer, (object) objectsRequest);
+      xmlSerializer.Serialize(writer, objectsRequest);
       writer.Close();
     }
 
@@ -549,7 +549,7 @@ namespace XdsObjects
         documentToRegister = document;
       if (document.AlreadyExists)
       {
-        this.AddDocumentEntry(request, submissionPackage, documentToRegister.UUID, (DocumentEntry) null, folderPackage);
+        this.AddDocumentEntry(request, submissionPackage, documentToRegister.UUID, null, folderPackage);
         return;
       }
       DocumentEntry documentEntry = documentToRegister.documentEntryFor(patient, forMedia, domain);
@@ -566,7 +566,7 @@ namespace XdsObjects
     private void AddDocuments(XdsPatient patient, SubmitObjectsRequest request, ProvideAndRegisterDocumentSetRequest provideRequest, RegistryPackage submissionPackage, bool forMedia, XdsDomain domain)
     {
       foreach (XdsDocument document in this.Documents)
-        this.AddDocument(patient, request, provideRequest, submissionPackage, (RegistryPackage) null, document, forMedia, domain);
+        this.AddDocument(patient, request, provideRequest, submissionPackage, null, document, forMedia, domain);
     }
 
     private void AddDocumentData(SubmitObjectsRequest request, ProvideAndRegisterDocumentSetRequest provideRequest, XdsDocument xdsDocument)
@@ -617,7 +617,7 @@ namespace XdsObjects
 
     private static void WriteDocument(XdsDocument document, string mimeType, string directory, string subDirectory, string styleSheet, ref int documentCount)
     {
-      string fileName = string.Format("DOC{0}", (object) documentCount++) + Utilities.ExtensionToMime(mimeType);
+      string fileName = string.Format("DOC{0}", documentCount++) + Utilities.ExtensionToMime(mimeType);
       if (subDirectory != "")
         fileName = Path.Combine(subDirectory, fileName);
       document.Uri = fileName;
@@ -625,9 +625,9 @@ namespace XdsObjects
       {
         XmlDocument xmlDocument = new XmlDocument();
         xmlDocument.XmlResolver = null;
-        xmlDocument.Load((Stream) new MemoryStream(document.Data));
+        xmlDocument.Load(new MemoryStream(document.Data));
         XmlProcessingInstruction newChild = xmlDocument.CreateProcessingInstruction("xml-stylesheet", "type=\"text/xsl\" href=\"" + styleSheet + "\"");
-        xmlDocument.InsertBefore((XmlNode) newChild, (XmlNode) xmlDocument.DocumentElement);
+        xmlDocument.InsertBefore(newChild, xmlDocument.DocumentElement);
         xmlDocument.Save(Path.Combine(directory, fileName));
         return;
       }

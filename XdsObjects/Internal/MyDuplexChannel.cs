@@ -216,14 +216,14 @@ namespace XdsObjects.Internal
         {
             Message Copy = message;
 
-            Copy.Headers.To = (address as EndpointAddress).Uri;
+            Copy.Headers.To = address.Uri;
 
             MemoryStream x = new MemoryStream();
             encoder.WriteMessage(message, x);
 
             byte[] b2 = null;
 
-            w.WriteLine("POST " + (address as EndpointAddress).Uri.AbsolutePath + " HTTP/1.1");
+            w.WriteLine("POST " + address.Uri.AbsolutePath + " HTTP/1.1");
 
             switch (encoder.GetType().Name)
             {
@@ -253,7 +253,7 @@ namespace XdsObjects.Internal
                     }
             }
 
-            w.WriteLine("Host: " + (address as EndpointAddress).Uri.Host + ":" + (address as EndpointAddress).Uri.Port);
+            w.WriteLine("Host: " + address.Uri.Host + ":" + address.Uri.Port);
 
             w.WriteLine("Content-Length: " + b2.Length);
             w.WriteLine("Expect: 100-continue");
