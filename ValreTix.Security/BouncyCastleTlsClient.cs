@@ -3,19 +3,19 @@ using ValreTix.Security;
 
 internal class BouncyCastleTlsClient : DefaultTlsClient
 {
-	private readonly TlsClientBouncyCastle u;
+	private readonly TlsClientBouncyCastle security;
 
-	private string b;
+	private string remoteHostName;
 
-	internal BouncyCastleTlsClient(TlsClientBouncyCastle A_0, string A_1)
+	internal BouncyCastleTlsClient(TlsClientBouncyCastle security, string remoteHostName)
 	{
-		u = A_0;
-		b = A_1;
+		this.security = security;
+		this.remoteHostName = remoteHostName;
 	}
 
 	public override TlsAuthentication GetAuthentication()
 	{
-		return new ClientTlsAuthentication(u, mContext);
+		return new ClientTlsAuthentication(security, mContext);
 	}
 
 	internal TlsClientContext GetClientContext()
@@ -26,10 +26,10 @@ internal class BouncyCastleTlsClient : DefaultTlsClient
 	public override int[] GetCipherSuites()
 	{
 		Logger.Log("Offered Cipher Suites:");
-		int[] array = new int[u.TlsCipherSuite.Count];
-		for (int i = 0; i < u.TlsCipherSuite.Count; i++)
+		int[] array = new int[security.TlsCipherSuite.Count];
+		for (int i = 0; i < security.TlsCipherSuite.Count; i++)
 		{
-			array[i] = (int)u.TlsCipherSuite[i];
+			array[i] = (int)security.TlsCipherSuite[i];
 			Logger.Log(array[i].ToString());
 		}
 		return array;

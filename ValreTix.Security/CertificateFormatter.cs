@@ -7,37 +7,37 @@ internal static class CertificateFormatter
 {
 	internal class CharArrayPasswordFinder : IPasswordFinder
 	{
-		private readonly char[] a;
+		private readonly char[] password;
 
-		public CharArrayPasswordFinder(char[] A_0)
+		public CharArrayPasswordFinder(char[] password)
 		{
-			a = (char[])A_0.Clone();
+			this.password = (char[])password.Clone();
 		}
 
 		public char[] GetPassword()
 		{
-			return (char[])a.Clone();
+			return (char[])password.Clone();
 		}
 	}
 
-	public static string FormatCertificate(X509CertificateStructure A_0)
+	public static string FormatCertificate(X509CertificateStructure certificate)
 	{
 		StringBuilder stringBuilder = new StringBuilder();
 		stringBuilder.AppendLine("Certificate:");
-		stringBuilder.AppendLine("  Subject: " + A_0.Subject);
-		stringBuilder.AppendLine("  Issuer : " + A_0.Issuer);
-		stringBuilder.AppendLine("  Valid : " + A_0.StartDate + " to " + A_0.EndDate);
+		stringBuilder.AppendLine("  Subject: " + certificate.Subject);
+		stringBuilder.AppendLine("  Issuer : " + certificate.Issuer);
+		stringBuilder.AppendLine("  Valid : " + certificate.StartDate + " to " + certificate.EndDate);
 		return stringBuilder.ToString();
 	}
 
-	public static string FormatCertificateChain(Certificate A_0)
+	public static string FormatCertificateChain(Certificate chain)
 	{
 		StringBuilder stringBuilder = new StringBuilder();
-		X509CertificateStructure[] certs = A_0.GetCertificateList();
+		X509CertificateStructure[] certs = chain.GetCertificateList();
 		for (int num = 0; num < certs.Length; num++)
 		{
-			X509CertificateStructure aSN1Encodable = certs[num];
-			stringBuilder.Append(FormatCertificate(aSN1Encodable));
+			X509CertificateStructure certificate = certs[num];
+			stringBuilder.Append(FormatCertificate(certificate));
 		}
 		return stringBuilder.ToString();
 	}

@@ -7,24 +7,24 @@ internal static class Logger
 		public string Message { get; set; }
 	}
 
-	public delegate void LogHandler(LogEventArgs A_0);
+	public delegate void LogHandler(LogEventArgs e);
 
 	public static event LogHandler Logged;
 
-	internal static void Log(string A_0)
+	internal static void Log(string message)
 	{
-		RaiseLogged(65536, A_0);
+		RaiseLogged(65536, message);
 	}
 
-	internal static void RaiseLogged(int A_0, string A_1)
+	internal static void RaiseLogged(int level, string message)
 	{
 		if (Logged == null)
 		{
 			return;
 		}
 		LogEventArgs args = new LogEventArgs();
-		args.Level = A_0;
-		args.Message = A_1;
+		args.Level = level;
+		args.Message = message;
 		Logged(args);
 	}
 }

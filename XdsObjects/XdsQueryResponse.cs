@@ -52,15 +52,15 @@ namespace XdsObjects
     {
     }
 
-    internal XdsQueryResponse(AdhocQueryResponse A_0, bool A_1, XdsDomain A_2)
-      : base(A_0, A_2)
+    internal XdsQueryResponse(AdhocQueryResponse response, bool structured, XdsDomain domain)
+      : base(response, domain)
     {
       returnedDocuments = new List<XdsDocument>();
       returnedFolders = new List<XdsFolder>();
       returnedAssociations = new List<XdsAssociation>();
       returnedSubmissionSets = new List<XdsSubmissionSet>();
       returnedObjectRefs = new List<XdsObjectRef>();
-      Utilities.LoadXdsDocuments(A_0.RegistryObjList, A_1, ReturnedSubmissionSets, new List<XdsDocument>(), ReturnedDocuments, ReturnedFolders, ReturnedAssociations, ReturnedObjectRefs);
+      Utilities.LoadXdsDocuments(response.RegistryObjList, structured, ReturnedSubmissionSets, new List<XdsDocument>(), ReturnedDocuments, ReturnedFolders, ReturnedAssociations, ReturnedObjectRefs);
     }
 
     public List<XdsDocument> ReturnedDocuments
