@@ -34,9 +34,9 @@ internal static class CertificateFormatter
 	{
 		StringBuilder stringBuilder = new StringBuilder();
 		X509CertificateStructure[] certs = chain.GetCertificateList();
-		for (int num = 0; num < certs.Length; num++)
+		for (int i = 0; i < certs.Length; i++)
 		{
-			X509CertificateStructure certificate = certs[num];
+			X509CertificateStructure certificate = certs[i];
 			stringBuilder.Append(FormatCertificate(certificate));
 		}
 		return stringBuilder.ToString();

@@ -576,26 +576,26 @@ namespace XdsObjects
       Document document = new Document();
       document.id = xdsDocument.UUID;
       document.data = xdsDocument.Data;
-      bool flag = false;
+      bool exists = false;
       foreach (Document existing in provideRequest.Documents)
       {
         if (document.id == existing.id)
-          flag = true;
+          exists = true;
       }
-      if (flag)
+      if (exists)
         return;
       provideRequest.Documents.Add(document);
     }
 
     private void AddDocumentEntry(SubmitObjectsRequest request, RegistryPackage submissionPackage, string entryId, DocumentEntry documentEntry, RegistryPackage folderPackage)
     {
-      bool flag = false;
+      bool exists = false;
       foreach (DocumentEntry existing in request.RegistryObjectList.ExtrinsicObjects)
       {
         if (existing.id == entryId)
-          flag = true;
+          exists = true;
       }
-      if (!flag)
+      if (!exists)
       {
         if (documentEntry != null)
           request.RegistryObjectList.ExtrinsicObjects.Add(documentEntry);

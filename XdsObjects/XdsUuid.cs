@@ -160,7 +160,7 @@ internal class SyslogMessage
     {
         string text;
 
-        int num = facility * 8 + severity;
+        int priority = facility * 8 + severity;
         if ((protocol & AuditProtocol.Bom) != 0)
         {
             message = "\uFEFF" + message;
@@ -169,7 +169,7 @@ internal class SyslogMessage
         {
             text = string.Format("<{0}>{1} {2} {3}", new object[]
             {
-                num,
+                priority,
                 DateTime.Now.ToString("MMM dd HH:mm:ss", CultureInfo.InvariantCulture),
                 hostName,
                 message
@@ -179,7 +179,7 @@ internal class SyslogMessage
         {
             text = string.Format("<{0}>1 {1} {2} {3} {4} {5} - {6}", new object[]
             {
-                num,
+                priority,
                 DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture),
                 hostName,
                 "Appname",
