@@ -305,6 +305,8 @@ namespace Tests
                 Assert.Null(eventId.Attribute("code"));
                 Assert.Equal("6", (string)dicom.Element("AuditSourceIdentification").Attribute("code"));
                 Assert.Equal("3", (string)Object(dicom, "1.2.3").Element("SOPClass").Attribute("NumberOfInstances"));
+                Assert.Equal("1.2.840.10008.5.1.4.1.1.2", (string)Object(dicom, "1.2.3").Element("SOPClass").Attribute("UID"));
+                Assert.Equal("1.2.3", (string)Object(dicom, "1.2.3").Element("ParticipantObjectContainsStudy").Element("StudyIDs").Attribute("UID"));
 
                 domain.AuditSchema = XdsDomain.AuditSchemaType.UriCode;
                 XdsAudit.UserAuthentication(domain, false);

@@ -35,7 +35,7 @@ namespace XdsObjects.XML_InnerObjects
 			get
 			{
 				var AP = ActiveParticipants.Where(A =>
-					A.RoleIDCodes.Any(A_ => A_.Code == "110152" || A_.CSDCode == "110152"));
+					A.RoleIDCodes.Any(A_ => A_.Code == "110153" || A_.CSDCode == "110153"));
 				if (AP.Any())
 				{
 					return AP.First().UserID;
@@ -48,7 +48,7 @@ namespace XdsObjects.XML_InnerObjects
 			get
 			{
 				var AP = ActiveParticipants.Where(A =>
-					A.RoleIDCodes.Any(A_ => A_.Code == "110153" || A_.CSDCode == "110153"));
+					A.RoleIDCodes.Any(A_ => A_.Code == "110152" || A_.CSDCode == "110152"));
 				if (AP.Any())
 				{
 					return AP.First().UserID;

@@ -505,8 +505,6 @@ namespace XdsObjects
                     this.PatientID = externalID.value;
                 if (externalID.identificationScheme == MEncodingScheme.ValueOf(XdsConstants.UniqueIdScheme))
                     this.UniqueID = externalID.value;
-                if (externalID.identificationScheme == XdsConstants.LimitedMetadataScheme.GetValue())
-                    this.LimitedMetadata = true;
             }
             this.MimeType = DE.mimeType;
             if (DE.Name != null)
@@ -603,6 +601,8 @@ namespace XdsObjects
                     this.ConfidentialityCodes.Add(new XdsCode(Classification));
                 else if (Classification.classificationScheme == MEncodingScheme.ValueOf(XdsConstants.EventCodeListScheme))
                     this.EventCodeList.Add(new XdsCode(Classification));
+                else if (Classification.classificationNode == MEncodingScheme.ValueOf(XdsConstants.LimitedMetadataScheme))
+                    this.LimitedMetadata = true;
             }
 
             foreach (XML_InnerObjects.Slot extraSlot in DE.Slots)

@@ -103,10 +103,6 @@ namespace XdsObjects
                 {
                     PatientInfo.CompositeId = externalIdentifier.value;
                 }
-                if (externalIdentifier.identificationScheme == Schemes.Limited.ToOid())
-                {
-                    LimitedMetadata = true;
-                }
             }
             foreach (var Slot2 in ActiveRegistryObject.Slots)
             {
@@ -117,6 +113,10 @@ namespace XdsObjects
                 if (classification.classificationScheme == SchemeHelper.ToUuid(Schemes.Type))
                 {
                     CodeList.Add(new XdsCode(classification));
+                }
+                if (classification.classificationNode == SchemeHelper.ToUuid(Schemes.Limited))
+                {
+                    LimitedMetadata = true;
                 }
             }
             HomeCommunityID = ActiveRegistryObject.home;

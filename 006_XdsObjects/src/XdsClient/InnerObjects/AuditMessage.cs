@@ -29,8 +29,8 @@ namespace XdsObjects.XML_InnerObjects
         {
             get
             {
-                if (ActiveParticipants.Where(A => A.RoleIDCodes.Any(R => R.Code == "110152")).Any())
-                    return ActiveParticipants.Where(A => A.RoleIDCodes.Any(R => R.Code == "110152")).First().UserID;
+                if (ActiveParticipants.Where(A => A.RoleIDCodes.Any(R => R.Code == "110153")).Any())
+                    return ActiveParticipants.Where(A => A.RoleIDCodes.Any(R => R.Code == "110153")).First().UserID;
                 else return null;
             }
         }
@@ -38,8 +38,8 @@ namespace XdsObjects.XML_InnerObjects
         {
             get
             {
-                if (ActiveParticipants.Where(A => A.RoleIDCodes.Any(R => R.Code == "110153")).Any())
-                    return ActiveParticipants.Where(A => A.RoleIDCodes.Any(R => R.Code == "110153")).First().UserID;
+                if (ActiveParticipants.Where(A => A.RoleIDCodes.Any(R => R.Code == "110152")).Any())
+                    return ActiveParticipants.Where(A => A.RoleIDCodes.Any(R => R.Code == "110152")).First().UserID;
                 else return null;
             }
         }

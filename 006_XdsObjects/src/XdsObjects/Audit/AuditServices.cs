@@ -583,11 +583,11 @@ namespace XdsObjects
 
                     if (!string.IsNullOrEmpty(item.StudyUID) && maker.Domain.AuditSchema == XdsDomain.AuditSchemaType.DICOM)
                     {
-                        ParticipantUID.SOPClass = new SOPClass() { NumberOfInstances = item.NumberOfInstances, UID = item.StudyUID };
+                        ParticipantUID.SOPClass = new SOPClass() { NumberOfInstances = item.NumberOfInstances, UID = item.SOPClassUIDs.FirstOrDefault() };
                         foreach (string uid in item.SOPClassUIDs)
                             ParticipantUID.SOPClass.Instance.Add(new Instance() { UID = uid });
                         ParticipantUID.ParticipantObjectContainsStudy = new ParticipantObjectContainsStudy();
-                        ParticipantUID.ParticipantObjectContainsStudy.StudyIDs = ParticipantUID.SOPClass.Instance;
+                        ParticipantUID.ParticipantObjectContainsStudy.StudyIDs = new List<Instance>() { new Instance() { UID = item.StudyUID } };
                     }
 
                     ParticipantUID.ParticipantObjectDetail = new List<TypeValuePair>();

@@ -34,7 +34,6 @@ namespace XdsObjects
             {
                 if (nextEI.identificationScheme == ClassificationScheme.UniqueID.ToOIDString()) UniqueID = nextEI.value;
                 if (nextEI.identificationScheme == ClassificationScheme.PatientID.ToOIDString()) PatientInfo.CompositeId = nextEI.value;
-                if (nextEI.identificationScheme == ClassificationScheme.LimitedMetadata.ToOIDString()) LimitedMetadata = true;
             }
 
             if (Folder.Name != null) Title = new XdsInternationalString(Folder.Name);
@@ -56,6 +55,7 @@ namespace XdsObjects
                 {
                     CodeList.Add(new XdsCode(nextClassification));
                 }
+                if (nextClassification.classificationNode == ClassificationScheme.LimitedMetadata.ToOIDString()) LimitedMetadata = true;
             }
 
             HomeCommunityID = Folder.home;
